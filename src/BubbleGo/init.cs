@@ -1,0 +1,17 @@
+using UnityEngine;
+
+namespace BubbleGo
+{
+    public class init : MonoBehaviour
+    {
+        void Start()
+        {
+
+        }
+
+        void Update()
+        {
+
+        }
+    }
+}
