@@ -29,11 +29,12 @@ public class CallbackInfo : TJ.CallbackInfo {
     }
 
     /// <summary>
-    /// Turns each DevKit event into its TJ.EventType counterpart. A DevKit value with no case here,
-    /// or any other key, passes through unchanged and will not match callbacks stored under
-    /// TJ.EventType.
+    /// Turns each DevKit event (TJ's or VELMENEX's, which has the same members) into its
+    /// TJ.EventType counterpart. Any other key passes through unchanged.
     /// </summary>
     private object E2E(object key) {
+        if (key is VELMENEX.DevKit.EventType)
+            key = (TJ.DevKit.EventType)(int)(VELMENEX.DevKit.EventType)key;
         if (key is TJ.DevKit.EventType) {
             switch ((TJ.DevKit.EventType)key) {
                 case TJ.DevKit.EventType.点击:

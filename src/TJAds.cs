@@ -184,7 +184,12 @@ public static class TJAds {
         LEFT = 3,
         CENTER = 17,
         RIGHT = 5,
-        BOTTOM = 80
+        BOTTOM = 80,
+        Game_banner_334 = 334,
+        复活 = 335,
+        游戏结算弹窗 = 336,
+        经典场景底部 = 337,
+        底 = BOTTOM
     }
 
     /// <summary>

@@ -119,7 +119,7 @@ public static class TJCfg {
     /// 等待在线参数同步
     /// </summary>  
     public static void WaitForData(Action action) {
-        // Runs the action once CFG has finished syncing.
-        CFG.Api.WaitSync(action);
+        // Runs the action once CFG has finished syncing, with the online parameters it brought.
+        CFG.Api.WaitSync(() => { onlineParam = CFG.Api.onlineParam; action(); });
     }
 }

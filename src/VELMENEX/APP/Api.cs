@@ -9,10 +9,15 @@ namespace VELMENEX.APP
     public class Api
     {
         /// <summary>
-        /// Quit has no platform check, so it calls the Java class on every platform.
+        /// Quits through the Java class on Android, else through the engine.
         /// </summary>
         public static void Quit()
         {
+            if(RuntimePlatform.Android != Application.platform)
+            {
+                Application.Quit();
+                return;
+            }
             AndroidJavaClass jc = new AndroidJavaClass("tj.APP.ExApi");
             jc.CallStatic("Quit");
         }

@@ -1,0 +1,15 @@
+// Registers every scene builder under its scene name (the build order) and the prefab builders.
+using UnityEngine.SceneManagement;
+
+namespace Host.Scenes
+{
+    public static class Registry
+    {
+        public static void RegisterAll()
+        {
+            SceneManager.RegisterBuilder("Luncher", Launcher.Build);
+            SceneManager.RegisterBuilder("MainScene", MainMenu.Build);
+            SceneManager.RegisterBuilder("LoadingScreen", Loading.Build);
+        }
+    }
+}

@@ -1,0 +1,38 @@
+// Stand-in for the SDK types that the renamed copy of its Unity side (src/VELMENEX) calls.
+using System.Collections.Generic;
+
+namespace VELMENEX
+{
+    public enum EventType { Click, Close, Expose, NoAds, Reward, NoReward, Success, Failure, Error, Cancel, Complete, Statistic }
+
+    /// <summary>Keeps callback sets under a handle that native code would refer back to.</summary>
+    public static class CallbackManager
+    {
+        static readonly Dictionary<string, TJ.CallbackInfo> sets = new Dictionary<string, TJ.CallbackInfo>();
+        public static string Set(TJ.CallbackInfo cbi)
+        {
+            string handle = "cbi" + sets.Count;
+            sets[handle] = cbi;
+            return handle;
+        }
+    }
+}
+
+namespace VELMENEX.DevKit
+{
+    // Same members in the same order as TJ.DevKit.EventType, so one maps onto the other by value.
+    public enum EventType { 点击, 关闭, 曝光, 没有广告, 发放奖励, 不发奖励, 成功, 失败, 错误, 取消, 结束, 统计 }
+}
+
+namespace VELMENEX.ADS
+{
+    public class Param
+    {
+        public TJ.CallbackInfo cbi = new TJ.CallbackInfo();
+        public string id;
+        public TJ.ADS.Place place;
+        public bool extraAd = true;
+        public bool template = true;
+        public bool video = true;
+    }
+}
