@@ -31,9 +31,11 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>The download is made at once and reported done from the next frame on.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly byte[] data;
+        readonly int doneFrame = Time.frameCount + 1;
         public WWW(string url)
         {
             this.url = url;
@@ -42,8 +44,8 @@ namespace UnityEngine
         }
         public string url { get; }
         public string error { get; }
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
+        public bool isDone { get { return Time.frameCount >= doneFrame; } }
+        public float progress { get { return isDone ? 1f : 0f; } }
         public byte[] bytes { get { return data ?? new byte[0]; } }
         public string text { get { return data == null ? "" : Encoding.UTF8.GetString(data); } }
         public Texture2D texture
@@ -55,7 +57,7 @@ namespace UnityEngine
                 return t;
             }
         }
-        public override bool keepWaiting { get { return false; } }
+        public override bool keepWaiting { get { return !isDone; } }
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
         public void Dispose() { }
     }
