@@ -85,9 +85,7 @@ namespace SpinJump
             {
                 case AdsState.All:
                     {
-                        // This class has no ShowInsterIE, so starting it by name here finds no
-                        // coroutine to run.
-                        StartCoroutine("ShowInsterIE");
+                        GameAddSet.Instance.StartCoroutine("ShowInsterIE");
                     }
                     break;
             }
@@ -151,9 +149,9 @@ namespace SpinJump
         }
         public void WatchAds()
         {
-            // Checked against the count before the ad plays. Its limit lies one off from the limit
-            // in the reward callback.
-            if (GameManager.ADTimes > 10)
+            // Checked against the count before the ad plays, with the same limit as the reward
+            // callback.
+            if (GameManager.ADTimes >= 10)
             {
                 return;
             }

@@ -42,6 +42,7 @@ namespace SpinJump
 
         public void SetUp()
         {
+            adsState = TJCfg.adOpen ? AdsState.不审核_真实 : AdsState.审核;
         }
 
 

@@ -59,6 +59,7 @@ namespace SpinJump
             BGEF.Play();
 
             Bo_revive = true;
+            Sphere.Bo_alive = true;
             DateSetting.SetEulerAnglesY(Cylinder, 0);
             GameManager.Score = 0;
             FloorCount = 0;

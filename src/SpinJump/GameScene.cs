@@ -221,7 +221,7 @@ namespace SpinJump
 
         public void ChangeScene()
         {
-            SceneManager.LoadScene(UIMain.GameScreenNameEnum.MainScene.ToString());
+            UnityEngine.SceneManagement.SceneManager.LoadScene(UIMain.GameScreenNameEnum.MainScene.ToString());
         }
 
 

@@ -9,6 +9,7 @@ namespace SpinJump
     public class ShowGameData : MonoBehaviour
     {
         private Text _showtext;
+        private int shownScore;
         public GameManager.DataType Type;
 
         private Text ShowText
@@ -45,13 +46,14 @@ namespace SpinJump
                 case GameManager.DataType.Score:
                     {
                         ShowText.text = GameManager.Score.ToString();
-                        // Adds 1 coin each time the score display refreshes on a multiple of 20. A
-                        // repeat refresh at the same score, or an OnEnable at that score, adds
-                        // another coin.
-                        if (GameManager.Score % 20 == 0 && GameManager.Score > 0)
+                        // Adds 1 coin for each multiple of 20 that the score has passed since the
+                        // last refresh, so a combo that jumps over one still pays it, and a repeat
+                        // refresh at the same score pays nothing.
+                        if (GameManager.Score / 20 > shownScore / 20)
                         {
-                            GameManager.Gold += 1;
+                            GameManager.Gold += GameManager.Score / 20 - shownScore / 20;
                         }
+                        shownScore = GameManager.Score;
                     }
                     break;
                 case GameManager.DataType.ScoreRecord:

@@ -87,7 +87,7 @@ namespace UnityEngine
         public void SetTextureOffset(string name, Vector2 value) { values[name + "_ST"] = value; }
     }
     public class Font : Object { }
-    public class Mesh : Object { }
+    public class Mesh : Object { public Bounds bounds { get; set; } }
 
     public class Renderer : Component
     {

@@ -68,7 +68,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
-            if (typeof(Transform).IsAssignableFrom(type)) return transform;
+            if (typeof(Transform).IsAssignableFrom(type)) return type == typeof(RectTransform) ? ToRectTransform() : transform;
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             c.name = name;
@@ -78,6 +78,20 @@ namespace UnityEngine
                     if (r != null && GetComponent(r) == null) AddComponent(r);
             StandInEngine.Added(c);
             return c;
+        }
+
+        /// <summary>Swaps the Transform for a RectTransform in place, as Unity does when a UI component is added.</summary>
+        RectTransform ToRectTransform()
+        {
+            if (transform is RectTransform rect) return rect;
+            Transform old = transform;
+            rect = new RectTransform { gameObject = this };
+            rect.CopyFrom(old);
+            rect.parentTransform = old.parentTransform;
+            if (old.parentTransform != null) old.parentTransform.children[old.parentTransform.children.IndexOf(old)] = rect;
+            foreach (var child in old.children) { child.parentTransform = rect; rect.children.Add(child); }
+            components[0] = rect;
+            return rect;
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

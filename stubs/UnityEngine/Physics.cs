@@ -1,4 +1,7 @@
-// Stand-in for the Unity engine: 3D physics bodies that move by velocity and gravity each fixed step.
+// Stand-in for the Unity engine: 3D physics bodies that move by velocity and gravity each fixed step,
+// and the colliders the games use (sphere, and a mesh taken as its bounds box), which raise
+// OnCollisionEnter on both objects when they begin to overlap.
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -34,14 +37,104 @@ namespace UnityEngine
         }
     }
 
+    public class Collider : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+
+        /// <summary>The point of the collider nearest to a world point (the point itself when inside).</summary>
+        public virtual Vector3 ClosestPoint(Vector3 position) { return transform.position; }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+
+        internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
+        internal float WorldRadius
+        {
+            get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z))); }
+        }
+
+        public override Vector3 ClosestPoint(Vector3 position)
+        {
+            Vector3 d = position - WorldCenter;
+            return d.magnitude <= WorldRadius ? position : WorldCenter + d.normalized * WorldRadius;
+        }
+    }
+
+    /// <summary>Takes the shape of its mesh's bounds: a box in the object's own space.</summary>
+    public class MeshCollider : Collider
+    {
+        [SerializeField] Mesh m_Mesh;
+        public Mesh sharedMesh
+        {
+            get { return m_Mesh ?? GetComponent<MeshFilter>()?.sharedMesh; }
+            set { m_Mesh = value; }
+        }
+
+        public override Vector3 ClosestPoint(Vector3 position)
+        {
+            Mesh mesh = sharedMesh;
+            if (mesh == null) return transform.position;
+            Vector3 p = transform.InverseTransformPoint(position), min = mesh.bounds.min, max = mesh.bounds.max;
+            p = new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
+            return transform.TransformPoint(p);
+        }
+    }
+
+    /// <summary>What a collision message tells about the other collider.</summary>
+    public class Collision
+    {
+        internal Collision(Collider other) { collider = other; }
+        public Collider collider { get; }
+        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider.transform; } }
+    }
+
     public static class Physics
     {
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         internal static void Step(float dt)
         {
-            foreach (var body in StandInEngine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()))
+            var live = StandInEngine.LiveObjects().Where(g => g.activeInHierarchy).ToList();
+            foreach (var body in live.SelectMany(g => g.GetComponents<Rigidbody>()))
                 body.Move(dt);
+
+            var colliders = live.SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled).ToList();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider a = colliders[i], b = colliders[j];
+                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    if ((ra == null && rb == null) || ra == rb || !Overlap(a, b)) continue;
+                    now.Add((a, b));
+                    if (touching.Contains((a, b))) continue;
+                    Send(a, b);
+                    Send(b, a);
+                }
+            touching = now;
+        }
+
+        /// <summary>A sphere against any collider: the other's nearest point lies within the radius.</summary>
+        static bool Overlap(Collider a, Collider b)
+        {
+            if (!(a is SphereCollider s)) { if (!(b is SphereCollider)) return false; s = (SphereCollider)b; b = a; }
+            return (b.ClosestPoint(s.WorldCenter) - s.WorldCenter).magnitude <= s.WorldRadius;
+        }
+
+        static void Send(Collider self, Collider other)
+        {
+            if (self.destroyed || other.destroyed) return;
+            var collision = new Collision(other);
+            foreach (var mb in self.GetComponents<MonoBehaviour>())
+                StandInEngine.CallMessage(mb, "OnCollisionEnter", collision);
         }
     }
 }

@@ -31,6 +31,8 @@ namespace UnityEngine
         /// <summary>Forgets every object, timer, scene and setting: a new run of the player.</summary>
         public static void Reset()
         {
+            // The last run's objects end as on quit (OnDisable, OnDestroy), so nothing of it stays alive.
+            foreach (var go in objects.Where(o => !o.destroyed && !o.isAsset && o.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear(); pendingAwake.Clear(); awoken.Clear(); pendingStart.Clear(); destroyQueue.Clear(); timers.Clear();
             batch = 0; QuitRequested = false;
             Coroutines.Clear();

@@ -20,6 +20,8 @@ namespace UnityEngine
         public float scaleFactor { get; set; } = 1f;
     }
 
+    public interface ICanvasRaycastFilter { bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera); }
+
     public sealed class CanvasGroup : Behaviour
     {
         [SerializeField] float m_Alpha = 1f;
@@ -32,6 +34,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public class Graphic : UIBehaviour
     {
         [SerializeField] protected Color m_Color = Color.white;
