@@ -78,18 +78,20 @@ namespace Host
             StandInEngine.Step();
         }
 
-        /// <summary>Pointer down, begin drag, drag by (dx, dy) in steps, end drag and up, a frame each step.</summary>
+        /// <summary>Pointer down, begin drag, drag by (dx, dy) in steps (the mouse moving along), end drag and up, a frame each step.</summary>
         public static void Drag(string path, float dx, float dy)
         {
             GameObject target = Find(path);
             const int steps = 5;
             var data = Pointer(target, Vector2.zero);
+            Input.mousePosition = data.position;
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.beginDragHandler);
             for (int i = 0; i < steps; i++)
             {
                 data.delta = new Vector2(dx / steps, dy / steps);
                 data.position += data.delta;
+                Input.mousePosition = data.position;
                 ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.dragHandler);
                 StandInEngine.Step();
             }

@@ -10,6 +10,9 @@ namespace Host.Scenes
             SceneManager.RegisterBuilder("Luncher", Launcher.Build);
             SceneManager.RegisterBuilder("MainScene", MainMenu.Build);
             SceneManager.RegisterBuilder("LoadingScreen", Loading.Build);
+            SceneManager.RegisterBuilder("SpinJumpChooseScene", SpinJumpScenes.Choose);
+            SceneManager.RegisterBuilder("SpinJumGameScene", SpinJumpScenes.Game);
+            UnityEngine.Resources.RegisterPrefab("SpinJumpSkins/skin", SpinJumpScenes.Skin);
         }
     }
 }
