@@ -129,7 +129,7 @@ namespace Host
         {
             var sb = new StringBuilder();
             var roots = string.IsNullOrEmpty(path)
-                ? StandInEngine.LiveObjects().Where(g => g.transform.parent == null && g.activeInHierarchy).ToArray()
+                ? StandInEngine.LiveObjects().Where(g => g.transform.parent == null && g.activeInHierarchy && g.hideFlags != HideFlags.HideInHierarchy).ToArray()
                 : new[] { Find(path) };
             foreach (var root in roots) Print(root.transform, 0, sb);
             return sb.ToString();

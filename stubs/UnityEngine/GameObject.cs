@@ -68,6 +68,7 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
+            if (type == typeof(RectTransform)) return ToRect();
             if (typeof(Transform).IsAssignableFrom(type)) return transform;
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
@@ -76,6 +77,7 @@ namespace UnityEngine
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (r != null && GetComponent(r) == null) AddComponent(r);
+                    else if (r == typeof(RectTransform)) ToRect();
             StandInEngine.Added(c);
             return c;
         }
@@ -160,6 +162,22 @@ namespace UnityEngine
             go.AddComponent<MeshFilter>();
             go.AddComponent<MeshRenderer>();
             return go;
+        }
+
+        /// <summary>Turns the Transform into a RectTransform, as adding a UI component does.</summary>
+        RectTransform ToRect()
+        {
+            if (transform is RectTransform rect) return rect;
+            Transform old = transform;
+            rect = new RectTransform { gameObject = this };
+            rect.CopyFrom(old);
+            components[0] = rect;
+            Transform parent = old.parent;
+            old.SetParentRaw(null);
+            rect.SetParentRaw(parent);
+            foreach (Transform child in old) child.SetParentRaw(rect);
+            old.destroyed = true;
+            return rect;
         }
 
         internal GameObject CloneHierarchy(Dictionary<object, object> map)

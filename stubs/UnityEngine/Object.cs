@@ -99,7 +99,8 @@ namespace UnityEngine
             var list = new List<FieldInfo>();
             for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsNotSerialized && !f.IsInitOnly
+                    // The engine's own components keep all their state in a clone (their properties' fields too).
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true) || t.Assembly == typeof(Object).Assembly) && !f.IsNotSerialized && !f.IsInitOnly
                         && !typeof(Delegate).IsAssignableFrom(f.FieldType))
                         list.Add(f);
             return fieldCache[type] = list.ToArray();

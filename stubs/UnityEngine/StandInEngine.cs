@@ -28,10 +28,12 @@ namespace UnityEngine
 
         class Timer { public MonoBehaviour owner; public string method; public float due; public float repeat; public Action action; public bool realtime; }
 
-        /// <summary>Forgets every object, timer, scene and setting: a new run of the player.</summary>
+        /// <summary>Ends the run as quitting does (every object destroyed), then forgets every object,
+        /// timer, scene and setting: a new run of the player.</summary>
         public static void Reset()
         {
-            objects.Clear(); pendingAwake.Clear(); awoken.Clear(); pendingStart.Clear(); destroyQueue.Clear(); timers.Clear();
+            foreach (var go in objects.ToList()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
+            objects.Clear(); pendingAwake.Clear(); awoken.Clear(); enabledNow.Clear(); pendingStart.Clear(); destroyQueue.Clear(); timers.Clear();
             batch = 0; QuitRequested = false;
             Coroutines.Clear();
             Time.ResetClock();
@@ -65,16 +67,17 @@ namespace UnityEngine
 
         static void Wake(Component c)
         {
-            if (!awoken.Add(c)) return;
-            if (c is MonoBehaviour mb)
-            {
-                CallMessage(mb, "Awake", null);
-                if (mb.destroyed) return;
-                pendingStart.Add(mb);
-                if (mb.enabled && mb.gameObject.activeInHierarchy) CallMessage(mb, "OnEnable", null);
-            }
-            else if (c is Behaviour b && b.enabled) (c as IEngineHooks)?.OnEnabled();
+            if (!awoken.Add(c) || !(c is MonoBehaviour mb)) return;
+            CallMessage(mb, "Awake", null);
+            if (mb.destroyed) return;
+            pendingStart.Add(mb);
+            if (mb.enabled && mb.gameObject.activeInHierarchy) Enable(mb);
         }
+
+        // The behaviours whose OnEnable has run and whose OnDisable has not.
+        static readonly HashSet<MonoBehaviour> enabledNow = new HashSet<MonoBehaviour>();
+        static void Enable(MonoBehaviour mb) { if (enabledNow.Add(mb)) CallMessage(mb, "OnEnable", null); }
+        static void Disable(MonoBehaviour mb) { if (enabledNow.Remove(mb)) CallMessage(mb, "OnDisable", null); }
 
         internal static void Activate(GameObject root)
         {
@@ -85,8 +88,7 @@ namespace UnityEngine
                 {
                     if (c.destroyed) continue;
                     if (!awoken.Contains(c)) { if (batch == 0) { pendingAwake.Remove(c); Wake(c); } }
-                    else if (c is MonoBehaviour mb && mb.enabled) CallMessage(mb, "OnEnable", null);
-                    else if (c is Behaviour b && b.enabled) (c as IEngineHooks)?.OnEnabled();
+                    else if (c is MonoBehaviour mb && mb.enabled) Enable(mb);
                 }
             }
         }
@@ -95,22 +97,17 @@ namespace UnityEngine
         {
             foreach (var c in go.components.ToList())
             {
-                if (!awoken.Contains(c) || c.destroyed) continue;
-                if (c is MonoBehaviour mb)
-                {
-                    Coroutines.StopAll(mb);
-                    if (mb.enabled) CallMessage(mb, "OnDisable", null);
-                }
-                else if (c is Behaviour b && b.enabled) (c as IEngineHooks)?.OnDisabled();
+                if (!(c is MonoBehaviour mb) || c.destroyed) continue;
+                Coroutines.StopAll(mb);
+                Disable(mb);
             }
         }
 
         internal static void EnabledChanged(Behaviour b, bool enabled)
         {
             if (!awoken.Contains(b)) { if (enabled) { pendingAwake.Remove(b); Wake(b); } return; }
-            if (b is MonoBehaviour mb) CallMessage(mb, enabled ? "OnEnable" : "OnDisable", null);
-            else if (enabled) (b as IEngineHooks)?.OnEnabled();
-            else (b as IEngineHooks)?.OnDisabled();
+            if (!(b is MonoBehaviour mb)) return;
+            if (enabled) Enable(mb); else Disable(mb);
         }
 
         internal static void QueueDestroy(Object obj) { destroyQueue.Add(obj); }
@@ -130,10 +127,7 @@ namespace UnityEngine
             else if (obj is Component c)
             {
                 if (c is Transform) { DestroyNow(c.gameObject); return; }
-                if (c is Behaviour b && b.enabled && c.gameObject.activeInHierarchy && awoken.Contains(c))
-                {
-                    if (c is MonoBehaviour mb) CallMessage(mb, "OnDisable", null); else (c as IEngineHooks)?.OnDisabled();
-                }
+                if (c is MonoBehaviour mb) Disable(mb);
                 Dispose(c);
                 c.gameObject.components.Remove(c);
             }
@@ -149,6 +143,7 @@ namespace UnityEngine
                 if (awoken.Contains(mb)) CallMessage(mb, "OnDestroy", null);
             }
             awoken.Remove(c);
+            enabledNow.Remove(c as MonoBehaviour);
             pendingStart.Remove(c as MonoBehaviour);
             c.destroyed = true;
         }
@@ -217,6 +212,7 @@ namespace UnityEngine
                 Time.fixedTime += Time.fixedDeltaTime;
                 ForEachBehaviour("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
+                Physics2D.Step(Time.fixedDeltaTime);
                 Coroutines.Resume(CoroutineRunner.Phase.Fixed);
             }
             RunStarts();
@@ -277,7 +273,6 @@ namespace UnityEngine
                     if (!(c is MonoBehaviour mb) || mb.destroyed || !mb.enabled || !awoken.Contains(mb)) continue;
                     if (pendingStart.Contains(mb) || deferredStart.Contains(mb)) continue;
                     if (FindMethod(mb.GetType(), message) != null) CallMessage(mb, message, null);
-                    if (message == "Update") (c as IEngineHooks)?.OnUpdate();
                 }
             }
         }
@@ -296,13 +291,5 @@ namespace UnityEngine
                 if (!go.destroyed && !go.isAsset && go.transform.parent == null && !go.keptOnLoad && go.sceneHandle != keepHandle)
                     DestroyNow(go);
         }
-    }
-
-    /// <summary>Engine components (UI, physics) that want the player's enable/disable/update calls.</summary>
-    internal interface IEngineHooks
-    {
-        void OnEnabled();
-        void OnDisabled();
-        void OnUpdate();
     }
 }

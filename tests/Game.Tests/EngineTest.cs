@@ -31,6 +31,7 @@ namespace Game.Tests
 
         public void Dispose()
         {
+            StandInEngine.Reset();
             TJ.IAP.Api.Answer = storeAnswer;
             Environment.SetEnvironmentVariable("TJ_CONFIG", null);
             Directory.Delete(Folder, true);

@@ -115,7 +115,7 @@ namespace Game.Tests
             Assert.True(Logged("GSA.Event BecueTogetherGameScene"));
             Assert.True(Logged("GSA.LevelStart TogetherGameLevel"));
             StandInEngine.Run(1f);
-            Assert.True(Logged("Scene 'BecueTogetherGameScene' couldn't be loaded"));
+            Assert.Equal("BecueTogetherGameScene", ActiveScene);
         }
 
         [Fact]

@@ -1,0 +1,55 @@
+// Stand-in for the Unity engine: Animation, Animator and ParticleSystem, which remember the state
+// that was set or played and animate nothing.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class AnimationState
+    {
+        public float speed { get; set; } = 1f;
+    }
+
+    public sealed class Animation : Behaviour
+    {
+        readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+        public AnimationState this[string name]
+        {
+            get { if (!states.TryGetValue(name, out var s)) states[name] = s = new AnimationState(); return s; }
+        }
+        public string clipPlaying { get; private set; }
+        public bool isPlaying { get { return clipPlaying != null; } }
+        public bool playAutomatically = true;
+        public bool Play() { clipPlaying = "default"; return true; }
+        public bool Play(string animation) { clipPlaying = animation; return true; }
+        public bool IsPlaying(string name) { return clipPlaying == name; }
+        public void Stop() { clipPlaying = null; }
+    }
+
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        public string state { get; private set; }
+        public float speed { get; set; } = 1f;
+        public void Play(string stateName) { state = stateName; }
+        public void Play(string stateName, int layer) { state = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
+        public void SetTrigger(string name) { parameters[name] = true; }
+        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public Color startColor { get; set; } = Color.white;
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+    }
+
+    public interface ICanvasRaycastFilter
+    {
+        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
+    }
+}
