@@ -3,7 +3,6 @@ using System.Collections;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using QFramework;
 using LitJson;
 
 namespace SixCornersProject
