@@ -15,6 +15,13 @@ namespace SixCornersProject
             return baseURL + route;
         }
 
+        /// <summary>Named routes; their numbers are not known, so the route carries the name.</summary>
+        public enum UrlType { Share }
+        public static string GetUrl(UrlType type)
+        {
+            return baseURL + type.ToString().ToLower();
+        }
+
         public System.Action<DataArgs> requestCallBack;
         public static System.Action LsCallBack;
 

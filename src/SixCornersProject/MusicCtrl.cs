@@ -10,6 +10,10 @@ namespace SixCornersProject
     {
         public static MusicCtrl Instance;
 
+        /// <summary>Named sounds, as indexes into AudioCp (9 is the button sound the other buttons play).</summary>
+        public enum SoundEnum { UI_Back = 1, Button = 9 }
+        public enum Music { Click = 9 }
+
         public tk2dSprite SPsound;//开关
 
         public static float vol;//初始化设置 音量开关

@@ -46,6 +46,7 @@ namespace UnityEngine
         }
         static int ReadBigEndian(byte[] d, int at) { return d[at] << 24 | d[at + 1] << 16 | d[at + 2] << 8 | d[at + 3]; }
         public void Apply() { }
+        public void ReadPixels(Rect source, int destX, int destY) { }
         public byte[] EncodeToPNG() { return new byte[0]; }
     }
 
@@ -86,7 +87,10 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) { values[name] = value; }
         public void SetTextureOffset(string name, Vector2 value) { values[name + "_ST"] = value; }
     }
-    public class Font : Object { }
+    public class Font : Object
+    {
+        public void RequestCharactersInTexture(string characters) { }
+    }
     public class Mesh : Object { }
 
     public class Renderer : Component
@@ -124,6 +128,8 @@ namespace UnityEngine
         public Color backgroundColor { get; set; }
         public CameraClearFlags clearFlags { get; set; }
         public int cullingMask { get; set; } = -1;
+        public RenderTexture targetTexture { get; set; }
+        public void Render() { }
         public float aspect { get { return (float)Screen.width / Screen.height; } }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }

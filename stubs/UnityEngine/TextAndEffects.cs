@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: 3D text, trails, particles, legacy Animation and render textures,
-// which keep the values set on them and do no drawing.
+// which keep the values set on them and do no drawing; the immediate-mode GUI draws nothing.
 namespace UnityEngine
 {
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
@@ -41,5 +41,10 @@ namespace UnityEngine
     {
         public static RenderTexture active { get; set; }
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+    }
+
+    public static class GUI
+    {
+        public static string TextField(Rect position, string text) { return text; }
     }
 }
