@@ -10,6 +10,8 @@ namespace Host.Scenes
             SceneManager.RegisterBuilder("Luncher", Launcher.Build);
             SceneManager.RegisterBuilder("MainScene", MainMenu.Build);
             SceneManager.RegisterBuilder("LoadingScreen", Loading.Build);
+            SceneManager.RegisterBuilder("SixCornersGameScene", SixCorners.Build);
+            SixCornersPrefabs.Register();
         }
     }
 }
