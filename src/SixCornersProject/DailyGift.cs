@@ -171,7 +171,9 @@ namespace SixCornersProject
 				if (coinHave != 0)
 				{
 					GameManager.Instance.Tips.SetText(1, coinHave, 0);
+					GameManager.CoinNum += coinHave;
 				}
+				GameManager.DailyGiftNum++;
 				if (GameManager.DailyGiftNum < 8)
 				{
 					base.GetComponent<Renderer>().enabled = true;

@@ -183,12 +183,12 @@ namespace SixCornersProject
                 {
                     if (value == 7)
                     {
-                        // The one-time star event needs the global "NewPlayer" key (not the
-                        // per-account one) to be 1 and then moves it to 2, so it fires once.
-                        if (BelviniaSixCornersHelp.GetInt("NewPlayer") == 1)
+                        // The one-time star event needs the account's "NewPlayer" key to be 1
+                        // (tutorial done) and then moves it to 2, so it fires once.
+                        if (BelviniaSixCornersHelp.GetInt("NewPlayer" + LocalAccountID) == 1)
                         {
                             ClassicCtrl.Instance.OpenStarE();
-                            BelviniaSixCornersHelp.SetInt("NewPlayer", 2);
+                            BelviniaSixCornersHelp.SetInt("NewPlayer" + LocalAccountID, 2);
                         }
                     }
 
@@ -1083,7 +1083,7 @@ namespace SixCornersProject
             // When coins are short, only a tip is shown and doAction does not run.
             if (CoinNum < coin)
             {
-                Instance.Tips.SetText(5);
+                Instance.Tips.SetText(4);
             }
             else
             {
