@@ -152,5 +152,97 @@ namespace Game.Tests
             Assert.All(GameManager.MapArray.SelectMany(r => r), c => Assert.Equal(0, c.Num));
             Assert.True(Shown(Classic + "Hex/Hex0"));
         }
+
+        [Fact]
+        public void ANewPlayerIsTaughtCellByCellAndGets100Coins()
+        {
+            Enter(newPlayer: true);
+            Assert.True(Shown(Classic + "Teach"));
+            Assert.False(Shown(Classic + "Btn_Rubbish"));
+            Assert.False(Cell(0, 0).GetComponent<Collider>().enabled);
+            DragTo(Cell(3, 3));
+            StandInEngine.Run(1f);
+            DragTo(Cell(3, 4));
+            StandInEngine.Run(1f);
+            DragTo(Cell(4, 3));
+            StandInEngine.Run(1f);
+            Assert.Equal(3, TeachCtrl.Stage);
+            Host.Player.Click(Classic + "HexCtrl");
+            StandInEngine.Run(0.5f);
+            Assert.Equal("", Find(Classic + "Teach/Text").GetComponent<TextMesh>().text);
+            DragTo(Cell(4, 2));
+            StandInEngine.Run(1.5f);
+            Assert.Equal(3, Cell(3, 2).Num);
+            Host.Player.Click(Classic + "Btn_Rubbish");
+            StandInEngine.Run(0.5f);
+            Assert.Equal("发光的六边形为合成点", Find(Classic + "Teach/Text").GetComponent<TextMesh>().text);
+            DragTo(Cell(3, 1));
+            StandInEngine.Run(1.5f);
+            Assert.Equal(4, Cell(3, 1).Num);
+            Assert.False(GameManager.isNew);
+            Assert.Equal(100, GameManager.CoinNum);
+            Assert.StartsWith("恭喜你完成新手教程", Tip);
+            Assert.False(Shown(Classic + "Teach"));
+            Assert.True(Cell(0, 0).GetComponent<Collider>().enabled);
+            Assert.True(Shown(Classic + "Btn_Back"));
+        }
+
+        /// <summary>Ends a Classic game and takes the Finish screen's "again": the title, matching.</summary>
+        void ToTitleMatching()
+        {
+            Enter();
+            FillBoard();
+            Host.Player.Click(Classic + "Btn_Rubbish");
+            StandInEngine.Run(2f);
+            Host.Player.Click("UICamera/Finish/Btn_Again");
+            StandInEngine.Run(1f);
+        }
+
+        /// <summary>The title screen, the matching closed.</summary>
+        void ToTitle()
+        {
+            ToTitleMatching();
+            Host.Player.Click("UICamera/Title/Matching/Btn_Cancel");
+            StandInEngine.Run(1f);
+            Assert.False(Shown("UICamera/Title/Matching"));
+        }
+
+        [Fact]
+        public void PKMatchesTheAIWhoseTurnsAndTimeoutsCostHPUntilOneLoses()
+        {
+            ToTitleMatching();
+            Assert.True(Shown("UICamera/Title/Matching"));
+            StandInEngine.Run(13f);
+            Assert.Equal(new[] { GameManager.SceneName.Battle }, GameManager.SceneList);
+            var battle = BattleCtrl.Instance;
+            Assert.Equal(100, battle.P2Hp);
+            int aiTurns = 0;
+            bool aiPlaced = false;
+            for (int i = 0; i < 400 && !Shown("UICamera/Finish"); i++)
+            {
+                bool myTurn = battle.bo_MyTurn;
+                StandInEngine.Run(0.5f);
+                if (!myTurn && battle.bo_MyTurn) aiTurns++;
+                aiPlaced |= GameManager.MapArray.SelectMany(r => r).Any(c => c.Num > 0);
+            }
+            Assert.True(aiTurns > 0 && aiPlaced);
+            Assert.Equal(0, battle.P1Hp);
+            Assert.Equal("0", battle.T_P1hp.text);
+            StandInEngine.Run(2f);
+            Assert.True(Shown("UICamera/Finish/BattleBoard/Board1/Fail"));
+            int change = int.Parse(Find("UICamera/Finish/BattleBoard/Board1/Score").GetComponent<TextMesh>().text);
+            Assert.InRange(change, -25, -16);
+            Assert.Equal(1000 + change, GameManager.PKScore);
+            Assert.Equal(0, GameManager.PKWinCount);
+
+            Host.Player.Click("UICamera/Finish/Btn_Again");
+            StandInEngine.Run(13f);
+            Assert.Equal(new[] { GameManager.SceneName.Battle }, GameManager.SceneList);
+            Host.Player.Key(KeyCode.S);
+            StandInEngine.Run(3f);
+            Assert.True(Shown("UICamera/Finish/BattleBoard/Board1/Success"));
+            Assert.Equal(1, GameManager.PKWinCount);
+            Assert.DoesNotContain(Logs, l => l.StartsWith("Exception"));
+        }
     }
 }
