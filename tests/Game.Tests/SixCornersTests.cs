@@ -244,5 +244,151 @@ namespace Game.Tests
             Assert.Equal(1, GameManager.PKWinCount);
             Assert.DoesNotContain(Logs, l => l.StartsWith("Exception"));
         }
+
+        static string Text(string path) { return Find(path).GetComponent<TextMesh>().text; }
+
+        [Fact]
+        public void TheRankListsPutThePlayerAmongTheTableRows()
+        {
+            PlayerPrefs.SetInt("SixCornersClassicRank", 3);
+            PlayerPrefs.SetInt("SixCornersClassicRecord", 399500);
+            ToTitle();
+            Host.Player.Click("UICamera/Title/Btn_Rank");
+            StandInEngine.Run(1.5f);
+            var rows = Find("UICamera/Rank/List/ClassicContent").GetComponentsInChildren<RankPlayer>();
+            Assert.Equal(50, rows.Length);
+            Assert.Equal(new[] { "1", "阿花001", "400000" }, new[] { rows[0].rank.text, rows[0].name.text, rows[0].score.text });
+            Assert.Equal(new[] { "3", "拼拼酱", "399500" }, new[] { rows[2].rank.text, rows[2].name.text, rows[2].score.text });
+            Assert.Equal("小鱼儿003", rows[3].name.text);
+            Assert.Equal("3", Text("UICamera/Rank/MyRank"));
+
+            Host.Player.Click("UICamera/Rank/Btn_showB");
+            StandInEngine.Run(1.5f);
+            Assert.False(Shown("UICamera/Rank/List/ClassicContent"));
+            rows = Find("UICamera/Rank/List/BattleContent").GetComponentsInChildren<RankPlayer>();
+            Assert.Equal(50, rows.Length);
+            Assert.Equal("2600", rows[0].score.text);
+            Assert.Equal("488", Text("UICamera/Rank/MyRank"));
+            Assert.Equal("1000", Text("UICamera/Rank/MyScore"));
+        }
+
+        [Fact]
+        public void SkinsAreBoughtWithEnoughCoinsOnlyAndSelected()
+        {
+            ToTitle();
+            Host.Player.Click("UICamera/Title/Btn_Skin");
+            StandInEngine.Run(1f);
+            Host.Player.Click("UICamera/Skin/1");
+            Assert.Equal("购买", Text("UICamera/Skin/Btn_Skin/Text"));
+            Assert.Equal("600", Text("UICamera/Skin/Btn_Skin/NeedGold"));
+            Host.Player.Click("UICamera/Skin/Btn_Skin");
+            Assert.True(Shown("UICamera/Shop"));
+            Assert.Equal(0, GameManager.SkinID);
+            Assert.Equal(1, GameManager.MySkinList);
+            Host.Player.Click("UICamera/Shop/Board/Btn_Close");
+
+            GameManager.CoinNum = 700;
+            Host.Player.Click("UICamera/Skin/Btn_Skin");
+            Assert.Equal(100, GameManager.CoinNum);
+            Assert.Equal(1, GameManager.SkinID);
+            Assert.Equal(3, GameManager.MySkinList);
+            Assert.Equal("已选择", Text("UICamera/Skin/Btn_Skin/Text"));
+
+            Host.Player.Click("UICamera/Skin/0");
+            Host.Player.Click("UICamera/Skin/Btn_Skin");
+            Assert.Equal(0, GameManager.SkinID);
+            Assert.Equal(100, GameManager.CoinNum);
+            Assert.Equal(1, PlayerPrefs.GetInt("SixCornersMySelectSkin"));
+        }
+
+        [Fact]
+        public void TheShopsPurchaseAnswersUnpaidAndItsFreeCoinsComeFiveTimesADay()
+        {
+            ToTitle();
+            Host.Player.Click("UICamera/Title/Btn_Shop");
+            StandInEngine.Run(2f);
+            Host.Player.Click("UICamera/Shop/Board/6");
+            Assert.True(Logged("IAP.Purchase"));
+            Assert.Equal(0, GameManager.CoinNum);
+
+            for (int i = 0; i < 6; i++) Host.Player.Click("UICamera/Shop/Board/Gift0");
+            Assert.Equal(250, GameManager.CoinNum);
+            Assert.Equal("明天继续领取金币！不见不散哦！", Tip);
+        }
+
+        [Fact]
+        public void TheFreeCoinsComeBackADayAfterTheFirstClaim()
+        {
+            PlayerPrefs.SetInt("SixCornersfreecointime", 5);
+            PlayerPrefs.SetString("SixCornersfreecoinstarttime", DateTime.Now.AddHours(-23).Ticks.ToString());
+            ToTitle();
+            Host.Player.Click("UICamera/Title/Btn_Shop");
+            Host.Player.Click("UICamera/Shop/Board/Gift0");
+            Assert.Equal(0, GameManager.CoinNum);
+            Host.Player.Click("UICamera/Shop/Board/Btn_Close");
+
+            PlayerPrefs.SetString("SixCornersfreecoinstarttime", DateTime.Now.AddHours(-24).AddSeconds(-1).Ticks.ToString());
+            Host.Player.Click("UICamera/Title/Btn_Shop");
+            Host.Player.Click("UICamera/Shop/Board/Gift0");
+            Assert.Equal(50, GameManager.CoinNum);
+            Assert.Equal(1, PlayerPrefs.GetInt("SixCornersfreecointime"));
+        }
+
+        [Fact]
+        public void ARedeemCodeGivesItsRewardOnceAndAWrongOneIsRefused()
+        {
+            ToTitle();
+            Host.Player.Click("UICamera/Title/Btn_Exchange");
+            Host.Player.Type("UICamera/Exchange/Input", "liubian0042");
+            Assert.Equal(500, GameManager.CoinNum);
+            Assert.Equal(3 + 8, GameManager.RubbishNum);
+            Assert.Equal("恭喜您获得了500金币,8垃圾桶！", Tip);
+            StandInEngine.Run(2.5f);
+            Host.Player.Type("UICamera/Exchange/Input", "liubian0042");
+            Assert.Equal(500, GameManager.CoinNum);
+            Assert.Equal("兑换码错误！", Tip);
+        }
+
+        [Fact]
+        public void TheProfileKeepsAnEditedNameAgeAndGenderButRefusesSensitiveWords()
+        {
+            ToTitle();
+            Host.Player.Click("UICamera/Title/Btn_Data");
+            StandInEngine.Run(1f);
+            Host.Player.Click("UICamera/DataScene/Board2/CommonMode/Btn_Edit");
+            Host.Player.Type("UICamera/DataScene/Board2/NameMask/EditorName", "官方小王");
+            Assert.Equal("您输入的内容含有敏感词汇", Tip);
+            Assert.Equal("拼拼酱", Find("UICamera/DataScene/Board2/NameMask/EditorName").GetComponent<UnityEngine.UI.InputField>().text);
+            Host.Player.Type("UICamera/DataScene/Board2/NameMask/EditorName", "小王");
+            Host.Player.Type("UICamera/DataScene/Board2/EditorAge", "20");
+            Host.Player.Click("UICamera/DataScene/Board2/Btn_Gender");
+            Host.Player.Click("UICamera/DataScene/Board2/EditorMode/Btn_Check");
+            Assert.Equal("小王", GameManager.MyName);
+            Assert.Equal(20, GameManager.MyAge);
+            Assert.Equal(1, GameManager.MyGender);
+            Assert.Equal("小王", Text("UICamera/DataScene/Board2/CommonMode/Name"));
+            Assert.Equal("23567 29579", PlayerPrefs.GetString("SixCornersMyName"));
+        }
+
+        [Fact]
+        public void TheSoundTogglesAndTheBackButtonsReturnToTheMenu()
+        {
+            Enter();
+            Host.Player.Click(Classic + "Btn_Sound");
+            Assert.Equal(0f, PlayerPrefs.GetFloat("SixCornersvolume", 1f));
+            Assert.Equal(7, Find(Classic + "Btn_Sound").GetComponent<tk2dSprite>().spriteId);
+            Host.Player.Click(Classic + "Btn_Sound");
+            Assert.Equal(1f, PlayerPrefs.GetFloat("SixCornersvolume", 0f));
+            Host.Player.Click(Classic + "Btn_Back");
+            StandInEngine.Run(1f);
+            Assert.Equal("MainScene", ActiveScene);
+
+            Restart();
+            FreshStatics();
+            ToTitle();
+            Host.Player.Click("UICamera/Title/Btn_BackGameMain");
+            StandInEngine.Run(0.5f);
+            Assert.Equal("MainScene", ActiveScene);
+        }
     }
 }
