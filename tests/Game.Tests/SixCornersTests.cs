@@ -390,5 +390,127 @@ namespace Game.Tests
             StandInEngine.Run(0.5f);
             Assert.Equal("MainScene", ActiveScene);
         }
+
+        static int[] Allowed()
+        {
+            Piece.CheckAllowStyle();
+            return Piece.AllowStyle.OrderBy(x => x).ToArray();
+        }
+
+        [Fact]
+        public void AStyleFitsOnlyWhereItsCellsAreEmptyAlongItsAxis()
+        {
+            Enter();
+            FillBoard();
+            Cell(3, 2).Clear();
+            Assert.Equal(new[] { 0 }, Allowed());
+            Cell(3, 3).Clear();
+            Assert.Equal(new[] { 0, 1 }, Allowed());
+            Cell(3, 3).Num = 1; Cell(4, 2).Clear();
+            Assert.Equal(new[] { 0, 2 }, Allowed());
+            Cell(4, 2).Num = 1; Cell(4, 1).Clear();
+            Assert.Equal(new[] { 0, 3 }, Allowed());
+            FillBoard();
+            Cell(6, 3).Clear(); Cell(5, 4).Clear();
+            Assert.Equal(new[] { 0, 3 }, Allowed());
+            Assert.True(Cell(6, 3).FitStyle(3, 1) && !Cell(6, 3).FitStyle(3, -1) && Cell(5, 4).FitStyle(3, -1));
+            Assert.False(Cell(6, 3).FitStyle(2));
+        }
+
+        [Fact]
+        public void ACellIsGoodWhereATileWouldMakeThreeAndBadWhereItWouldLeaveAPair()
+        {
+            Enter();
+            Cell(3, 3).Num = 2; Cell(3, 4).Num = 2; Cell(0, 0).Num = 2;
+            var good = new System.Collections.Generic.List<Map>();
+            var bad = new System.Collections.Generic.List<Map>();
+            foreach (var c in GameManager.MapArray.SelectMany(r => r)) c.CheckFitNum(2, 0, 0, good, bad);
+            Assert.Equal(8, good.Count);
+            Assert.Contains(Cell(2, 3), good);
+            Assert.All(good, c => Assert.Equal(3, c.FitLevel0));
+            Assert.Equal(new[] { Cell(0, 1), Cell(1, 0), Cell(1, 1) }, bad.OrderBy(c => c.Vertical).ThenBy(c => c.Horizontal));
+            good.Clear(); bad.Clear();
+            Cell(0, 1).CheckFitNum(2, 0, 1, good, bad, 1);
+            Assert.Equal(new[] { Cell(0, 1) }, good);
+            Assert.Equal(3, Cell(0, 1).FitLevel1);
+            good.Clear();
+            Cell(6, 0).CheckFitNum(2, 0, 0, good, bad);
+            Assert.Empty(good);
+        }
+
+        [Fact]
+        public void SevensMakeAStarWhoseFirstSevenIsExplainedAndThreeStarsClear()
+        {
+            PlayerPrefs.SetInt("SixCornersClassicMaxNum", 6);
+            Enter();
+            Cell(3, 3).Num = 5; Cell(3, 4).Num = 5;
+            Cell(4, 2).Num = 6; Cell(4, 3).Num = 6;
+            Cell(2, 1).Num = 7; Cell(2, 2).Num = 7;
+            Cell(3, 1).Num = 8; Cell(4, 1).Num = 8;
+            Piece.Appear(0, 5);
+            DragTo(Cell(3, 2));
+            StandInEngine.Run(2.5f);
+            Assert.All(GameManager.MapArray.SelectMany(r => r), c => Assert.Equal(0, c.Num));
+            Assert.Equal(5 * 2 * 1 + 6 * 2 * 2 + 7 * 2 * 3 + 8 * 2 * 4, GameManager.CurrentScore);
+            Assert.Equal(1, GameManager.CurrentStarNum);
+            Assert.Equal(8, GameManager.MaxNum);
+            Assert.True(Shown(Classic + "StarEx"));
+            Assert.Equal(2, PlayerPrefs.GetInt("SixCornersNewPlayer000"));
+        }
+
+        [Fact]
+        public void TheSavedClassicBoardComesBackForTheSameAccountOnly()
+        {
+            PlayerPrefs.SetString("SixCornersClassicAccountID", "000");
+            Enter();
+            Cell(2, 2).Num = 4;
+            Restart();
+            FreshStatics();
+            Enter();
+            Assert.Equal(4, Cell(2, 2).Num);
+            Assert.False(Cell(2, 2).GetComponent<Collider>().enabled);
+
+            PlayerPrefs.SetString("SixCornersLocalAccountID", "777");
+            PlayerPrefs.SetInt("SixCornersNewPlayer777", 1);
+            Restart();
+            FreshStatics();
+            Enter();
+            Assert.Equal(0, Cell(2, 2).Num);
+        }
+
+        [Fact]
+        public void TheAIDropsItsTileWhereItMerges()
+        {
+            PlayerPrefs.SetInt("SixCornersPKRank", 100);
+            ToTitleMatching();
+            StandInEngine.Run(13f);
+            var battle = BattleCtrl.Instance;
+            while (battle.bo_MyTurn) StandInEngine.Step();
+            int hp = battle.P1Hp;
+            foreach (var c in GameManager.MapArray.SelectMany(r => r)) c.Clear();
+            Cell(3, 3).Num = 2; Cell(3, 4).Num = 2; Cell(0, 0).Num = 1;
+            BattlePlayer.Instance.Battlerh.Appear(0, 2);
+            StandInEngine.Run(6f);
+            Assert.Equal(0, Cell(3, 3).Num + Cell(3, 4).Num);
+            Assert.Equal(1, GameManager.MapArray.SelectMany(r => r).Count(c => c.Num == 3));
+            Assert.Equal(hp - 2 * 2, battle.P1Hp);
+        }
+
+        [Fact]
+        public void RedeemCodesNeedTheirFormAndRange()
+        {
+            ToTitle();
+            Host.Player.Click("UICamera/Title/Btn_Exchange");
+            Host.Player.Type("UICamera/Exchange/Input", "liubian0000");
+            Host.Player.Type("UICamera/Exchange/Input", "liubian5001");
+            Assert.Equal(0, GameManager.CoinNum);
+            Host.Player.Type("UICamera/Exchange/Input", "liubianabcd");
+            Assert.Equal("兑换码错误！", Tip);
+            Host.Player.Type("UICamera/Exchange/Input", "Hexagon5000");
+            Assert.Equal(666, GameManager.CoinNum);
+            Host.Player.Type("UICamera/Exchange/Input", "185470");
+            Assert.True(Logged("校验错误"));
+            Assert.Equal(666, GameManager.CoinNum);
+        }
     }
 }
