@@ -30,6 +30,7 @@ namespace Game.Tests
             UIEvents.bo_move = false; UIEvents.bo_Set = true;
             BattleCtrl.bo_Start = false; BattleCtrl.TurnNum = 0;
             DailyGift.bo_get = DailyGift.bo_readtime = false;
+            GameManager.DailyGiftNum = 1; GameManager.DailyGiftTime = 0;
             GameEggsCtrl.SevenList.Clear();
         }
 
@@ -314,6 +315,20 @@ namespace Game.Tests
             for (int i = 0; i < 6; i++) Host.Player.Click("UICamera/Shop/Board/Gift0");
             Assert.Equal(250, GameManager.CoinNum);
             Assert.Equal("明天继续领取金币！不见不散哦！", Tip);
+        }
+
+        [Fact]
+        public void TheTitlesGiftGivesTheCoinsItAnnouncesOnlyWhenDue()
+        {
+            ToTitle();
+            Host.Player.Click("UICamera/Title/Gift");
+            Assert.Equal(0, GameManager.CoinNum);
+            Assert.Equal("正在为您准备金币，请稍后查收！", Tip);
+            DailyGift.bo_get = true;
+            Host.Player.Click("UICamera/Title/Gift");
+            Assert.Equal(10, GameManager.CoinNum);
+            Assert.Equal("恭喜您获得了10金币！", Tip);
+            Assert.Equal(2, GameManager.DailyGiftNum);
         }
 
         [Fact]

@@ -305,7 +305,13 @@ public class iTween : MonoBehaviour
         if (callback is Action<object> action) { action(param); return; }
         if (callback is Action plain) { plain(); return; }
         GameObject receiver = args[key + "target"] as GameObject ?? gameObject;
-        if (receiver != null) receiver.SendMessage(callback.ToString(), param, SendMessageOptions.DontRequireReceiver);
+        if (receiver == null) return;
+        // A float value reaches a method that takes an int as a whole number.
+        if (param is float f && receiver.GetComponents<MonoBehaviour>()
+                .Select(m => StandInEngine.FindMethod(m.GetType(), callback.ToString()))
+                .Any(m => m != null && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(int)))
+            param = Mathf.RoundToInt(f);
+        receiver.SendMessage(callback.ToString(), param, SendMessageOptions.DontRequireReceiver);
     }
 
     void Finish()
