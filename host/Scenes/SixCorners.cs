@@ -257,6 +257,8 @@ namespace Host.Scenes
             f.board = Scenes.Build.Object("Board", screen.transform);
             f.tm = Label("Text", screen.transform);
             f.cover = Scenes.Build.Object("Cover", screen.transform, typeof(MeshRenderer));
+            Data("Score", screen.transform, GameManager.DataID.CurrentScore);
+            Data("Record", screen.transform, GameManager.DataID.ClassicRecord);
             Item("ReStart", screen.transform, f, "ReStart");
             Item("Btn_Again", screen.transform, f, "Btn_Again");
             Item("Btn_Back", screen.transform, f, "Btn_Back");

@@ -143,6 +143,8 @@ namespace Game.Tests
             Assert.True(Shown("UICamera/Finish/Share"));
             Assert.Equal("游 戏 结 束", Find("UICamera/Finish/Text").GetComponent<TextMesh>().text);
             Assert.Equal(120, GameManager.ClassicRecord);
+            Assert.Equal("120", Text("UICamera/Finish/Score"));
+            Assert.Equal("120", Text("UICamera/Finish/Record"));
             Assert.True(ShareCtrl.bo_NewRecord);
             Assert.Equal(0, PlayerPrefs.GetInt("SixCornersClassicScore", -1));
 
