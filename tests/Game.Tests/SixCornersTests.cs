@@ -406,6 +406,13 @@ namespace Game.Tests
             Host.Player.Click("UICamera/Title/Btn_BackGameMain");
             StandInEngine.Run(0.5f);
             Assert.Equal("MainScene", ActiveScene);
+
+            Restart();
+            FreshStatics();
+            Enter();
+            Host.Player.Key(KeyCode.Escape);
+            StandInEngine.Run(0.5f);
+            Assert.Equal("MainScene", ActiveScene);
         }
 
         static int[] Allowed()

@@ -129,7 +129,8 @@ public class iTween : MonoBehaviour
     // ---- running ----
     void Update()
     {
-        if (done) return;
+        // A copy made by Instantiate carries no tween of its own.
+        if (done || args == null) return;
         if (delay > 0f) { delay -= Time.deltaTime; if (delay > 0f) return; }
         if (!started) Begin();
         elapsed += Time.deltaTime;
