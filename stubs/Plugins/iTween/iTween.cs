@@ -67,7 +67,7 @@ public class iTween : MonoBehaviour
     public static void PunchScale(GameObject target, Hashtable args) { Launch(target, args, Kind.PunchScale); }
 
     /// <summary>The tweens running or waiting on the object.</summary>
-    public static int Count(GameObject target) { return target.GetComponents<iTween>().Count(t => !t.done); }
+    public static int Count(GameObject target) { return target.GetComponents<iTween>().Count(t => !t.done && t.args != null); }
     public static void Stop(GameObject target) { Stop(target, false); }
     public static void Stop(GameObject target, bool includeChildren)
     {
