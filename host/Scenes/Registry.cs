@@ -11,6 +11,8 @@ namespace Host.Scenes
             SceneManager.RegisterBuilder("MainScene", MainMenu.Build);
             SceneManager.RegisterBuilder("LoadingScreen", Loading.Build);
             SceneManager.RegisterBuilder("BecueTogetherGameScene", BecueTogetherScene.Build);
+            SceneManager.RegisterBuilder("SixCornersGameScene", SixCorners.Build);
+            SixCornersPrefabs.Register();
         }
     }
 }

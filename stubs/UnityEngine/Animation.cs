@@ -19,6 +19,7 @@ namespace UnityEngine
         public string clipPlaying { get; private set; }
         public bool isPlaying { get { return clipPlaying != null; } }
         public bool playAutomatically = true;
+        public WrapMode wrapMode { get; set; }
         public bool Play() { clipPlaying = "default"; return true; }
         public bool Play(string animation) { clipPlaying = animation; return true; }
         public bool IsPlaying(string name) { return clipPlaying == name; }
