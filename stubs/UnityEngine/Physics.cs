@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: 3D physics bodies that move by velocity and gravity each fixed step,
-// and the colliders the games use (sphere, and a mesh taken as its bounds box), which raise
-// OnCollisionEnter on both objects when they begin to overlap.
+// and the colliders (Collider; sphere, and a mesh taken as its bounds box), which raise
+// OnCollisionEnter on both objects when a sphere with a body begins to overlap another.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -41,10 +41,17 @@ namespace UnityEngine
     {
         [SerializeField] bool m_Enabled = true;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public bool isTrigger { get; set; }
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        /// <summary>The world box the collider covers.</summary>
+        internal virtual Bounds WorldBounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
         /// <summary>The point of the collider nearest to a world point (the point itself when inside).</summary>
-        public virtual Vector3 ClosestPoint(Vector3 position) { return transform.position; }
+        public virtual Vector3 ClosestPoint(Vector3 position)
+        {
+            Vector3 min = WorldBounds.min, max = WorldBounds.max;
+            return new Vector3(Mathf.Clamp(position.x, min.x, max.x), Mathf.Clamp(position.y, min.y, max.y), Mathf.Clamp(position.z, min.z, max.z));
+        }
     }
 
     public class SphereCollider : Collider
@@ -106,13 +113,14 @@ namespace UnityEngine
             foreach (var body in live.SelectMany(g => g.GetComponents<Rigidbody>()))
                 body.Move(dt);
 
-            var colliders = live.SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled).ToList();
+            var colliders = live.SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled && !c.isTrigger)
+                .Select(c => (collider: c, body: c.attachedRigidbody)).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    var (a, ra) = colliders[i];
+                    var (b, rb) = colliders[j];
                     if ((ra == null && rb == null) || ra == rb || !Overlap(a, b)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;

@@ -10,6 +10,7 @@ namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
+    [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; }
@@ -19,8 +20,6 @@ namespace UnityEngine
         public float planeDistance { get; set; } = 100f;
         public float scaleFactor { get; set; } = 1f;
     }
-
-    public interface ICanvasRaycastFilter { bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera); }
 
     public sealed class CanvasGroup : Behaviour
     {
