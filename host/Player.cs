@@ -141,6 +141,8 @@ namespace Host
             sb.Append(new string(' ', depth * 2)).Append(t.name);
             var text = t.GetComponent<Text>();
             if (text != null && text.enabled) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+            var mesh = t.GetComponent<TextMesh>();
+            if (mesh != null) sb.Append(" \"").Append(mesh.text.Replace("\n", "\\n")).Append('"');
             var toggle = t.GetComponent<Toggle>();
             if (toggle != null) sb.Append(toggle.isOn ? " [x]" : " [ ]");
             var image = t.GetComponent<Image>();
