@@ -509,6 +509,7 @@ namespace Game.Tests
             ToTitleMatching();
             StandInEngine.Run(13f);
             var battle = BattleCtrl.Instance;
+            while (!battle.bo_MyTurn) StandInEngine.Step();
             while (battle.bo_MyTurn) StandInEngine.Step();
             int hp = battle.P1Hp;
             foreach (var c in GameManager.MapArray.SelectMany(r => r)) c.Clear();
