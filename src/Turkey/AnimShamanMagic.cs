@@ -17,7 +17,7 @@ namespace Turkey
             AnimTimingManager.SingleInstance.AddBoosterAnimation(AnimTypeEnum.ShamanDestroy);
             SingletonManager.Instance.SoundTrigger.PlayShamanPower();
             // The timer is paused only in the time-based game mode.
-            if (GameData.SingleInstance.GameMode == GameModeType.TimeBased)
+            if (GameData.SingleInstance.GameMode == GameModeEnum.Timed)
             {
 	            SingletonManager.Instance.GameEngineTimeBased.PauseTimer();
             }

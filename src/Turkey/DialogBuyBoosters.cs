@@ -8,6 +8,7 @@
  */
 using System;
 using UnityEngine;
+using BubbleGo;
 using UnityEngine.UI;
 
 namespace Turkey

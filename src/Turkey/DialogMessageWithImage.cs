@@ -8,6 +8,7 @@
  */
 using System;
 using UnityEngine;
+using BubbleGo;
 using UnityEngine.UI;
 
 namespace Turkey
@@ -84,7 +85,7 @@ namespace Turkey
             }
 
             // Stop game timer
-            if (GameData.SingleInstance.GameMode == GameMode.TIMED)
+            if (GameData.SingleInstance.GameMode == GameModeEnum.Timed)
             {
                 SingletonManager.Instance.GameEngineTimeBased.PauseTimer();
             }
@@ -102,7 +103,7 @@ namespace Turkey
             this.SetOnHideCompleteAction(delegate ()
             {
                 // Resume game timer
-                if (GameData.SingleInstance.GameMode == GameMode.TIMED && !GameData.SingleInstance.TutorialMode)
+                if (GameData.SingleInstance.GameMode == GameModeEnum.Timed && !GameData.SingleInstance.TutorialMode)
                 {
                     // The timer is not resumed in tutorial mode, even though init pauses it in any
                     // timed game.

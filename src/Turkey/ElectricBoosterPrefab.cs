@@ -2,7 +2,6 @@
  * Shows or hides a lightning ground effect object: hidden on Start, shown by ActivateElectricity.
  */
 using UnityEngine;
-using Klak.Motion;
 using UnityEngine.Events;
 
 namespace Turkey

@@ -72,7 +72,7 @@ namespace Turkey
         public void AddToPlayerBalance()
         {
             // Grants exactly one unit of the chosen booster through the booster manager.
-            BoosterManager.SingleInstance.BuyBooster(currentPresentObject.BoosterType.Value, 1);
+            BoosterManager.SingleInstance.BuyBooster(currentPresentObject.BoosterType.Value, 1, 0);
             switch (currentPresentObject.BoosterType.Value)
             {
                 case BoosterName.BlowingBrick:

@@ -168,7 +168,7 @@ namespace Turkey
             // resume only after the time is added.
             SingletonManager.Instance.GameEngineTimeBased.ClearMidBoardCounter();
             SingletonManager.Instance.GameEngineTimeBased.AddTime(15f);
-            GUIManager.SingleInstance.PopExtraTimeIconAfterVideo(PopMessageTypeEnum.SuccessGainedXSeconds);
+            GUIManager.SingleInstance.PopExtraTimeIconAfterVideo(1);
 
             GameData.SingleInstance.GameCanRun = true;
             FingerManager.SingleInstance.AllowTap = true;

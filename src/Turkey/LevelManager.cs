@@ -270,7 +270,7 @@ namespace Turkey
                     }
                     GUIManager.SingleInstance.WriteHighScoreToGamePlayGUI(GameData.SingleInstance.CurrentUserPref.UserHighScore);
                 }
-                else if (GameData.SingleInstance.GameMode == GameModeEnum.Time)
+                else if (GameData.SingleInstance.GameMode == GameModeEnum.Timed)
                 {
                     GUIManager.SingleInstance.WriteTimeRemaningToGUI(Constants.GamePlayTimeForTimeMode);
 

@@ -72,7 +72,7 @@ namespace Turkey
             {
                 is1024Stair = false;
             }
-            Sprite eyeSprite = SingletonManager.Instance.SkinManager.GetCurrentSkin().GetEyeSprite(is1024Stair, colorId, 0, BrickTypeEnum.Empty);
+            Sprite eyeSprite = SingletonManager.Instance.SkinManager.GetCurrentSkin().GetEyeSprite(is1024Stair, colorId, 0, BrickTypeEnum.Empty, 0);
 
             if (is1024Stair)
             {

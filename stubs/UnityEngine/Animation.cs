@@ -41,7 +41,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { parameters[name] = value; }
     }
 
-    public class ParticleSystem : Component
+    public partial class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
         public Color startColor { get; set; } = Color.white;

@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Turkey
+{
+    /// <summary>
+    /// The board engine: makes the bricks of a row on GameData.boardMatrix (int[10,8] of brick ids;
+    /// id % 4 is the width, 0 meaning 4) and in the scene, one object per brick named by its id.
+    /// </summary>
+    public class gameEngine
+    {
+        /// <summary>The skin's brick prefabs by colour id, then by width - 1.</summary>
+        public List<List<Transform>> brickList
+        {
+            get { return SingletonManager.Instance.SkinManager.GetCurrentSkin().GetColoredBrickList(); }
+        }
+
+        /// <summary>
+        /// Fills board row rowNo from a level's row: each value is the width of a brick starting at
+        /// that column (the cells it covers are skipped), 0 an empty cell.
+        /// </summary>
+        public void CreateRow(string[] indexValues, int rowNo)
+        {
+            for (int j = 0; j < indexValues.Length && j < Constants.boardWidth; j++)
+            {
+                int width = int.Parse(indexValues[j].Trim());
+                if (width <= 0) continue;
+                List<Brick> set = GameData.SingleInstance.CurrentLevelBrickSet;
+                Brick brick = set[Random.Range(0, set.Count)];
+                CreateBrick(rowNo, j, width, brick.BrickType, brick.ColorId);
+                j += width - 1;
+            }
+        }
+
+        /// <summary>Places a new brick on the board and in the scene; returns its id.</summary>
+        public int CreateBrick(int row, int col, int width, BrickTypeEnum type, int colorId)
+        {
+            int id = GameData.SingleInstance.brickIdCounter + 1;
+            while (id % 4 != width % 4) id++;
+            GameData.SingleInstance.brickIdCounter = id;
+            for (int k = col; k < col + width; k++) GameData.SingleInstance.boardMatrix[row, k] = id;
+            GameData.SingleInstance.CurrentLevelBrickFeatureList[id.ToString()] = new BrickFeature(Constants.colorList[colorId], type, colorId);
+            SpawnBrick(id, row, col);
+            return id;
+        }
+
+        /// <summary>Makes the scene object of a brick that the board holds.</summary>
+        public GameObject SpawnBrick(int id, int row, int col)
+        {
+            int width = id % 4 == 0 ? 4 : id % 4;
+            BrickFeature feature = GameData.SingleInstance.CurrentLevelBrickFeatureList[id.ToString()];
+            Skin skin = SingletonManager.Instance.SkinManager.GetCurrentSkin();
+            Transform prefab = feature.BrickType == BrickTypeEnum.Blowing ? skin.GetBlowingBrick(width)
+                : feature.BrickType == BrickTypeEnum.Present ? skin.GetPresentBrick(width)
+                : skin.GetColoredBrick(feature.BrickColorId, width);
+            Transform brick = Object.Instantiate(prefab, new Vector3(col + width / 2f, row + 0.5f, 0), Quaternion.identity);
+            brick.name = id.ToString();
+            brick.gameObject.tag = "Brick";
+            brick.localScale = new Vector3(width, 1, 1);
+            return brick.gameObject;
+        }
+
+        /// <summary>Removes a blowing brick from the board and the scene.</summary>
+        public void RemoveOneBlowingBrick(int id)
+        {
+            for (int i = 0; i < GameData.SingleInstance.boardMatrix.GetLength(0); i++)
+                for (int j = 0; j < GameData.SingleInstance.boardMatrix.GetLength(1); j++)
+                    if (GameData.SingleInstance.boardMatrix[i, j] == id) GameData.SingleInstance.boardMatrix[i, j] = 0;
+            GameData.SingleInstance.CurrentLevelBrickFeatureList.Remove(id.ToString());
+            GameObject go = GameObject.Find(id.ToString());
+            if (go != null) Object.Destroy(go);
+        }
+    }
+}
