@@ -15,7 +15,7 @@ namespace Turkey
         public Sprite spriteBoosterFull, spriteBoosterPlus, spriteBoosterLocked;
         public GameObject imgBgFon, CanvasGameOver, pnlMaskSelectionModal, pnlPresentBlockContainer, pnlPresentPopupContainer;
         public GameObject pnlLevelStart, pnlGameMessage, pnlRevivalOffer, pnlExtraTimeProposal, pnlTutorialLastMessage;
-        public Text txtLevelStartInfo, txtLevelStartInfoBottom, txtGameMessage, txtGameOverScore, txtGameOverHighScore, txtGameOverMessage;
+        public Text txtCurrentScore, txtLevelStartInfo, txtLevelStartInfoBottom, txtGameMessage, txtGameOverScore, txtGameOverHighScore, txtGameOverMessage;
 
         static void Show(GameObject panel, bool show)
         {
@@ -85,6 +85,19 @@ namespace Turkey
         {
             ShowGameOverModal(score, highScore, message + "\n" + bottom);
         }
+
+        // The receivers that the other scripts reach by message name on this object.
+        void WriteCurrentScoreToGUI(int score) { txtCurrentScore.text = score.ToString(); }
+
+        void PopLevelUpString(int level) { SingletonManager.Instance.GuiEventListener.TxtLevelUp.GetComponent<Text>().text = "LEVEL " + level; }
+
+        void PopGemBonusAnimation(int gems) { GUIManager.SingleInstance.PopGemHolderAnimation(gems); }
+
+        void SetBlowingBoosterCount(int count) { SingletonManager.Instance.Main.txtBlowingBoosterCount.GetComponent<Text>().text = count.ToString(); }
+
+        void SetCleanColorBoosterCount(int count) { SingletonManager.Instance.Main.txtCleanColorsBoosterCount.GetComponent<Text>().text = count.ToString(); }
+
+        void SetSmashBlocksBoosterCount(int count) { SingletonManager.Instance.Main.txtSmashBlocksBoosterCount.GetComponent<Text>().text = count.ToString(); }
 
         /// <summary>Offers a free booster after an ad while the board is in danger.</summary>
         void ShowFreeRevive()

@@ -400,7 +400,7 @@ namespace Turkey{
 			else{
 				// This key has no underscore before the number, unlike the same band in
 				// ShowGameOverFull.
-				txtGameOverInitial = MonoSingleton<LocalizationService>.Instance.GetTextByKey("GameOverFallBack"+UnityEngine.Random.Range(0,4));
+				txtGameOverInitial = MonoSingleton<LocalizationService>.Instance.GetTextByKey("GameOverFallBack_"+UnityEngine.Random.Range(0,4));
 			}
 
             SingletonManager.Instance.CanvasManager.ShowGameOverModal(score,highScore, txtGameOverInitial);

@@ -203,7 +203,7 @@ namespace Turkey
             //Brick probability table building
             if (levelItem.BrickList.Count > 0)
             {
-                // The last valid index of the colour table, used as the upper bound for the random
+                // The last valid index of the colour table, the inclusive upper bound of the random
                 // colour draw below.
                 int maxColorIndex = GameData.SingleInstance.CurrentLevelColorProbabilityTable.Count - 1;
                 GameData.SingleInstance.CurrentLevelBrickSet = new List<Brick>();
@@ -217,7 +217,7 @@ namespace Turkey
                     {
                         if (brick.BrickType != default(BrickTypeEnum))
                         {
-                            int randomIndex = Random.Range(0, maxColorIndex);
+                            int randomIndex = Random.Range(0, maxColorIndex + 1);
                             int colorIdToCelivev = GameData.SingleInstance.CurrentLevelColorProbabilityTable[randomIndex];
                             brick.ColorId = colorIdToCelivev;
                         }

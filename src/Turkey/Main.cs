@@ -2,17 +2,28 @@
  * The play core's scene objects: Main holds the scene references the other scripts read and the
  * board engine; GameEngineTimeBased keeps the timed mode's clock.
  */
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Turkey
 {
-    /// <summary>The level scene's root script: scene references and the board engine.</summary>
+    /// <summary>
+    /// The level scene's root script: it starts the game (a saved one or the level to load), plays
+    /// the queued animations and boosters, and after each move lets bricks fall, clears full rows
+    /// with score, raises a new row, checks the level-up and the end of room, and saves the game.
+    /// </summary>
     public class Main : MonoBehaviour
     {
         /// <summary>True while no drag, fall or animation is running on the board.</summary>
         public bool GameIdle = true;
         public gameEngine gameEngine = new gameEngine();
+        public Transform Board;
+        /// <summary>Points for each cell of a cleared row, times the rows cleared so far in the move.</summary>
+        public int ScorePerCell = 10;
+        public int ReviveGemCost = 30;
+        public float StepSeconds = 0.1f;
+        bool animating;
 
         public GameObject CanvasTutorial, CanvasTutorialSecondStep, pnlTutorial1, pnlTutorial2, pnlTutorialExplanation, pnlTutorialAction;
         public GameObject pnlTutorial1TopCurtain, pnlTutorial1BottomCurtain, pnlTutorial1ImgLogo, pnlTutorial1TxtTutorialTop;
@@ -25,6 +36,195 @@ namespace Turkey
         public Transform Effect_ElectricGroundBlowing, Effect_Thunder;
         public List<Transform> DangerZoneBrickEffect;
         public List<Sprite> InGameBackgroundList;
+
+        void Start()
+        {
+            LevelManager levels = LevelManager.SingleInstance;
+            GameInProgress saved = GameData.SingleInstance.SavedGameInProgress ?? IOManager.SingleInstance.LoadGameInProgress();
+            IOManager.SingleInstance.ResetGameInProgress();
+            levels.ResetScene();
+            levels.LoadScene();
+            LevelItem level = levels.GetLevelItemToLoad();
+            if (saved != null)
+            {
+                GameData.SingleInstance.SavedGameInProgress = saved;
+                levels.LoadSavedGame();
+                GameData.SingleInstance.SavedGameInProgress = null;
+                level = GameData.SingleInstance.LevelItems.LevelListItem.Find(l => l.LevelNo == GameData.SingleInstance.CurrentLevel) ?? level;
+                levels.LoadLevelData(new LevelItem { LevelNo = level.LevelNo, TargetLevelUpScore = level.TargetLevelUpScore, BrickList = level.BrickList, ColorList = level.ColorList, TargetList = level.TargetList, BrickSetup = new List<BrickLine>() });
+                int[,] board = GameData.SingleInstance.boardMatrix;
+                for (int i = 0; i < board.GetLength(0); i++)
+                    for (int j = 0; j < board.GetLength(1); j++)
+                        if (board[i, j] != 0 && (j == 0 || board[i, j - 1] != board[i, j])) gameEngine.SpawnBrick(board[i, j], i, j);
+            }
+            else
+            {
+                levels.LoadLevelData(level);
+            }
+            GUIManager.SingleInstance.WriteCurrentLevelOnUI();
+            GUIManager.SingleInstance.writeCurrentScoreToGUI();
+            UpdateDominantColor();
+            GUIManager.SingleInstance.ShowLevelStartModal();
+        }
+
+        void Update()
+        {
+            if (!GameData.SingleInstance.GameCanRun) return;
+            AnimManager.SingleInstance.ProcessAnimList();
+            bool inProgress = AnimTimingManager.SingleInstance.AnimationInProgress();
+            // When a booster's animation ends, the board settles as after a move, without a new row.
+            if (animating && !inProgress && GameIdle) StartCoroutine(Settle(false));
+            animating = inProgress;
+            if (GameData.SingleInstance.GameMode == GameModeEnum.Timed && GameIdle && SingletonManager.Instance.GameEngineTimeBased.RemainingTime <= 0)
+            {
+                GameIdle = false;
+                if (!GameData.SingleInstance.CurrentGameExtraTimeGiven) GUIManager.SingleInstance.ShowExtraTimeProposal();
+                else GUIManager.SingleInstance.ShowGameOverFull();
+            }
+        }
+
+        /// <summary>Sent by TBDragToMoveCustom after a brick has been moved on the board.</summary>
+        void OnBrickMoved()
+        {
+            StartCoroutine(Settle(true));
+        }
+
+        IEnumerator Settle(bool afterMove)
+        {
+            GameIdle = false;
+            yield return FallAndClear();
+            GameLogic.SingleInstance.CheckNthRow(0);
+            if (afterMove && GameLogic.SingleInstance.AllowCreateRow)
+            {
+                GameLogic.SingleInstance.AllowCreateRow = false;
+                RaiseRows();
+                yield return new WaitForSeconds(StepSeconds);
+                yield return FallAndClear();
+            }
+            UpdateDominantColor();
+            if (GameLogic.SingleInstance.CheckLevelOver() != null)
+            {
+                EndOfRoom();
+                yield break;
+            }
+            LevelManager.SingleInstance.CheckLevelUp();
+            GameLogic.SingleInstance.ManageDangerZone();
+            IOManager.SingleInstance.SaveGameProgress();
+            GameIdle = true;
+        }
+
+        /// <summary>Lets bricks fall while they can and clears full rows, until the board rests.</summary>
+        IEnumerator FallAndClear()
+        {
+            while (true)
+            {
+                while (FallOnce()) yield return new WaitForSeconds(StepSeconds);
+                if (!ClearFullRows()) yield break;
+                yield return new WaitForSeconds(StepSeconds);
+            }
+        }
+
+        bool FallOnce()
+        {
+            int[,] board = GameData.SingleInstance.boardMatrix;
+            bool moved = false;
+            for (int i = 1; i < board.GetLength(0); i++)
+                var ids = new HashSet<int>();
+                for (int j = 0; j < board.GetLength(1); j++) { ids.Add(board[i, j]); board[i, j] = 0; }
+                foreach (int id in ids)
+                {
+                    GameData.SingleInstance.CurrentLevelBrickFeatureList.Remove(id.ToString());
+                    GameObject brick = GameObject.Find(id.ToString());
+                    if (brick != null) DestroyImmediate(brick);
+                }
+                GameData.SingleInstance.CurrentBonusMultiplier++;
+                GameData.SingleInstance.CurrentScore += ScorePerCell * board.GetLength(1) * GameData.SingleInstance.ScoreConstantOneUnit * GameData.SingleInstance.CurrentBonusMultiplier;
+                GUIManager.SingleInstance.writeCurrentScoreToGUI();
+                SingletonManager.Instance.SoundTrigger.PlayRowDestroy();
+                cleared = true;
+            }
+            return cleared;
+        }
+
+        /// <summary>Moves every brick up a row and brings in a new row at the bottom.</summary>
+        void RaiseRows()
+        {
+            int[,] board = GameData.SingleInstance.boardMatrix;
+            for (int i = board.GetLength(0) - 1; i > 0; i--)
+                for (int j = 0; j < board.GetLength(1); j++) board[i, j] = board[i - 1, j];
+            for (int j = 0; j < board.GetLength(1); j++) board[0, j] = 0;
+            foreach (GameObject brick in GameObject.FindGameObjectsWithTag("Brick")) brick.transform.localPosition += Vector3.up;
+            gameEngine.CreateRandomRow();
+        }
+
+        /// <summary>The colour with the most normal brick cells is the one the clean-colour booster takes.</summary>
+        void UpdateDominantColor()
+        {
+            int[] cells = new int[Constants.colorList.Count];
+            foreach (int id in GameData.SingleInstance.boardMatrix)
+            {
+                BrickFeature feature;
+                if (id != 0 && GameData.SingleInstance.CurrentLevelBrickFeatureList.TryGetValue(id.ToString(), out feature) && feature.BrickType == BrickTypeEnum.Normal) cells[feature.BrickColorId]++;
+            }
+            int max = 0;
+            for (int c = 1; c < cells.Length; c++) if (cells[c] > cells[max]) max = c;
+            GameData.SingleInstance.CurrentDominantBrickColor = Constants.colorList[max];
+            GUIManager.SingleInstance.ChangeBoosterBackgroundDominantColor(max);
+        }
+
+        /// <summary>No room left: a revive is offered while the game allows one, else the game is over.</summary>
+        void EndOfRoom()
+        {
+            if (GameLogic.SingleInstance.CanReviveInThisGame())
+            {
+                GUIManager.SingleInstance.FindAndAnimateCrashedBlocksForRevival();
+            }
+            else GameOver();
+        }
+
+        void GameOver()
+        {
+            IOManager.SingleInstance.ResetGameInProgress();
+            UserPref pref = GameData.SingleInstance.CurrentUserPref;
+            if (GameData.SingleInstance.CurrentScore > pref.UserHighScore) pref.UserHighScore = GameData.SingleInstance.CurrentScore;
+            IOManager.SingleInstance.SaveUserPref(pref);
+            GUIManager.SingleInstance.FindAndAnimateCrashedBlocksOnGameOver();
+        }
+
+        public void ReviveWithGems()
+        {
+            if (GameData.SingleInstance.CurrentUserPref.Gems < ReviveGemCost)
+            {
+                SingletonManager.Instance.CanvasManager.ShowBuyGemModal();
+                return;
+            }
+            FinancialHelper.SingleInstance.UsePlayerGems(ReviveGemCost, GemSinkSources.Booster);
+            Revive();
+        }
+
+        public void ReviveWithAd()
+        {
+            TJAds.Param param = new TJAds.Param();
+            param.cbi.Add(TJ.DevKit.EventType.发放奖励, Revive);
+            TJAds.ShowReward(param);
+        }
+
+        /// <summary>The game goes on from the cleared board.</summary>
+        void Revive()
+        {
+            GameData.SingleInstance.RevivalsUsedInThisGame++;
+            GameLogic.SingleInstance.levelOver = null;
+            GameLogic.SingleInstance.isRevival = true;
+            GUIManager.SingleInstance.HideRevivalPopupAndContinueGameFlow();
+            GUIManager.SingleInstance.WriteBoostersGemsToGUI();
+            GameIdle = true;
+        }
+
+        public void DeclineRevive()
+        {
+            GUIManager.SingleInstance.CancelRevivalOption();
+            GameOver();
+        }
     }
 
     /// <summary>The timed mode's clock: it runs down from the mode's play time unless paused.</summary>

@@ -10,7 +10,7 @@ namespace Turkey
     public class TBDragToMoveCustom : MonoBehaviour
     {
         /// <summary>Screen pixels per board cell.</summary>
-        public static float PixelsPerCell = 90f;
+        public static float PixelsPerCell = 80f;
 
         Vector3 startPosition;
         int[] moveSpace;

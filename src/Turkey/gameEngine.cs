@@ -17,7 +17,8 @@ namespace Turkey
 
         /// <summary>
         /// Fills board row rowNo from a level's row: each value is the width of a brick starting at
-        /// that column (the cells it covers are skipped), 0 an empty cell.
+        /// that column (the cells it covers are skipped), 0 an empty cell. The brick's kind and colour
+        /// come from the level's brick set.
         /// </summary>
         public void CreateRow(string[] indexValues, int rowNo)
         {
@@ -25,11 +26,37 @@ namespace Turkey
             {
                 int width = int.Parse(indexValues[j].Trim());
                 if (width <= 0) continue;
-                List<Brick> set = GameData.SingleInstance.CurrentLevelBrickSet;
-                Brick brick = set[Random.Range(0, set.Count)];
+                Brick brick = PickBrick(width);
                 CreateBrick(rowNo, j, width, brick.BrickType, brick.ColorId);
                 j += width - 1;
             }
+        }
+
+        /// <summary>
+        /// Makes a new random row at row 0 from the level's brick set, left to right, with at least
+        /// one empty cell so that the row is not full when it comes in.
+        /// </summary>
+        public void CreateRandomRow()
+        {
+            int j = 0;
+            bool gap = false;
+            while (j < Constants.boardWidth)
+            {
+                int room = Constants.boardWidth - j;
+                if (Random.Range(0, 3) == 0 || (!gap && room == 1)) { gap = true; j++; continue; }
+                int width = Random.Range(1, Mathf.Min(4, gap ? room : room - 1) + 1);
+                Brick brick = PickBrick(width);
+                CreateBrick(0, j, width, brick.BrickType, brick.ColorId);
+                j += width;
+            }
+        }
+
+        /// <summary>A brick of the level's weighted brick set with the width, or any one.</summary>
+        Brick PickBrick(int width)
+        {
+            List<Brick> set = GameData.SingleInstance.CurrentLevelBrickSet.FindAll(b => b.BrickLength == width);
+            if (set.Count == 0) set = GameData.SingleInstance.CurrentLevelBrickSet;
+            return set[Random.Range(0, set.Count)];
         }
 
         /// <summary>Places a new brick on the board and in the scene; returns its id.</summary>
@@ -53,10 +80,10 @@ namespace Turkey
             Transform prefab = feature.BrickType == BrickTypeEnum.Blowing ? skin.GetBlowingBrick(width)
                 : feature.BrickType == BrickTypeEnum.Present ? skin.GetPresentBrick(width)
                 : skin.GetColoredBrick(feature.BrickColorId, width);
-            Transform brick = Object.Instantiate(prefab, new Vector3(col + width / 2f, row + 0.5f, 0), Quaternion.identity);
+            Transform brick = Object.Instantiate(prefab, SingletonManager.Instance.Main.Board);
+            brick.localPosition = new Vector3(col, row, 0);
             brick.name = id.ToString();
             brick.gameObject.tag = "Brick";
-            brick.localScale = new Vector3(width, 1, 1);
             return brick.gameObject;
         }
 

@@ -1,9 +1,10 @@
 // Stand-in for the FingerGestures library: only the bases that the game's own gestures and
-// recognizers build on. A recognizer follows the engine's mouse (one finger): press starts its
-// gesture on the object under the pointer, moving keeps it in progress, release ends it; each
-// change of state goes to OnStateChanged, and RaiseEvent sends "On" + the gesture's name (DragGesture
-// -> OnDrag) to the selected object.
+// recognizers build on. A recognizer takes the engine's pointer events that reach it (from the
+// objects under it, one finger): pointer down starts its gesture on the pressed object, a drag keeps
+// it in progress, pointer up ends it; each change of state goes to OnStateChanged, and RaiseEvent
+// sends "On" + the gesture's name (DragGesture -> OnDrag) to the selected object.
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 public enum GestureRecognitionState { Ready, Started, InProgress, Failed, Ended }
 
@@ -26,7 +27,7 @@ public class TapGesture : Gesture
 {
 }
 
-public abstract class GestureRecognizerTS<T> : MonoBehaviour where T : Gesture, new()
+public abstract class GestureRecognizerTS<T> : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUpHandler where T : Gesture, new()
 {
     readonly T gesture = new T();
 
@@ -52,26 +53,24 @@ public abstract class GestureRecognizerTS<T> : MonoBehaviour where T : Gesture, 
         OnStateChanged(gesture);
     }
 
-    protected virtual void Update()
+    public void OnPointerDown(PointerEventData data)
     {
-        Vector2 pos = Input.mousePosition;
-        if (Input.GetMouseButtonDown(0))
-        {
-            Reset(gesture);
-            gesture.State = GestureRecognitionState.Ready;
-            gesture.StartPosition = gesture.Position = pos;
-            var cam = Camera.main;
-            RaycastHit hit;
-            var ray = cam != null ? cam.ScreenPointToRay(pos) : default(Ray);
-            if (cam != null && Physics.Raycast(ray.origin, ray.direction, out hit, float.MaxValue))
-                gesture.Selection = hit.collider.gameObject;
-            SetState(GestureRecognitionState.Started);
-        }
-        else if (gesture.State == GestureRecognitionState.Started || gesture.State == GestureRecognitionState.InProgress)
-        {
-            gesture.Position = pos;
-            if (Input.GetMouseButton(0)) SetState(GestureRecognitionState.InProgress);
-            else SetState(GestureRecognitionState.Ended);
-        }
+        Reset(gesture);
+        gesture.State = GestureRecognitionState.Ready;
+        gesture.StartPosition = gesture.Position = data.position;
+        gesture.Selection = data.pointerPress;
+        SetState(GestureRecognitionState.Started);
+    }
+
+    public void OnDrag(PointerEventData data)
+    {
+        gesture.Position = data.position;
+        SetState(GestureRecognitionState.InProgress);
+    }
+
+    public void OnPointerUp(PointerEventData data)
+    {
+        gesture.Position = data.position;
+        SetState(GestureRecognitionState.Ended);
     }
 }
