@@ -129,6 +129,32 @@ namespace Turkey
             int[,] board = GameData.SingleInstance.boardMatrix;
             bool moved = false;
             for (int i = 1; i < board.GetLength(0); i++)
+                for (int j = 0; j < board.GetLength(1); j++)
+                {
+                    int id = board[i, j];
+                    if (id == 0 || (j > 0 && board[i, j - 1] == id)) continue;
+                    int width = id % 4 == 0 ? 4 : id % 4;
+                    bool free = true;
+                    for (int k = j; k < j + width; k++) free &= board[i - 1, k] == 0;
+                    if (!free) continue;
+                    for (int k = j; k < j + width; k++) { board[i - 1, k] = id; board[i, k] = 0; }
+                    GameObject brick = GameObject.Find(id.ToString());
+                    if (brick != null) brick.transform.localPosition += Vector3.down;
+                    moved = true;
+                }
+            return moved;
+        }
+
+        /// <summary>Removes every full row; each scores more than the one before it in the move.</summary>
+        bool ClearFullRows()
+        {
+            int[,] board = GameData.SingleInstance.boardMatrix;
+            bool cleared = false;
+            for (int i = 0; i < board.GetLength(0); i++)
+            {
+                bool full = true;
+                for (int j = 0; j < board.GetLength(1); j++) full &= board[i, j] != 0;
+                if (!full) continue;
                 var ids = new HashSet<int>();
                 for (int j = 0; j < board.GetLength(1); j++) { ids.Add(board[i, j]); board[i, j] = 0; }
                 foreach (int id in ids)
