@@ -13,6 +13,7 @@ namespace Host.Scenes
             SceneManager.RegisterBuilder("BecueTogetherGameScene", BecueTogetherScene.Build);
             SceneManager.RegisterBuilder("SixCornersGameScene", SixCorners.Build);
             SixCornersPrefabs.Register();
+            TurkeyScenes.Register();
         }
     }
 }

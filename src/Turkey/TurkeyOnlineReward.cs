@@ -276,6 +276,7 @@ namespace Turkey
         {
             // The message shows timeType before it is advanced, so it names the stage being
             // claimed. The gem grant below reads timeType after the switch.
+            int reward = timeType;
             ShowTips("恭喜你获得" + timeType + "钻石");
             TJSDKBridge.Event("online_reward_single", "diamond", timeType.ToString());
             switch (timeType)
@@ -320,7 +321,7 @@ namespace Turkey
             }
             // timeType has already moved to the next stage here, except in stage 25, so the amount
             // granted is the next stage's minutes. For example, claiming stage 5 adds 10.
-            FinancialHelper.SingleInstance.AddPlayerGems_NoPurchase(timeType, GemEarnedSources.DailyReward);
+            FinancialHelper.SingleInstance.AddPlayerGems_NoPurchase(reward, GemEarnedSources.DailyReward);
             GUIManager.SingleInstance.WriteBoostersGemsToGUI();
             if (currentUsableImg != null)
             {
@@ -338,6 +339,7 @@ namespace Turkey
             // 设置奖励视频播放完成
             param.cbi.Add(TJ.DevKit.EventType.发放奖励, () => {
                 Debug.Log("双倍在线奖励奖励");
+                int reward = timeType;
                 ShowTips("恭喜你获得" + timeType + "钻石");
                 TJSDKBridge.Event("online_reward_double", "diamond", timeType.ToString());
                 switch (timeType)
@@ -376,7 +378,7 @@ namespace Turkey
                         PlayerPrefs.SetString("OnLineDate", OnLineDate);
                         break;
                 }
-                FinancialHelper.SingleInstance.AddPlayerGems_NoPurchase(timeType * 2, GemEarnedSources.DailyReward);
+                FinancialHelper.SingleInstance.AddPlayerGems_NoPurchase(reward * 2, GemEarnedSources.DailyReward);
                 GUIManager.SingleInstance.WriteBoostersGemsToGUI();
                 if (currentUsableImg != null)
                 {
