@@ -214,6 +214,7 @@ namespace Turkey
             UserPref pref = GameData.SingleInstance.CurrentUserPref;
             if (GameData.SingleInstance.CurrentScore > pref.UserHighScore) pref.UserHighScore = GameData.SingleInstance.CurrentScore;
             IOManager.SingleInstance.SaveUserPref(pref);
+            if (TurkeyAdsManager.Instance != null) TurkeyAdsManager.Instance.EnableCommentPanel();
             GUIManager.SingleInstance.FindAndAnimateCrashedBlocksOnGameOver();
         }
 

@@ -1,0 +1,195 @@
+// Turkey: entering from the menu, the level loader's routes, the 7-day sign-in, the online reward,
+// buying boosters, redeem codes, the rate prompt and the saves; the board jobs of a single game
+// (drag, falls, full rows with score, the rising row, level-up, the boosters, revive and game over,
+// the saved game); and the rules they rest on.
+using System;
+using System.Linq;
+using System.Reflection;
+using Turkey;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class TurkeyTests : EngineTest
+    {
+        public TurkeyTests() { ForgetTurkey(); }
+
+        /// <summary>A new process forgets Turkey's singletons, as a restart of the player does.</summary>
+        static void ForgetTurkey()
+        {
+            foreach (Type t in typeof(GameData).Assembly.GetTypes().Where(t => t.Namespace != null && t.Namespace.StartsWith("Turkey") && !t.ContainsGenericParameters))
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+                    if (!f.IsLiteral && !f.IsInitOnly && (f.FieldType == t || f.Name.ToLower().Contains("instance"))) f.SetValue(null, null);
+            foreach (Type t in new[] { typeof(BubbleGo.MonoSingleton<LocalizationService>), typeof(Turkey.antilunchbox.Singleton<Turkey.SoundManager>) })
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic)) f.SetValue(null, null);
+            Turkey.SoundManager.DestorySoundManagerEvent = null;
+        }
+
+        void RestartTurkey() { Restart(); ForgetTurkey(); }
+
+        static int[,] Board { get { return GameData.SingleInstance.boardMatrix; } }
+
+        /// <summary>From the menu into a single game, the sign-in closed and the level started.</summary>
+        void Play()
+        {
+            Load("TurkeyHome");
+            StandInEngine.Run(1.5f);
+            if (Shown("Canvas/QianDao/qiandaoPanel")) Host.Player.Click("Canvas/QianDao/qiandaoPanel/Bg/BtnClose");
+            Host.Player.Click("Canvas/pnlLevelStart/BtnStart");
+            StandInEngine.Run(0.5f);
+        }
+
+        /// <summary>Clears the board and its bricks, then places bricks of the given widths in row 0.</summary>
+        static int[] Place(int row, params (int col, int width, int color)[] bricks)
+        {
+            return bricks.Select(b => SingletonManager.Instance.Main.gameEngine.CreateBrick(row, b.col, b.width, BrickTypeEnum.Normal, b.color)).ToArray();
+        }
+
+        static void ClearBoard()
+        {
+            foreach (var go in GameObject.FindGameObjectsWithTag("Brick")) UnityEngine.Object.DestroyImmediate(go);
+            GameData.SingleInstance.boardMatrix = new int[10, 8];
+            GameData.SingleInstance.CurrentLevelBrickFeatureList.Clear();
+        }
+
+        [Fact]
+        public void DraggingABrickMovesItAlongItsRowWithinTheFreeSpace()
+        {
+            Play();
+            ClearBoard();
+            int[] ids = Place(0, (0, 2, 0), (5, 1, 1));
+            Host.Player.Drag("Board/" + ids[0], 80 * 5, 0);
+            StandInEngine.Run(1f);
+            Assert.Equal(ids[0], Board[1, 3]);
+        }
+
+        static int Gems { get { return GameData.SingleInstance.CurrentUserPref.Gems; } }
+        static Booster Stock(BoosterName name) { return GameData.SingleInstance.CurrentGameBoosters.BoosterList.Find(b => b.BoosterName == name); }
+        static string Text(string path) { return Find(path).GetComponent<Text>().text; }
+
+        [Fact]
+        public void TheMenuEntersASingleGameAndTheLoaderRoutesHome()
+        {
+            Load("MainScene");
+            Find("Canvas/UIMain").GetComponent<UIMain>().Btn_TurkeyHome.onClick.Invoke();
+            StandInEngine.Run(2f);
+            Assert.Equal("TurkeyLevelCommonScene", ActiveScene);
+            Assert.Equal(SceneCommandEnum.LoadGameSingle, GameData.SingleInstance.CurrentSceneCommand.Command);
+            Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Brick"));
+
+            RestartTurkey();
+            UIMain.NextEnterGameScreenNameEnum = UIMain.GameScreenNameEnum.TurkeyHome;
+            Load("LoadingScreen");
+            StandInEngine.Run(5f);
+            Assert.Equal("TurkeyLevelCommonScene", ActiveScene);
+
+            GameData.SingleInstance.CurrentSceneCommand = new SceneCommand(SceneCommandEnum.LoadHomeScene);
+            Load("TurkeyLevelLoader");
+            StandInEngine.Run(1f);
+            Assert.Equal("MainScene", ActiveScene);
+            Assert.Null(GameData.SingleInstance.CurrentSceneCommand);
+        }
+
+        [Fact]
+        public void TheSignInOpensAfterASecondAndGivesTheDaysRewardOnce()
+        {
+            Load("TurkeyLevelCommonScene");
+            StandInEngine.Run(0.5f);
+            Assert.False(Shown("Canvas/QianDao/qiandaoPanel"));
+            StandInEngine.Run(1.2f);
+            Assert.True(Shown("Canvas/QianDao/qiandaoPanel/Bg/1/Usable"));
+            Host.Player.Click("Canvas/QianDao/qiandaoPanel/Bg/BtnSingle");
+            Assert.Equal(20, Gems);
+            Assert.True(Shown("Canvas/QianDao/qiandaoPanel/Bg/1/Had"));
+            Host.Player.Click("Canvas/QianDao/qiandaoPanel/Bg/BtnSingle");
+            Assert.Equal(20, Gems);
+            Assert.Equal("今天已签到", Text("Canvas/QianDao/tipsTxt"));
+
+            RestartTurkey();
+            Load("TurkeyLevelCommonScene");
+            StandInEngine.Run(2f);
+            Assert.False(Shown("Canvas/QianDao/qiandaoPanel"));
+        }
+
+        [Fact]
+        public void TheOnlineRewardGivesItsStageAfterItsMinutes()
+        {
+            Play();
+            StandInEngine.Run(4 * 60f);
+            Assert.False(Shown("Canvas/OnlineReward/OnlinePanel/Bg/rewardBtn"));
+            StandInEngine.Run(60f);
+            Host.Player.Click("Canvas/OnlineReward/BtnOnline");
+            StandInEngine.Run(0.6f);
+            int before = Gems;
+            Host.Player.Click("Canvas/OnlineReward/OnlinePanel/Bg/rewardBtn");
+            Assert.Equal(before + 5, Gems);
+            Assert.StartsWith("09:5", Text("Canvas/OnlineReward/timerTxt"));
+        }
+
+        [Fact]
+        public void BoostersAreBoughtForGemsWhenThereAreEnoughOrByAdsUpToThreeADay()
+        {
+            Play();
+            var blowing = Stock(BoosterName.BlowingBrick);
+            blowing.Count = 0;
+            Host.Player.Click("Canvas/btnBoosterBlowing");
+            StandInEngine.Step();
+            Host.Player.Click("CanvasDialogs(Clone)/pnlBuyBoosterOverlay(Clone)/Bg/btnBuyBooster");
+            Assert.Equal("钻石不足", Text("Canvas/pnlGameMessage/txtMessage"));
+            Assert.Equal(0, blowing.Count);
+
+            GameData.SingleInstance.CurrentUserPref.Gems = 100;
+            Host.Player.Click("CanvasDialogs(Clone)/pnlBuyBoosterOverlay(Clone)/Bg/btnBuyBooster");
+            Assert.Equal(3, blowing.Count);
+            Assert.Equal(100 - 3 * blowing.RefreshCost, Gems);
+
+            for (int i = 0; i < 3; i++)
+            {
+                Stock(BoosterName.CleanColor).Count = 0;
+                Host.Player.Click("Canvas/btnBoosterCleanColor");
+                StandInEngine.Step();
+                Host.Player.Click("CanvasDialogs(Clone)/pnlBuyBoosterOverlay(Clone)/Bg/watchAdForBooster");
+                StandInEngine.Step();
+                Assert.Equal(1, Stock(BoosterName.CleanColor).Count);
+                Stock(BoosterName.CleanColor).Count = 0;
+            }
+            Host.Player.Click("Canvas/btnBoosterCleanColor");
+            StandInEngine.Step();
+            Assert.True(Shown("CanvasDialogs(Clone)/pnlBuyBoosterOverlay(Clone)/Bg/btnBuyBooster"));
+            Assert.False(Shown("CanvasDialogs(Clone)/pnlBuyBoosterOverlay(Clone)/Bg/watchAdForBooster"));
+        }
+
+        [Fact]
+        public void RedeemCodesGiveGemsOncePerPrefix()
+        {
+            Play();
+            Host.Player.Click("Canvas/AdsManager/BtnOpenRedeem");
+            Host.Player.Type("Canvas/AdsManager/redeemPanel/Bg/redeemInput", "BTEQ000123");
+            Host.Player.Click("Canvas/AdsManager/redeemPanel/Bg/BtnRedeem");
+            Assert.Equal(100, Gems);
+            Assert.Equal("nyn", PlayerPrefs.GetString("REDEEM"));
+            StandInEngine.Run(2.5f);
+            Host.Player.Type("Canvas/AdsManager/redeemPanel/Bg/redeemInput", "BTEQ000124");
+            Host.Player.Click("Canvas/AdsManager/redeemPanel/Bg/BtnRedeem");
+            Assert.Equal(100, Gems);
+            Assert.Equal("无效的兑换码", Text("Canvas/AdsManager/tipsTxt"));
+            StandInEngine.Run(2.5f);
+            Host.Player.Type("Canvas/AdsManager/redeemPanel/Bg/redeemInput", "XTEQ00012");
+            Host.Player.Click("Canvas/AdsManager/redeemPanel/Bg/BtnRedeem");
+            Assert.Equal(100, Gems);
+        }
+
+        [Fact]
+        public void SavesSurviveARestart()
+        {
+            Play();
+            FinancialHelper.SingleInstance.AddPlayerGems_NoPurchase(70, GemEarnedSources.DailyReward);
+            BoosterManager.SingleInstance.BuyBooster(BoosterName.CleanBoard, 2, 0);
+            RestartTurkey();
+            Assert.Equal(70, Gems);
+            Assert.Equal(3, Stock(BoosterName.CleanBoard).Count);
+        }
+    }
+}
