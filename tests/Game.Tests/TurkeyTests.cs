@@ -191,5 +191,85 @@ namespace Game.Tests
             Assert.Equal(70, Gems);
             Assert.Equal(3, Stock(BoosterName.CleanBoard).Count);
         }
+
+        /// <summary>Row 0 full but for column 7, and a single brick above it at column 6 to drag there.</summary>
+        int AlmostFullRow()
+        {
+            Play();
+            ClearBoard();
+            Place(0, (0, 4, 0), (4, 3, 1));
+            return Place(1, (6, 1, 2))[0];
+        }
+
+        [Fact]
+        public void AFullRowClearsWithScoreAndANewRowRises()
+        {
+            int single = AlmostFullRow();
+            Host.Player.Drag("Board/" + single, 80, 0);
+            StandInEngine.Run(2f);
+            Assert.Equal(80, GameData.SingleInstance.CurrentScore);
+            Assert.Equal("80", Text("Canvas/txtCurrentScore"));
+            Assert.False(Shown("Board/" + single));
+            Assert.All(Enumerable.Range(0, 8), j => Assert.Equal(0, Board[1, j]));
+            Assert.Contains(Enumerable.Range(0, 8), j => Board[0, j] != 0);
+            Assert.True(SingletonManager.Instance.Main.GameIdle);
+        }
+
+        [Fact]
+        public void TheLevelRisesWithTheScore()
+        {
+            int single = AlmostFullRow();
+            GameData.SingleInstance.CurrentScore = 30;
+            Host.Player.Drag("Board/" + single, 80, 0);
+            StandInEngine.Run(3f);
+            Assert.Equal(2, GameData.SingleInstance.CurrentLevel);
+            Assert.Equal("2", Text("Canvas/txtCurrentLevel"));
+            Assert.Equal(5, Gems);
+        }
+
+        [Fact]
+        public void TheBlowingBoosterRemovesABrickAndUsesItsStock()
+        {
+            Play();
+            ClearBoard();
+            int target = Place(0, (2, 2, 0))[0];
+            Host.Player.Click("Canvas/btnBoosterBlowing");
+            StandInEngine.Run(6f);
+            Assert.Equal(1, Stock(BoosterName.BlowingBrick).Count);
+            Assert.False(Shown("Board/" + target));
+            Assert.DoesNotContain(target, Board.Cast<int>());
+        }
+
+        [Fact]
+        public void TheCleanColorBoosterRemovesTheColourWithMostCells()
+        {
+            Play();
+            ClearBoard();
+            GameData.SingleInstance.CurrentLevelBrickSet = new System.Collections.Generic.List<Brick> { new Brick { BrickType = BrickTypeEnum.Normal, BrickLength = 1, ColorId = 2 } };
+            Place(0, (0, 3, 1), (4, 2, 1), (7, 1, 2));
+            Place(1, (0, 4, 1));
+            int moved = Place(2, (5, 1, 2))[0];
+            Host.Player.Drag("Board/" + moved, 80, 0);
+            StandInEngine.Run(2f);
+            Host.Player.Click("Canvas/btnBoosterCleanColor");
+            StandInEngine.Run(8f);
+            Assert.Equal(0, Stock(BoosterName.CleanColor).Count);
+            var colours = Board.Cast<int>().Where(id => id != 0).Select(id => GameData.SingleInstance.CurrentLevelBrickFeatureList[id.ToString()].BrickColorId).ToList();
+            Assert.DoesNotContain(1, colours);
+            Assert.Contains(moved, Board.Cast<int>());
+        }
+
+        [Fact]
+        public void TheCleanBoardBoosterSmashesTheWideBricks()
+        {
+            Play();
+            ClearBoard();
+            int wide = Place(0, (0, 4, 3))[0];
+            Host.Player.Click("Canvas/btnBoosterSmashBlocks");
+            StandInEngine.Run(8f);
+            Assert.Equal(0, Stock(BoosterName.CleanBoard).Count);
+            Assert.DoesNotContain(wide, Board.Cast<int>());
+            Assert.All(Enumerable.Range(0, 4), j => Assert.NotEqual(0, Board[0, j]));
+        }
     }
 }
