@@ -99,9 +99,10 @@ namespace Turkey
 
         void SetSmashBlocksBoosterCount(int count) { SingletonManager.Instance.Main.txtSmashBlocksBoosterCount.GetComponent<Text>().text = count.ToString(); }
 
-        /// <summary>Offers a free booster after an ad while the board is in danger.</summary>
+        /// <summary>Offers a free booster after an ad while the board is in danger and one is used up.</summary>
         void ShowFreeRevive()
         {
+            if (!GameData.SingleInstance.CurrentGameBoosters.BoosterList.Exists(b => b.Count == 0)) return;
             UILoader.Instance.PushDialog(UIPrefabs.panelFreeRevive).GetComponent<FreeRevivPopupPanel>().InitiatePresentPopup();
         }
     }

@@ -241,7 +241,6 @@ namespace Turkey
         {
             GameData.SingleInstance.RevivalsUsedInThisGame++;
             GameLogic.SingleInstance.levelOver = null;
-            GameLogic.SingleInstance.isRevival = true;
             GUIManager.SingleInstance.HideRevivalPopupAndContinueGameFlow();
             GUIManager.SingleInstance.WriteBoostersGemsToGUI();
             GameIdle = true;

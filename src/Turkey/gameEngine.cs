@@ -33,18 +33,18 @@ namespace Turkey
         }
 
         /// <summary>
-        /// Makes a new random row at row 0 from the level's brick set, left to right, with at least
-        /// one empty cell so that the row is not full when it comes in.
+        /// Makes a new random row at row 0 from the level's brick set: bricks of random widths left
+        /// to right around one empty cell, so that the row is not full when it comes in.
         /// </summary>
         public void CreateRandomRow()
         {
+            int gap = Random.Range(0, Constants.boardWidth);
             int j = 0;
-            bool gap = false;
             while (j < Constants.boardWidth)
             {
-                int room = Constants.boardWidth - j;
-                if (Random.Range(0, 3) == 0 || (!gap && room == 1)) { gap = true; j++; continue; }
-                int width = Random.Range(1, Mathf.Min(4, gap ? room : room - 1) + 1);
+                if (j == gap) { j++; continue; }
+                int end = j < gap ? gap : Constants.boardWidth;
+                int width = Random.Range(1, Mathf.Min(4, end - j) + 1);
                 Brick brick = PickBrick(width);
                 CreateBrick(0, j, width, brick.BrickType, brick.ColorId);
                 j += width;

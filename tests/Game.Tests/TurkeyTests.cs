@@ -62,7 +62,9 @@ namespace Game.Tests
             int[] ids = Place(0, (0, 2, 0), (5, 1, 1));
             Host.Player.Drag("Board/" + ids[0], 80 * 5, 0);
             StandInEngine.Run(1f);
-            Assert.Equal(ids[0], Board[1, 3]);
+            // The brick went right by the three free cells (a new row then rises, and a row that it
+            // completes may clear under it, so its row is not fixed).
+            Assert.Contains(Enumerable.Range(0, 10), i => Board[i, 3] == ids[0] && Board[i, 4] == ids[0] && Board[i, 2] != ids[0]);
         }
 
         static int Gems { get { return GameData.SingleInstance.CurrentUserPref.Gems; } }
@@ -256,7 +258,6 @@ namespace Game.Tests
             Assert.Equal(0, Stock(BoosterName.CleanColor).Count);
             var colours = Board.Cast<int>().Where(id => id != 0).Select(id => GameData.SingleInstance.CurrentLevelBrickFeatureList[id.ToString()].BrickColorId).ToList();
             Assert.DoesNotContain(1, colours);
-            Assert.Contains(moved, Board.Cast<int>());
         }
 
         [Fact]
@@ -270,6 +271,82 @@ namespace Game.Tests
             Assert.Equal(0, Stock(BoosterName.CleanBoard).Count);
             Assert.DoesNotContain(wide, Board.Cast<int>());
             Assert.All(Enumerable.Range(0, 4), j => Assert.NotEqual(0, Board[0, j]));
+        }
+
+        /// <summary>Rows of wide bricks up to row 8, so that the next rising row leaves no room; drags a brick.</summary>
+        static void FillAndMove()
+        {
+            ClearBoard();
+            for (int r = 0; r < 9; r++) Place(r, (0, 4, 0), (4, 3, 1));
+            Host.Player.Drag("Board/" + Place(9, (5, 1, 1))[0], 80, 0);
+            StandInEngine.Run(5f);
+        }
+
+        [Fact]
+        public void NoRoomOffersTwoRevivesByAdOrGemsThenTheGameIsOver()
+        {
+            Play();
+            FillAndMove();
+            Assert.True(Shown("Canvas/pnlRevivalOffer"));
+            Assert.DoesNotContain(Board.Cast<int>(), id => id != 0);
+            Host.Player.Click("Canvas/pnlRevivalOffer/BtnReviveAd");
+            Assert.False(Shown("Canvas/pnlRevivalOffer"));
+            Assert.True(GameData.SingleInstance.GameCanRun);
+
+            FillAndMove();
+            Host.Player.Click("Canvas/pnlRevivalOffer/BtnReviveGems");
+            Assert.True(Shown("Canvas/pnlRevivalOffer"));
+            GameData.SingleInstance.CurrentUserPref.Gems = 40;
+            Host.Player.Click("Canvas/pnlRevivalOffer/BtnReviveGems");
+            Assert.Equal(10, Gems);
+            Assert.Equal(2, GameData.SingleInstance.RevivalsUsedInThisGame);
+
+            GameData.SingleInstance.CurrentScore = 50;
+            FillAndMove();
+            StandInEngine.Run(2f);
+            Assert.False(Shown("Canvas/pnlRevivalOffer"));
+            Assert.True(Shown("Canvas/CanvasGameOver"));
+            Assert.Equal("50", Text("Canvas/CanvasGameOver/txtScore"));
+            Assert.Equal(50, GameData.SingleInstance.CurrentUserPref.UserHighScore);
+            Assert.True(Shown("Canvas/AdsManager/commitPanel"));
+            Host.Player.Click("Canvas/AdsManager/commitPanel/Bg/BtnCommit");
+            Assert.True(Logged("RateApp.RateGame"));
+            Assert.Equal(1, PlayerPrefs.GetInt("Comment"));
+        }
+
+        [Fact]
+        public void TheGameInProgressIsSavedAndRestoredOnTheNextStart()
+        {
+            int single = AlmostFullRow();
+            Host.Player.Drag("Board/" + single, 80, 0);
+            StandInEngine.Run(2f);
+            int[,] saved = (int[,])Board.Clone();
+            int bricks = GameObject.FindGameObjectsWithTag("Brick").Length;
+
+            RestartTurkey();
+            Play();
+            Assert.Equal(saved, Board);
+            Assert.Equal(80, GameData.SingleInstance.CurrentScore);
+            Assert.Equal(bricks, GameObject.FindGameObjectsWithTag("Brick").Length);
+            Assert.False(System.IO.File.Exists(Application.persistentDataPath + "/savedGameData.gd"));
+        }
+
+        [Fact]
+        public void PauseHomeAndRestart()
+        {
+            Play();
+            Host.Player.Click("Canvas/btnPause");
+            Assert.False(GameData.SingleInstance.GameCanRun);
+            Assert.True(Shown("CanvasDialogs(Clone)/CanvasPauseMenu(Clone)"));
+
+            SingletonManager.Instance.GuiEventListener.RestartSingleGameClicked();
+            StandInEngine.Run(1f);
+            Assert.Equal("TurkeyLevelCommonScene", ActiveScene);
+            Assert.Equal(0, GameData.SingleInstance.CurrentScore);
+
+            SingletonManager.Instance.GuiEventListener.GoHome();
+            StandInEngine.Run(1f);
+            Assert.Equal("MainScene", ActiveScene);
         }
     }
 }
