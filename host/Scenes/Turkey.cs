@@ -174,7 +174,7 @@ namespace Host.Scenes
             signIn.qiandaoUsableObjs = new GameObject[7];
             for (int i = 0; i < 7; i++)
             {
-                var day = B.Button((i + 1).ToString(), signIn.qiandaoBg).transform;
+                var day = B.Button("Day" + (i + 1), signIn.qiandaoBg).transform;
                 signIn.qiandaoHadItems[i] = B.Image("Had", day).gameObject;
                 signIn.qiandaoHadItems[i].SetActive(false);
                 signIn.qiandaoCoinItems[i] = B.Image("Coin", day).gameObject;

@@ -61,6 +61,7 @@ namespace Turkey
             {
                 levels.LoadLevelData(level);
             }
+            BoosterManager.SingleInstance.TrackBoosterRefill(GameData.SingleInstance.CurrentGameBoosters);
             GUIManager.SingleInstance.WriteCurrentLevelOnUI();
             GUIManager.SingleInstance.writeCurrentScoreToGUI();
             UpdateDominantColor();
@@ -109,6 +110,7 @@ namespace Turkey
             }
             LevelManager.SingleInstance.CheckLevelUp();
             GameLogic.SingleInstance.ManageDangerZone();
+            BoosterManager.SingleInstance.TrackBoosterRefill(GameData.SingleInstance.CurrentGameBoosters);
             IOManager.SingleInstance.SaveGameProgress();
             GameIdle = true;
         }

@@ -101,10 +101,10 @@ namespace Game.Tests
             StandInEngine.Run(0.5f);
             Assert.False(Shown("Canvas/QianDao/qiandaoPanel"));
             StandInEngine.Run(1.2f);
-            Assert.True(Shown("Canvas/QianDao/qiandaoPanel/Bg/1/Usable"));
+            Assert.True(Shown("Canvas/QianDao/qiandaoPanel/Bg/Day1/Usable"));
             Host.Player.Click("Canvas/QianDao/qiandaoPanel/Bg/BtnSingle");
             Assert.Equal(20, Gems);
-            Assert.True(Shown("Canvas/QianDao/qiandaoPanel/Bg/1/Had"));
+            Assert.True(Shown("Canvas/QianDao/qiandaoPanel/Bg/Day1/Had"));
             Host.Player.Click("Canvas/QianDao/qiandaoPanel/Bg/BtnSingle");
             Assert.Equal(20, Gems);
             Assert.Equal("今天已签到", Text("Canvas/QianDao/tipsTxt"));
@@ -347,6 +347,143 @@ namespace Game.Tests
             SingletonManager.Instance.GuiEventListener.GoHome();
             StandInEngine.Run(1f);
             Assert.Equal("MainScene", ActiveScene);
+        }
+
+        // ---- The rules ----
+
+        [Fact]
+        public void BoosterStockIsUsedAndAnEmptyBoosterRefillsOnceItsTimeHasRun()
+        {
+            Play();
+            BoosterManager.SingleInstance.UseBooster(BoosterName.BlowingBrick);
+            BoosterManager.SingleInstance.UseBooster(BoosterName.BlowingBrick);
+            var blowing = Stock(BoosterName.BlowingBrick);
+            Assert.Equal(0, blowing.Count);
+            Assert.Equal(600, blowing.RefreshSeconds);
+            BoosterManager.SingleInstance.TrackBoosterRefill(GameData.SingleInstance.CurrentGameBoosters);
+            Assert.Equal(0, Stock(BoosterName.BlowingBrick).Count);
+
+            Stock(BoosterName.BlowingBrick).LastUsed = DateTime.Now.AddSeconds(-601);
+            IOManager.SingleInstance.SaveGameBooster(GameData.SingleInstance.CurrentGameBoosters);
+            RestartTurkey();
+            Play();
+            Assert.Equal(1, Stock(BoosterName.BlowingBrick).Count);
+        }
+
+        [Fact]
+        public void TheSignInCountsDaysAndStartsAgainAfterTheSeventh()
+        {
+            DateTime yesterday = DateTime.Now.AddDays(-1);
+            PlayerPrefs.SetString("QianDao", "1,1,0,0,0,0,0");
+            PlayerPrefs.SetString("QianDaoTime", yesterday.Year + "," + yesterday.Month + "," + yesterday.Day);
+            Load("TurkeyLevelCommonScene");
+            StandInEngine.Run(2f);
+            Assert.True(Shown("Canvas/QianDao/qiandaoPanel/Bg/Day3/Usable"));
+            Host.Player.Click("Canvas/QianDao/qiandaoPanel/Bg/BtnSingle");
+            Assert.Equal(40, Gems);
+            Assert.Equal(4, Stock(BoosterName.BlowingBrick).Count);
+            Assert.Equal("1,1,1,0,0,0,0", PlayerPrefs.GetString("QianDao"));
+
+            RestartTurkey();
+            PlayerPrefs.SetString("QianDao", "1,1,1,1,1,1,1");
+            Load("TurkeyLevelCommonScene");
+            StandInEngine.Run(2f);
+            Assert.True(Shown("Canvas/QianDao/qiandaoPanel/Bg/Day1/Usable"));
+        }
+
+        [Fact]
+        public void TheOnlineRewardGoesThroughItsStagesThenWaitsForTheNextDay()
+        {
+            PlayerPrefs.SetString("OnLineTime", "25-1");
+            Play();
+            Host.Player.Click("Canvas/OnlineReward/BtnOnline");
+            StandInEngine.Run(0.6f);
+            Host.Player.Click("Canvas/OnlineReward/OnlinePanel/Bg/rewardBtn");
+            Assert.Equal(25, Gems);
+            Assert.False(Shown("Canvas/OnlineReward/OnlinePanel/Bg/diamond"));
+            StandInEngine.CallMessage(Find("Canvas/OnlineReward").GetComponent<TurkeyOnlineReward>(), "OnApplicationQuit", null);
+            Assert.Equal("0", PlayerPrefs.GetString("OnLineTime"));
+
+            RestartTurkey();
+            Play();
+            StandInEngine.Run(400f);
+            Assert.False(Shown("Canvas/OnlineReward/OnlinePanel/Bg/rewardBtn"));
+            Assert.Equal(25, Gems);
+        }
+
+        [Fact]
+        public void LevelDataLoadsTheChosenLevelItsWeightedTablesAndItsRows()
+        {
+            Play();
+            GameData.SingleInstance.CurrentLevel = 3;
+            LevelItem third = LevelManager.SingleInstance.GetLevelItemToLoad();
+            Assert.Equal(3, third.LevelNo);
+            Assert.Equal(600, third.TargetLevelUpScore);
+            GameData.SingleInstance.CurrentLevel = 99;
+            Assert.Equal(5, LevelManager.SingleInstance.GetLevelItemToLoad().LevelNo);
+
+            ClearBoard();
+            LevelManager.SingleInstance.LoadLevelData(third);
+            Assert.Equal(100, GameData.SingleInstance.CurrentLevelColorProbabilityTable.Count);
+            Assert.Equal(20, GameData.SingleInstance.CurrentLevelColorProbabilityTable.Count(c => c == 4));
+            Assert.Equal((6 + 6 + 5 + 3) * 5 + 5, GameData.SingleInstance.CurrentLevelBrickSet.Count);
+            // The rows "0,1,0,2,0,0,1,0" (row 0) and "2,0,1,0,3,0,0,0" (row 1): widths from the id.
+            int[] widths = { Board[0, 1] % 4, Board[0, 3] % 4, Board[0, 6] % 4, Board[1, 0] % 4, Board[1, 2] % 4, Board[1, 4] % 4 };
+            Assert.Equal(new[] { 1, 2, 1, 2, 1, 3 }, widths);
+            Assert.Equal(Board[0, 3], Board[0, 4]);
+            Assert.Equal(0, Board[0, 0]);
+        }
+
+        [Fact]
+        public void MoveSpaceCountsTheFreeCellsOnEachSideAndTheDragMovesTheIdOnTheBoard()
+        {
+            Play();
+            ClearBoard();
+            int[] ids = Place(0, (1, 3, 0), (6, 1, 1));
+            Assert.Equal(new[] { 1, 2 }, FingerManager.SingleInstance.getMoveSpace(ids[0]));
+            Assert.Equal(new[] { 2, 1 }, FingerManager.SingleInstance.getMoveSpace(ids[1]));
+            Assert.Throws<UnityException>(() => FingerManager.SingleInstance.getMoveSpace(999));
+            Assert.Equal(ids, FingerManager.SingleInstance.getMovableBlocks());
+
+            GameLogic.SingleInstance.ObjectDragged(ids[0], new Vector3(1, 0, 0), new Vector3(3, 0, 0));
+            Assert.Equal(new[] { 0, 0, 0, ids[0], ids[0], ids[0], ids[1], 0 }, Enumerable.Range(0, 8).Select(j => Board[0, j]));
+            Host.Player.Drag("Board/" + ids[1], -80 * 3, 0);
+            StandInEngine.Run(1f);
+            Assert.Contains(Enumerable.Range(0, 10), i => Board[i, 6] == ids[1]);
+        }
+
+        [Fact]
+        public void RowsClearedInOneMoveScoreMoreEachAndTheLevelRisesAtItsScore()
+        {
+            Play();
+            ClearBoard();
+            Place(0, (0, 4, 0), (4, 3, 1));
+            Place(1, (0, 4, 2), (4, 3, 3));
+            int[] column = Place(2, (7, 1, 4), (6, 1, 4));
+            Place(3, (7, 1, 4));
+            Host.Player.Drag("Board/" + column[1], -80, 0);
+            StandInEngine.Run(2f);
+            Assert.Equal(80 + 160, GameData.SingleInstance.CurrentScore);
+            Assert.Equal(2, GameData.SingleInstance.CurrentLevel);
+            Assert.Equal(300, GameData.SingleInstance.CurrentLevelItem.TargetLevelUpScore);
+
+            GameData.SingleInstance.CurrentScore = 299;
+            LevelManager.SingleInstance.CheckLevelUp();
+            Assert.Equal(2, GameData.SingleInstance.CurrentLevel);
+            GameData.SingleInstance.CurrentScore = 300;
+            LevelManager.SingleInstance.CheckLevelUp();
+            Assert.Equal(3, GameData.SingleInstance.CurrentLevel);
+        }
+
+        [Fact]
+        public void TheSavedGameIsNotWrittenOnceTheLevelIsOverAndABrokenFileIsIgnored()
+        {
+            Play();
+            Assert.True(IOManager.SingleInstance.SaveGameProgress());
+            GameLogic.SingleInstance.levelOver = false;
+            Assert.False(IOManager.SingleInstance.SaveGameProgress());
+            System.IO.File.WriteAllText(Application.persistentDataPath + "/savedGameData.gd", "broken");
+            Assert.Null(IOManager.SingleInstance.LoadGameInProgress());
         }
     }
 }
