@@ -398,8 +398,6 @@ namespace Turkey{
 				txtGameOverInitial = MonoSingleton<LocalizationService>.Instance.GetTextByKey("GameOverHighScore20Percent_"+UnityEngine.Random.Range(0,3));
 			}
 			else{
-				// This key has no underscore before the number, unlike the same band in
-				// ShowGameOverFull.
 				txtGameOverInitial = MonoSingleton<LocalizationService>.Instance.GetTextByKey("GameOverFallBack_"+UnityEngine.Random.Range(0,4));
 			}
 

@@ -274,8 +274,8 @@ namespace Turkey
         /// </summary>
         void RewardBtnClick()
         {
-            // The message shows timeType before it is advanced, so it names the stage being
-            // claimed. The gem grant below reads timeType after the switch.
+            // The message and the gem grant take timeType before it is advanced, so both name the
+            // stage being claimed.
             int reward = timeType;
             ShowTips("恭喜你获得" + timeType + "钻石");
             TJSDKBridge.Event("online_reward_single", "diamond", timeType.ToString());
@@ -319,8 +319,6 @@ namespace Turkey
                     PlayerPrefs.SetString("OnLineDate", OnLineDate);
                     break;
             }
-            // timeType has already moved to the next stage here, except in stage 25, so the amount
-            // granted is the next stage's minutes. For example, claiming stage 5 adds 10.
             FinancialHelper.SingleInstance.AddPlayerGems_NoPurchase(reward, GemEarnedSources.DailyReward);
             GUIManager.SingleInstance.WriteBoostersGemsToGUI();
             if (currentUsableImg != null)
