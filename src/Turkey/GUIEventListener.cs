@@ -50,7 +50,7 @@ namespace Turkey
             // UnPauseGame turns both back on.
             GameData.SingleInstance.GameCanRun = false;
             FingerManager.SingleInstance.AllowTap = false;
-            UILoader.Instance.PushDialog(UIPrefabs.panelPauseGame);
+            UILoader.Instance.PushDialog(UIPrefabs.panelPauseGame).GetComponent<Dialog>().AddOnHideCompleteAction(() => UnPauseGame(CanvasPauseMenu));
         }
 
         public void UnPauseGame(GameObject CanvasPauseMenu)

@@ -337,7 +337,8 @@ namespace Game.Tests
             Play();
             Host.Player.Click("Canvas/btnPause");
             Assert.False(GameData.SingleInstance.GameCanRun);
-            Assert.True(Shown("CanvasDialogs(Clone)/CanvasPauseMenu(Clone)"));
+            Host.Player.Click("CanvasDialogs(Clone)/CanvasPauseMenu(Clone)/Bg/BtnClose");
+            Assert.True(GameData.SingleInstance.GameCanRun);
 
             SingletonManager.Instance.GuiEventListener.RestartSingleGameClicked();
             StandInEngine.Run(1f);
