@@ -16,6 +16,7 @@ namespace Host.Scenes
             SceneManager.RegisterBuilder("SpinJumpChooseScene", SpinJumpScenes.Choose);
             SceneManager.RegisterBuilder("SpinJumGameScene", SpinJumpScenes.Game);
             UnityEngine.Resources.RegisterPrefab("SpinJumpSkins/skin", SpinJumpScenes.Skin);
+            TurkeyScenes.Register();
         }
     }
 }

@@ -50,7 +50,7 @@ namespace Turkey
             // UnPauseGame turns both back on.
             GameData.SingleInstance.GameCanRun = false;
             FingerManager.SingleInstance.AllowTap = false;
-            UILoader.Instance.PushDialog(UIPrefabs.panelPauseGame);
+            UILoader.Instance.PushDialog(UIPrefabs.panelPauseGame).GetComponent<Dialog>().AddOnHideCompleteAction(() => UnPauseGame(CanvasPauseMenu));
         }
 
         public void UnPauseGame(GameObject CanvasPauseMenu)
@@ -168,7 +168,7 @@ namespace Turkey
             // resume only after the time is added.
             SingletonManager.Instance.GameEngineTimeBased.ClearMidBoardCounter();
             SingletonManager.Instance.GameEngineTimeBased.AddTime(15f);
-            GUIManager.SingleInstance.PopExtraTimeIconAfterVideo(PopMessageTypeEnum.SuccessGainedXSeconds);
+            GUIManager.SingleInstance.PopExtraTimeIconAfterVideo(1);
 
             GameData.SingleInstance.GameCanRun = true;
             FingerManager.SingleInstance.AllowTap = true;

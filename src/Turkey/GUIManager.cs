@@ -1,4 +1,5 @@
 using UnityEngine;
+using BubbleGo;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -397,9 +398,7 @@ namespace Turkey{
 				txtGameOverInitial = MonoSingleton<LocalizationService>.Instance.GetTextByKey("GameOverHighScore20Percent_"+UnityEngine.Random.Range(0,3));
 			}
 			else{
-				// This key has no underscore before the number, unlike the same band in
-				// ShowGameOverFull.
-				txtGameOverInitial = MonoSingleton<LocalizationService>.Instance.GetTextByKey("GameOverFallBack"+UnityEngine.Random.Range(0,4));
+				txtGameOverInitial = MonoSingleton<LocalizationService>.Instance.GetTextByKey("GameOverFallBack_"+UnityEngine.Random.Range(0,4));
 			}
 
             SingletonManager.Instance.CanvasManager.ShowGameOverModal(score,highScore, txtGameOverInitial);
