@@ -460,7 +460,8 @@ namespace Game.Tests
             ClearBoard();
             Place(0, (0, 4, 0), (4, 3, 1));
             Place(1, (0, 4, 2), (4, 3, 3));
-            int[] column = Place(2, (7, 1, 4), (6, 1, 4));
+            // The moved brick is two cells wide, so it can't drop into the one-cell gap of the new row.
+            int[] column = Place(2, (7, 1, 4), (5, 2, 4));
             Place(3, (7, 1, 4));
             Host.Player.Drag("Board/" + column[1], -80, 0);
             StandInEngine.Run(2f);
