@@ -1,4 +1,5 @@
 using UnityEngine;
+namespace BubbleGo {
 
 /// <summary>
 /// Gives a one-time item gift to listed device ids; the object stays active only while the gift is
@@ -75,4 +76,5 @@ public class IMEIHelp : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	}
+}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+namespace BubbleGo {
 /// <summary>
 /// Shows short native Android toasts; relies on Android Java classes.
 /// </summary>
@@ -24,4 +25,5 @@ public class MessageTip : MonoSingleMode<MessageTip>
             Toast.CallStatic<AndroidJavaObject>("makeText", context, javaString, Toast.GetStatic<int>("LENGTH_SHORT")).Call("show");
         }));
     }
+}
 }

@@ -1,6 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+namespace BubbleGo {
 
 /// <summary>
 /// One-shot burst: grows to 6x scale, holds, then shrinks and fades together, then destroys its own
@@ -29,4 +30,5 @@ public class RangeClearEffect : EXMonoBehaviour
                 Destroy(gameObject);
             });
     }
+}
 }

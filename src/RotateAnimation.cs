@@ -1,4 +1,5 @@
 using UnityEngine;
+namespace BubbleGo {
 
 /// <summary>
 /// Spins on Z at angularVelocity degrees per second with exponential drag; the visible rotation
@@ -45,4 +46,5 @@ public class RotateAnimation : EXMonoBehaviour
             angularVelocity = 0;
         }
     }
+}
 }

@@ -2,6 +2,7 @@ using System.Collections;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+namespace BubbleGo {
 
 /// <summary>
 /// Compliment banner with a sound: rises from below the screen to center, holds, leaves upward,
@@ -70,4 +71,5 @@ public class ScorePrompt : EXMonoBehaviour
             Destroy(gameObject);
         });
     }
+}
 }

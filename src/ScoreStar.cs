@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+namespace BubbleGo {
 
 /// <summary>
 /// Star flies to the wheel's star slot; it starts when Shot enables it and stops there, running the
@@ -43,4 +44,5 @@ public class ScoreStar : EXMonoBehaviour
             if (endToDo != null) endToDo();
         }
     }
+}
 }

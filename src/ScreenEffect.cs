@@ -2,6 +2,7 @@ using System.Collections;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+namespace BubbleGo {
 
 /// <summary>
 /// White flash: fades in to 0.7 alpha over 0.2 s, holds, fades out over 0.5 s, then the object is
@@ -38,4 +39,5 @@ public class ScreenEffect : EXMonoBehaviour
         // Moved to last sibling every frame so later UI cannot draw above the flash.
         transform.SetAsLastSibling();
     }
+}
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+namespace BubbleGo {
 
 /// <summary>
 /// Drag-to-pan: content follows the pointer with smoothing; either axis can be locked.
@@ -60,4 +61,5 @@ public class ScrollMap :
         Content.transform.localPosition = zeroPos + pos;
     }
 
+}
 }

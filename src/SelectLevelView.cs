@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
+namespace BubbleGo {
 
 
 
@@ -443,4 +444,5 @@ public class SelectLevelView : View<SelectLevelView>
         }
     }
 
+}
 }

@@ -1,6 +1,7 @@
 using System.Collections;
 using DG.Tweening;
 using UnityEngine;
+namespace BubbleGo {
 
 /// <summary>
 /// Sends out a growing ring every 0.1 s while fading in over 0.9 s, then stops spawning, fades out
@@ -46,4 +47,5 @@ public class ShakeClearEffect : EXMonoBehaviour
             yield return new WaitForSeconds(0.1f);
         }
     }
+}
 }

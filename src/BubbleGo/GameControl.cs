@@ -1084,7 +1084,7 @@ namespace BubbleGo
                 // A ground bead touching the wheel ends the round as a wall hit. The impact point
                 // is taken between this object and the bead.
                 Cannon.Instance.StopMove();
-                Vector2 dir = (Vector2)(transform.position + collideBead.transform.position) / 2 - BeadWheel.Instance.transform.position;
+                Vector2 dir = (Vector2)(transform.position + collideBead.transform.position) / 2 - (Vector2)BeadWheel.Instance.transform.position;
                 CollideGameOver(wheelBead, dir.normalized * transform.localPosition.magnitude);
             }
             else

@@ -47,7 +47,7 @@ namespace BubbleGo
         /// Weighted pick: returns an index with chance proportional to its ratio; {1,3} gives 1
         /// three times out of four.
         /// </summary>
-        public static int MyRandom(float[] ratios)
+        public static int MyRandom(params float[] ratios)
         {
             if (ratios != null)
             {

@@ -143,7 +143,7 @@ namespace BubbleGo {
       });
       TJIap.Purchase (param);
       // This runs right after Purchase is called, before either reward callback has fired.
-      LORMEMEX.T0D (price: TJIAP.GetPrice (this.purchaseType));
+      LORMEMEX.T0D (this.purchaseType.ToString (), TJIAP.GetPrice (this.purchaseType));
     }
   }
 }

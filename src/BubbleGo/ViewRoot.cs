@@ -122,7 +122,7 @@ namespace BubbleGo
         
         public void OpenView(ViewInfo info)
         {
-            var instance = info.GetInstance();
+            info.GetInstance();
      
             Main.Histroy.Push(info);
             Main.Views.Push(BaseView.Instance);

@@ -17,6 +17,8 @@ namespace UnityEngine
         public void Dispose() { }
     }
 
+    public delegate void AndroidJavaRunnable();
+
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(className) { }

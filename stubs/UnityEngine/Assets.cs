@@ -70,6 +70,7 @@ namespace UnityEngine
     public class Shader : Object
     {
         public static Shader Find(string name) { return new Shader { name = name }; }
+        public static int globalMaximumLOD { get; set; } = int.MaxValue;
     }
     public class Material : Object
     {

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: 2D bodies that move by velocity and gravity each fixed step, and
-// box and circle colliders that raise the trigger/collision Enter messages when they begin to overlap.
+// box and circle colliders that raise the trigger/collision Enter messages when they begin to overlap;
+// a body bounces off a still collider that has a bouncy material; Raycast tests the same shapes.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -13,6 +14,11 @@ namespace UnityEngine
         public float angularDrag { get; set; } = 0.05f;
         public bool isKinematic { get; set; }
 
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        {
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.fixedDeltaTime;
+        }
+
         internal void Move(float dt)
         {
             if (isKinematic) return;
@@ -25,6 +31,7 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
+        public PhysicsMaterial2D sharedMaterial;
         public Vector2 offset;
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
@@ -53,6 +60,23 @@ namespace UnityEngine
             Vector3 s = transform.lossyScale;
             return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
         }
+    }
+
+    public enum ForceMode2D { Force, Impulse }
+
+    public class PhysicsMaterial2D : Object
+    {
+        public float bounciness;
+        public float friction = 0.4f;
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider;
+        public Vector2 point;
+        public Vector2 normal;
+        public float distance;
+        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public class Collision2D
@@ -97,9 +121,69 @@ namespace UnityEngine
             }
             else
             {
+                Bounce(a, b);
+                Bounce(b, a);
                 Send(a, "OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a });
                 Send(b, "OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b });
             }
+        }
+
+        /// <summary>A moving body meeting a still collider with a bouncy material turns its velocity about
+        /// the contact normal (circles against boxes or circles).</summary>
+        static void Bounce(Collider2D mover, Collider2D wall)
+        {
+            Rigidbody2D body = mover.attachedRigidbody;
+            if (body == null || wall.attachedRigidbody != null || wall.sharedMaterial == null || wall.sharedMaterial.bounciness <= 0f) return;
+            Vector2 c = mover.Centre(), contact = wall.Corners() == null ? wall.Centre() : Closest(c, wall.Corners());
+            Vector2 n = (c - contact).normalized;
+            float along = Vector2.Dot(body.velocity, n);
+            if (n == Vector2.zero || along >= 0f) return;
+            body.velocity -= n * along * (1f + wall.sharedMaterial.bounciness);
+        }
+
+        static Vector2 Closest(Vector2 c, Vector2[] p)
+        {
+            Vector2 best = p[0];
+            for (int i = 0; i < p.Length; i++)
+            {
+                Vector2 a = p[i], ab = p[(i + 1) % p.Length] - a;
+                Vector2 q = a + ab * Mathf.Clamp01(Vector2.Dot(c - a, ab) / Vector2.Dot(ab, ab));
+                if (Vector2.Distance(q, c) < Vector2.Distance(best, c)) best = q;
+            }
+            return best;
+        }
+
+        /// <summary>The nearest collider on the layers of the mask that the ray meets within distance.</summary>
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1)
+        {
+            Vector2 d = direction.normalized;
+            var best = new RaycastHit2D { distance = float.PositiveInfinity };
+            foreach (var col in StandInEngine.LiveObjects().Where(g => g.activeInHierarchy && (layerMask & (1 << g.layer)) != 0)
+                         .SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled))
+            {
+                Vector2[] p = col.Corners();
+                if (p == null)
+                {
+                    Vector2 m = origin - col.Centre();
+                    float b = Vector2.Dot(m, d), disc = b * b - (Vector2.Dot(m, m) - col.Radius() * col.Radius());
+                    float t = disc < 0f ? -1f : -b - Mathf.Sqrt(disc);
+                    if (t >= 0f && t <= distance && t < best.distance)
+                        best = new RaycastHit2D { collider = col, distance = t, point = origin + d * t, normal = (origin + d * t - col.Centre()).normalized };
+                    continue;
+                }
+                for (int i = 0; i < p.Length; i++)
+                {
+                    Vector2 a = p[i], e = p[(i + 1) % p.Length] - a;
+                    float den = d.x * e.y - d.y * e.x;
+                    if (Mathf.Abs(den) < 1E-09f) continue;
+                    Vector2 w = a - origin;
+                    float t = (w.x * e.y - w.y * e.x) / den, u = (w.x * d.y - w.y * d.x) / den;
+                    if (t < 0f || t > distance || u < 0f || u > 1f || t >= best.distance) continue;
+                    Vector2 n = new Vector2(-e.y, e.x).normalized;
+                    best = new RaycastHit2D { collider = col, distance = t, point = origin + d * t, normal = Vector2.Dot(n, d) > 0f ? -n : n };
+                }
+            }
+            return best.collider != null ? best : default(RaycastHit2D);
         }
 
         static void Send(Collider2D to, string message, object arg)

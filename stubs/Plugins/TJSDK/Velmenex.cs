@@ -36,3 +36,8 @@ namespace VELMENEX.ADS
         public bool video = true;
     }
 }
+
+// Namespaces of the SDK that the game files import without using any of their types.
+namespace TJ.Unity { public static class Module { } }
+namespace TJAPI { public static class Module { } }
+namespace TJSDK { public static class Module { } }
