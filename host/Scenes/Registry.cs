@@ -13,6 +13,8 @@ namespace Host.Scenes
             SceneManager.RegisterBuilder("BecueTogetherGameScene", BecueTogetherScene.Build);
             SceneManager.RegisterBuilder("SixCornersGameScene", SixCorners.Build);
             SixCornersPrefabs.Register();
+            SceneManager.RegisterBuilder("BuggleGoScene", BubbleGoScene.Build);
+            BubbleGoPrefabs.Register();
         }
     }
 }

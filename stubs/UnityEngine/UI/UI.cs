@@ -249,7 +249,13 @@ namespace UnityEngine.UI
         public Vector2 normalizedPosition
         {
             get { return m_Normalized; }
-            set { m_Normalized = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y)); onValueChanged.Invoke(m_Normalized); }
+            set
+            {
+                var v = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y));
+                if (v == m_Normalized) return;
+                m_Normalized = v;
+                onValueChanged.Invoke(m_Normalized);
+            }
         }
         public float horizontalNormalizedPosition { get { return m_Normalized.x; } set { normalizedPosition = new Vector2(value, m_Normalized.y); } }
         public float verticalNormalizedPosition { get { return m_Normalized.y; } set { normalizedPosition = new Vector2(m_Normalized.x, value); } }
@@ -263,6 +269,20 @@ namespace UnityEngine.UI
             onValueChanged.Invoke(m_Normalized);
         }
         public virtual void OnEndDrag(PointerEventData eventData) { }
+
+        // With a viewport, the content is kept covering it (vertically), as a clamped scroll view does,
+        // and the normalized position follows the content.
+        void LateUpdate()
+        {
+            if (viewport == null || content == null || !vertical) return;
+            float h = content.sizeDelta.y, bottom = -viewport.pivot.y * viewport.sizeDelta.y, top = bottom + viewport.sizeDelta.y;
+            if (h <= top - bottom) return;
+            Vector2 a = content.anchoredPosition;
+            float low = top - (1f - content.pivot.y) * h, high = bottom + content.pivot.y * h;
+            float y = Mathf.Clamp(a.y, low, high);
+            if (y != a.y) content.anchoredPosition = new Vector2(a.x, y);
+            normalizedPosition = new Vector2(m_Normalized.x, (high - y) / (high - low));
+        }
     }
 
     public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
