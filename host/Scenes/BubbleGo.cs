@@ -15,6 +15,7 @@ namespace Host.Scenes
         public static void Build()
         {
             Transform canvas = B.Canvas();
+            canvas.localScale = Vector3.one / ViewRoot.WorldScale;
             B.UI("ViewRoot", canvas, typeof(ViewRoot));
             var init = B.UI("InitView", canvas, typeof(InitView)).GetComponent<InitView>();
             init.tjsdk = B.Object("tjsdk", null);

@@ -359,6 +359,7 @@ namespace BubbleGo
         /// </summary>
         public static void LoadInfinity()
         {
+            Infinites.Clear();
             LevelData LD = new LevelData();
             Infinites.Add(LD);
             LD.numColours = 6;

@@ -39,8 +39,8 @@ namespace BubbleGo
                 if (levelData.locked)
                 {
                     PromptBox.Create(transform.position,
-                        string.Format(LanguageManager.Get("Collect {0} stars in {1}~{2} to unlock"), levelData.startlevel,
-                        levelData.endlevel,levelData.limit), null, @"hlddd/未标题-2-恢复的_0006_图层-35.png");
+                        string.Format(LanguageManager.Get("Collect {0} stars in {1}~{2} to unlock"), levelData.limit,
+                        levelData.startlevel, levelData.endlevel), null, @"hlddd/未标题-2-恢复的_0006_图层-35.png");
                     return;
                 }
                 // The negative id is stored as the level id, which the game reads to know this is

@@ -200,12 +200,13 @@ namespace UnityEngine
                 go.components.Add(copy);
                 map[c] = copy;
             }
+            // A clone's parent wakes before its children, as a prefab instance's root does.
+            foreach (var c in go.components.Skip(1)) StandInEngine.Added(c);
             foreach (Transform child in transform)
             {
                 var childGo = child.gameObject.CloneHierarchy(map);
                 childGo.transform.SetParentRaw(go.transform);
             }
-            foreach (var c in go.components.Skip(1)) StandInEngine.Added(c);
             return go;
         }
     }

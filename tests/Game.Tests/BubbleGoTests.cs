@@ -1,0 +1,168 @@
+// The BubbleGo jobs as a player runs them from the menu, the start screen and the level map, and the
+// rules under them: the level data, the map's star locks, the saved records.
+using System.IO;
+using System.Linq;
+using BubbleGo;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BubbleGoTests : EngineTest
+    {
+        const string Map = "Canvas/ViewRoot/SelectLevelView(Clone)/";
+
+        public BubbleGoTests()
+        {
+            EXMonoBehaviour.Preloading = false;
+            SelectLevelView.slidePosition = Vector2.zero;
+            GameControl.LevelID = 1;
+        }
+
+        /// <summary>A record of the first levels' stars (unlocked), as the game saves it in plain form.</summary>
+        void Record(params int[] stars)
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "LevelRecord"),
+                "[" + string.Join(",", stars.Select((s, i) => "{\"id\":" + i + ",\"numStar\":" + s + ",\"highScore\":" + s * 100 + ",\"locked\":false}")) + "]");
+        }
+
+        void Enter()
+        {
+            Load("BuggleGoScene");
+            StandInEngine.Run(5f);
+        }
+
+        static LevelButton Level(int id) { return Find(Map + "levelContext").GetComponentsInChildren<LevelButton>(true).First(b => b.id == id); }
+
+        static void Press(GameObject target)
+        {
+            var data = new PointerEventData(EventSystem.current);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerClickHandler);
+            StandInEngine.Step();
+        }
+
+        [Fact]
+        public void TheMenuEntersANewPlayerStraightIntoLevelOneWithItsTutorial()
+        {
+            Menu("{\"gameState\":\"on\",\"smallIcon\":[{\"id\":\"1\",\"name\":\"Bubble\",\"type\":\"base\",\"state\":\"1\",\"sort\":\"1\",\"tag\":\"\",\"des\":\"\",\"icon\":\"\"}],\"bigIcon\":[]}");
+            Load("Luncher");
+            StandInEngine.Run(1f);
+            Host.Player.Click("Canvas/UIMain/OnlineScrollView/Content/BtnMenuItem(Clone)");
+            StandInEngine.Run(5f);
+            Assert.Equal("BuggleGoScene", ActiveScene);
+            Assert.False(Shown("Canvas/InitView"));
+            Assert.Equal(1, GameControl.LevelID);
+            Assert.Equal(6, Cannon.Instance.beads.Count);
+            Assert.Equal("Click to launch", Find("Canvas/ViewRoot/TeachGameView(Clone)/titleText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.True(Logged("GSA.Event start"));
+        }
+
+        [Fact]
+        public void TheMapShowsStarsAndLocksAndALevelButtonOpensTheGame()
+        {
+            Record(3, 1, 0);
+            Enter();
+            Assert.True(Shown(Map + "levelContext"));
+            Assert.True(Level(2).starImage.All(i => i.gameObject.activeSelf));
+            Assert.DoesNotContain(Level(3).starImage, i => i.gameObject.activeSelf);
+            Assert.Equal("Collect 13 more stars to unlock", Find(Map + "unlockInfoText").GetComponent<UnityEngine.UI.Text>().text);
+            Press(Level(4).gameObject);
+            StandInEngine.Run(1f);
+            Assert.False(Shown("Canvas/ViewRoot/GameView(Clone)"));
+            Press(Level(2).gameObject);
+            StandInEngine.Run(1.5f);
+            Assert.True(Shown("Canvas/ViewRoot/GameView(Clone)/GameControl(Clone)"));
+            Assert.Equal(2, GameControl.LevelID);
+        }
+
+        [Fact]
+        public void DraggingTheMapShowsTheHigherLevels()
+        {
+            Record(3, 1, 0);
+            Enter();
+            Assert.False(Level(11).gameObject.activeSelf);
+            Host.Player.Drag(Map.TrimEnd('/'), 0, -1500);
+            StandInEngine.Run(0.5f);
+            Assert.True(Level(11).gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void TheEndlessButtonsLockUntilTheirStars()
+        {
+            Record(Enumerable.Repeat(3, 32).Concat(new[] { 2 }).ToArray());
+            Enter();
+            Host.Player.Click(Map + "Endless1");
+            StandInEngine.Run(1.5f);
+            Assert.NotNull(PromptBox.Instance);
+            Assert.False(Shown("Canvas/ViewRoot/GameView(Clone)"));
+        }
+
+        [Fact]
+        public void EscapeAndTheMenuReturnLeadBackToTheMainScene()
+        {
+            Record(3, 1);
+            Enter();
+            Host.Player.Key(KeyCode.Escape);
+            StandInEngine.Run(0.5f);
+            Assert.Equal("MainScene", ActiveScene);
+            Enter();
+            Host.Player.Click(Map + "MenuPlate(Clone)/Return");
+            StandInEngine.Run(1f);
+            Assert.Equal("MainScene", ActiveScene);
+        }
+
+        [Fact]
+        public void LevelDataIsReadFromTheLevelsFile()
+        {
+            Record();
+            Enter();
+            Assert.Equal(66, GameData.LevelDatas.Count);
+            Assert.Equal(17, GameData.TeachLevels.Count);
+            Assert.Equal(3, GameData.LevelDatas[0].numColours);
+            Assert.Equal(6, GameData.LevelDatas[0].punishmentUpperLimit);
+            Assert.Equal(2, GameData.Infinites.Count);
+            Assert.True(GameData.Infinites.All(i => i.locked));
+        }
+
+        [Fact]
+        public void StarLocksFollowTheFloorsStars()
+        {
+            Record(Enumerable.Repeat(1, 11).ToArray());
+            Enter();
+            Assert.Equal(new Vector2(1, 6), GameData.LockData);
+            Assert.True(GameData.CanUnlockLevel(10));
+            Assert.False(GameData.CanUnlockLevel(11));
+            GameData.LevelDatas[0].numStar = 3;
+            GameData.LevelDatas[1].numStar = 3;
+            GameData.LevelDatas[2].numStar = 3;
+            Assert.Equal(new Vector2(2, 47 - 17), GameData.LockData);
+            Assert.True(GameData.CanUnlockLevel(11));
+        }
+
+        [Fact]
+        public void RecordsAreSavedEncodedAndReadBack()
+        {
+            Record(2, 3);
+            Enter();
+            GameData.LevelDatas[2].numStar = 1;
+            GameData.LevelDatas[2].highScore = 777;
+            GameData.LevelDatas[2].locked = false;
+            GameData.SaveLevelRecord();
+            GameData.Infinites[0].numStar = 4;
+            GameData.SaveInfinityRecord();
+            string saved = File.ReadAllText(Path.Combine(Application.persistentDataPath, "LevelRecord"));
+            Assert.DoesNotContain("{", saved);
+            GameData.LevelDatas[2].numStar = 0;
+            GameData.Infinites[0].numStar = 0;
+            GameData.Init();
+            Assert.Equal(2, GameData.LevelDatas[0].numStar);
+            Assert.Equal(1, GameData.LevelDatas[2].numStar);
+            Assert.Equal(777, GameData.LevelDatas[2].highScore);
+            Assert.False(GameData.LevelDatas[2].locked);
+            Assert.True(GameData.LevelDatas[3].locked);
+            Assert.Equal(4, GameData.Infinites[0].numStar);
+        }
+    }
+}
