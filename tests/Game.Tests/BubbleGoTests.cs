@@ -97,6 +97,26 @@ namespace Game.Tests
             StandInEngine.Run(1.5f);
             Assert.NotNull(PromptBox.Instance);
             Assert.False(Shown("Canvas/ViewRoot/GameView(Clone)"));
+            Record(Enumerable.Repeat(3, 33).ToArray());
+            Restart();
+            Enter();
+            Host.Player.Click(Map + "Endless1");
+            StandInEngine.Run(1.5f);
+            Assert.True(GameControl.Instance.isInfinity);
+        }
+
+        [Fact]
+        public void TheSoundButtonTogglesAndIsRemembered()
+        {
+            Record(3, 1);
+            Enter();
+            Host.Player.Click(Map + "MenuPlate(Clone)/buttonContext/Sound/Button");
+            Assert.False(BubbleGo.SoundManager.SoundState);
+            Restart();
+            Enter();
+            var image = Find(Map + "MenuPlate(Clone)/buttonContext/Sound/Button").GetComponent<UnityEngine.UI.Image>();
+            Assert.NotNull(image.overrideSprite);
+            Assert.Equal(0, PlayerPrefs.GetInt("BubbleGoSoundState", 1));
         }
 
         [Fact]
@@ -116,7 +136,6 @@ namespace Game.Tests
         [Fact]
         public void LevelDataIsReadFromTheLevelsFile()
         {
-            Record();
             Enter();
             Assert.Equal(66, GameData.LevelDatas.Count);
             Assert.Equal(17, GameData.TeachLevels.Count);
