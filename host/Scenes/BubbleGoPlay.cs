@@ -30,6 +30,12 @@ namespace Host.Scenes
             foreach (string part in new[] { "ClearBeadEffectImage", "SkullEffect", "ImpactSpark" })
                 prefabs[part] = Asset(() => B.Image(part, null).gameObject);
             prefabs["LaserLead"] = Asset(() => Make<LaserLead>("LaserLead", null).gameObject);
+            prefabs["View/GameSettlementView"] = Asset(() => View<GameSettlementView>("NextLevel", "RestartLevel", "QuitLevel", "TimeReversal"));
+            prefabs["View/GameSettlement2View"] = Asset(() => View<GameSettlement2View>("NextLevel", "RestartLevel", "QuitLevel"));
+            prefabs["View/GameFailedView"] = Asset(() => View<GameFailedView>("Revive", "GameOut"));
+            prefabs["View/LotteryView"] = Asset(() => View<LotteryView>("LuckDraw", "ADDailyGift", "Shop", "Close"));
+            prefabs["View/NewGiftView"] = Asset(() => View<NewGiftView>("OnClick", "Close"));
+            prefabs["View/ShopView"] = Asset(ShopView);
         }
 
         static GameObject GameView()
@@ -37,6 +43,33 @@ namespace Host.Scenes
             var view = Make<GameView>("GameView", null);
             B.Button("ChangeShotBead", view.changeBeadGO.transform, view, "ChangeShotBead");
             return view.gameObject;
+        }
+
+        /// <summary>A view with a button for each of its handlers, named after the handler.</summary>
+        static GameObject View<T>(params string[] handlers) where T : BaseView
+        {
+            var view = Make<T>(typeof(T).Name, null);
+            var light = typeof(T).GetField("lightImage");
+            if (light != null) ((Component)light.GetValue(view)).gameObject.AddComponent<RotateAnimation>();
+            foreach (string handler in handlers) B.Button(handler, view.transform, view, handler);
+            return view.gameObject;
+        }
+
+        static GameObject ShopView()
+        {
+            var shop = Make<ShopView>("ShopView", null);
+            var products = Make<ProductScrollView>("Products", shop.transform, typeof(GridLayoutGroup));
+            products.contentLayout = products.GetComponent<GridLayoutGroup>();
+            products.contentLayout.spacing = new Vector2(600, 0);
+            foreach (TJIAP.PurchaseType type in Enum.GetValues(typeof(TJIAP.PurchaseType)))
+            {
+                if (type >= TJIAP.PurchaseType.新手礼包) break;
+                var item = B.UI(type.ToString(), products.content, typeof(Image), typeof(Button), typeof(ShopProductItem));
+                item.GetComponent<ShopProductItem>().purchaseType = type;
+                item.GetComponent<Button>().onClick.AddPersistentListener(item.GetComponent<ShopProductItem>(), "OnClick");
+            }
+            B.Button("Close", shop.transform, shop, "ReturnLastView");
+            return shop.gameObject;
         }
 
         static GameObject GameControl()
@@ -79,13 +112,12 @@ namespace Host.Scenes
 
         static T Bead<T>(string name) where T : MonoBehaviour
         {
-            var go = B.UI(name, null, typeof(Image), typeof(CanvasGroup), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(T));
+            var go = B.UI(name, null, typeof(CanvasGroup), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(T));
             go.GetComponent<Rigidbody2D>().gravityScale = 0f;
             var bead = go.GetComponent<T>();
             B.Set(bead, "rb2d", go.GetComponent<Rigidbody2D>());
             B.Set(bead, "c2d", go.GetComponent<Collider2D>());
             B.Set(bead, "canvasGroup", go.GetComponent<CanvasGroup>());
-            B.Set(bead, "beadImage", go.GetComponent<Image>());
             Fill(bead, 0);
             B.Image("iceImage", go.transform).gameObject.SetActive(false);
             B.Set(bead, "iceImage", go.transform.Find("iceImage").GetComponent<Image>());

@@ -1,5 +1,7 @@
-// The BubbleGo jobs as a player runs them from the menu, the start screen and the level map, and the
-// rules under them: the level data, the map's star locks, the saved records.
+// The BubbleGo jobs as a player runs them from the menu, the start screen, the level map and a level,
+// and the rules under them: the level data, the map's star locks, the saved records. Level 2's data
+// holds a fixed ring (two colour-1 beads at the bottom, ten colour-2 beads) and a fixed cannon
+// (1, 2, 1, 2, 2, 2).
 using System.IO;
 using System.Linq;
 using BubbleGo;
@@ -12,6 +14,7 @@ namespace Game.Tests
     public class BubbleGoTests : EngineTest
     {
         const string Map = "Canvas/ViewRoot/SelectLevelView(Clone)/";
+        const string Game = "Canvas/ViewRoot/GameView(Clone)/";
 
         public BubbleGoTests()
         {
@@ -182,6 +185,91 @@ namespace Game.Tests
             Assert.False(GameData.LevelDatas[2].locked);
             Assert.True(GameData.LevelDatas[3].locked);
             Assert.Equal(4, GameData.Infinites[0].numStar);
+        }
+
+
+        /// <summary>Enters level 2 from the map with the first levels unlocked, the wheel held still.</summary>
+        void Level2(int unlocked = 2)
+        {
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "LevelRecord"),
+                "[" + string.Join(",", Enumerable.Range(0, unlocked).Select(i => "{\"id\":" + i + ",\"numStar\":" + (i == 1 ? 0 : 3) + ",\"highScore\":0,\"locked\":false}")) + "]");
+            Load("BuggleGoScene");
+            StandInEngine.Run(5f);
+            var button = Find("Canvas/ViewRoot/SelectLevelView(Clone)/levelContext").GetComponentsInChildren<LevelButton>(true).First(b => b.id == 2);
+            ExecuteEvents.ExecuteHierarchy(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            StandInEngine.Run(4f);
+            BeadWheel.Instance.rotateAnimation.angularVelocity = 0;
+            BeadWheel.Instance.rotateAnimation.transform.rotation = Quaternion.identity;
+        }
+
+        /// <summary>Pointer down on the play field, then up at a screen point: the aim and the shot.</summary>
+        static void Shoot(float x, float y)
+        {
+            Input.mousePosition = new Vector3(x, y, 0);
+            GameObject field = GameControl.Instance.gameObject;
+            ExecuteEvents.ExecuteHierarchy(field, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+            StandInEngine.Step();
+            ExecuteEvents.ExecuteHierarchy(field, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
+            StandInEngine.Run(2f);
+        }
+
+        [Fact]
+        public void AShotBeadJoinsItsColourAndThreePopWithScore()
+        {
+            Level2();
+            Assert.Equal(12, BeadWheel.Instance.beadCount);
+            Assert.Equal(BeadType.bubble_1, Cannon.Instance.beads[0].beadType);
+            Shoot(360, 900);
+            Assert.Equal(10, BeadWheel.Instance.beadCount);
+            Assert.Equal(3, GameControl.Instance.score);
+            // The colour-1 bead left in the cannon has no match on the wheel now: it turns into colour 2.
+            Assert.All(Cannon.Instance.beads, b => Assert.Equal(BeadType.bubble_2, b.beadType));
+            Assert.DoesNotContain(BeadWheel.Instance.beadContent.GetComponentsInChildren<Bead>(), b => b.inWheel && b.beadType == BeadType.bubble_1);
+        }
+
+        [Fact]
+        public void AShotAtTheSideBouncesOffTheWall()
+        {
+            Level2();
+            Input.mousePosition = new Vector3(720, 500, 0);
+            GameObject field = GameControl.Instance.gameObject;
+            ExecuteEvents.ExecuteHierarchy(field, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+            StandInEngine.Step();
+            ExecuteEvents.ExecuteHierarchy(field, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
+            var bead = GameControl.Instance.GetComponentsInChildren<Bead>().First(b => b.isBeadAir);
+            Assert.True(bead.rb2d.velocity.x > 0);
+            StandInEngine.Run(0.5f);
+            Assert.True(bead.lastVelocity.x < 0);
+        }
+
+        [Fact]
+        public void TheSwapButtonPutsTheNextBeadFirst()
+        {
+            Level2(8);
+            Host.Player.Click(Game + "changeBeadGO/ChangeShotBead");
+            Assert.Equal(BeadType.bubble_2, Cannon.Instance.beads[0].beadType);
+            Assert.Equal(BeadType.bubble_1, Cannon.Instance.beads[1].beadType);
+        }
+
+        [Fact]
+        public void HittingTheCentreWinsSavesTheStarsAndUnlocksTheNextLevel()
+        {
+            Level2();
+            Shoot(360, 900);
+            Shoot(360, 900);
+            StandInEngine.Run(5f);
+            Assert.True(Shown("Canvas/ViewRoot/GameSettlementView(Clone)"));
+            Assert.Equal("Level 2 Passed!", Find("Canvas/ViewRoot/GameSettlementView(Clone)/settlementTitleText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(1, GameData.LevelDatas[1].numStar);
+            Assert.False(GameData.LevelDatas[2].locked);
+            GameData.Init();
+            Assert.Equal(1, GameData.LevelDatas[1].numStar);
+            Assert.False(GameData.LevelDatas[2].locked);
+            Host.Player.Click("Canvas/ViewRoot/GameSettlementView(Clone)/NextLevel");
+            StandInEngine.Run(2f);
+            Assert.Equal(3, GameControl.LevelID);
+            Assert.True(Shown(Game + "GameControl(Clone)"));
         }
     }
 }
