@@ -32,7 +32,7 @@ namespace Host.Scenes
             prefabs["LaserLead"] = Asset(() => Make<LaserLead>("LaserLead", null).gameObject);
             prefabs["View/GameSettlementView"] = Asset(() => View<GameSettlementView>("NextLevel", "RestartLevel", "QuitLevel", "TimeReversal"));
             prefabs["View/GameSettlement2View"] = Asset(() => View<GameSettlement2View>("NextLevel", "RestartLevel", "QuitLevel"));
-            prefabs["View/GameFailedView"] = Asset(() => View<GameFailedView>("Revive", "GameOut"));
+            prefabs["View/GameFailedView"] = Asset(FailedView);
             prefabs["View/LotteryView"] = Asset(() => View<LotteryView>("LuckDraw", "ADDailyGift", "Shop", "Close"));
             prefabs["View/NewGiftView"] = Asset(() => View<NewGiftView>("OnClick", "Close"));
             prefabs["View/ShopView"] = Asset(ShopView);
@@ -52,6 +52,14 @@ namespace Host.Scenes
             var light = typeof(T).GetField("lightImage");
             if (light != null) ((Component)light.GetValue(view)).gameObject.AddComponent<RotateAnimation>();
             foreach (string handler in handlers) B.Button(handler, view.transform, view, handler);
+            return view.gameObject;
+        }
+
+        static GameObject FailedView()
+        {
+            var view = Make<GameFailedView>("GameFailedView", null);
+            view.plateGO.AddComponent<Image>();
+            foreach (string handler in new[] { "Revive", "GameOut" }) B.Button(handler, view.plateGO.transform, view, handler);
             return view.gameObject;
         }
 

@@ -189,14 +189,19 @@ namespace Game.Tests
 
 
         /// <summary>Enters level 2 from the map with the first levels unlocked, the wheel held still.</summary>
-        void Level2(int unlocked = 2)
+        void Level2(int unlocked = 2) { Play(2, unlocked); }
+
+        /// <summary>Enters a level from the map with the first levels unlocked (level 2 without stars), the
+        /// wheel held still.</summary>
+        void Play(int level, int unlocked)
         {
             Directory.CreateDirectory(Application.persistentDataPath);
             File.WriteAllText(Path.Combine(Application.persistentDataPath, "LevelRecord"),
                 "[" + string.Join(",", Enumerable.Range(0, unlocked).Select(i => "{\"id\":" + i + ",\"numStar\":" + (i == 1 ? 0 : 3) + ",\"highScore\":0,\"locked\":false}")) + "]");
             Load("BuggleGoScene");
             StandInEngine.Run(5f);
-            var button = Find("Canvas/ViewRoot/SelectLevelView(Clone)/levelContext").GetComponentsInChildren<LevelButton>(true).First(b => b.id == 2);
+            if (level > 3) Host.Player.Drag(Map.TrimEnd('/'), 0, -500);
+            var button = Find("Canvas/ViewRoot/SelectLevelView(Clone)/levelContext").GetComponentsInChildren<LevelButton>(true).First(b => b.id == level);
             ExecuteEvents.ExecuteHierarchy(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             StandInEngine.Run(4f);
             BeadWheel.Instance.rotateAnimation.angularVelocity = 0;
@@ -270,6 +275,35 @@ namespace Game.Tests
             StandInEngine.Run(2f);
             Assert.Equal(3, GameControl.LevelID);
             Assert.True(Shown(Game + "GameControl(Clone)"));
+        }
+    
+        [Fact]
+        public void TheSkullEndsTheRunAndReviveGoesByAdThenPropThenUnpaid()
+        {
+            // Level 4: a skull at the bottom of the ring, the cannon all colour 2. A skull does not count
+            // as the first fail (only a wall hit does), so the free revive does not apply.
+            Play(4, 4);
+            const string Failed = "Canvas/ViewRoot/GameFailedView(Clone)/";
+            for (int fail = 1; fail <= 3; fail++)
+            {
+                // The first run ends by a shot at the skull; later ones as that collision does.
+                if (fail == 1) Shoot(360, 900);
+                else GameControl.Instance.OnSkullCollider(BeadWheel.Instance.beadContent.GetComponentsInChildren<Bead>().First(b => b.beadType == BeadType.skull));
+                StandInEngine.Run(2.5f);
+                Assert.Equal(GameControl.GameOverType.skull, GameControl.Instance.gameOverType);
+                Assert.Equal("You Hit The Trap.", Find(Failed + "infoText").GetComponent<UnityEngine.UI.Text>().text);
+                if (fail == 2) Prop.ChangeCount(PropType.Spin, 1);
+                Host.Player.Click(Failed + "plateGO/Revive");
+                StandInEngine.Run(3f);
+                Assert.Equal(fail == 3, GameControl.Instance.gameOver);
+                Assert.Equal(fail == 3, Shown(Failed.TrimEnd('/')));
+                Assert.Equal(0, Prop.GetCount(PropType.Spin));
+                Assert.Equal(1, GameControl.Instance.adReviveCount);
+            }
+            Assert.True(Logged("IAP.Purchase"));
+            Host.Player.Click(Failed + "plateGO/GameOut");
+            StandInEngine.Run(2f);
+            Assert.True(Shown(Map + "levelContext"));
         }
     }
 }
