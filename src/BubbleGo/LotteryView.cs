@@ -74,7 +74,7 @@ namespace BubbleGo
                 }
                 else
                 {
-                    timeText.text = times[3].TrimStart('0');
+                    timeText.text = times[2].TrimStart('0');
                     timeUnitText.text = "秒";
                 }
                 wheelGO.SetActive(false);

@@ -61,7 +61,7 @@ namespace BubbleGo
                 Prop.ChangeCount(PropType.炸弹消除, 5);
                 Prop.ChangeCount(PropType.Laser, 5);
                 GameData.NewGiftFlag = true;
-                ViewRoot.Main.CloseCurrentView();
+                ViewRoot.Main.RemoveCurrentView();
                 View<SelectLevelView>.Current.Refresh();
                 TJAPP.ShowMessage("新手礼包购买成功!");
                 TGAnalyzeEventHelp.AnalyzeEvent("LB_xs");

@@ -305,5 +305,64 @@ namespace Game.Tests
             StandInEngine.Run(2f);
             Assert.True(Shown(Map + "levelContext"));
         }
+    
+        /// <summary>The map of a player with nine stars (the shop and the wheel open), on the channel
+        /// where the store shows.</summary>
+        void ShopPlayer()
+        {
+            Config("{ \"shield\": false, \"channel\": \"huawei\" }");
+            Restart();
+            Record(3, 3, 3);
+            Enter();
+        }
+
+        static int Gifts { get { return Prop.GetCount(PropType.炸弹消除) + Prop.GetCount(PropType.刷新顺序) + Prop.GetCount(PropType.Laser); } }
+
+        [Fact]
+        public void TheDailyWheelDrawsOnceADayAndGrantsItsGift()
+        {
+            ShopPlayer();
+            Host.Player.Click(Map + "Lottery");
+            Host.Player.Click("Canvas/ViewRoot/LotteryView(Clone)/LuckDraw");
+            StandInEngine.Run(12f);
+            Assert.Equal(1, Gifts);
+            Assert.False(Shown("Canvas/ViewRoot/LotteryView(Clone)"));
+            Assert.False(GameData.HasDailyGift);
+            Host.Player.Click(Map + "Lottery");
+            Assert.False(Shown("Canvas/ViewRoot/LotteryView(Clone)/wheelGO"));
+            Assert.Contains(Find("Canvas/ViewRoot/LotteryView(Clone)/timeUnitText").GetComponent<UnityEngine.UI.Text>().text, new[] { "小时", "分钟", "秒" });
+            Host.Player.Click("Canvas/ViewRoot/LotteryView(Clone)/LuckDraw");
+            StandInEngine.Run(12f);
+            Assert.Equal(1, Gifts);
+            Assert.Equal(1, GameData.LuckDrawCount);
+        }
+
+        [Fact]
+        public void TheStarterPackAndTheShopAnswerUnpaidAndGrantNothing()
+        {
+            ShopPlayer();
+            Host.Player.Click(Map + "newGiftIcon/Special");
+            Host.Player.Click("Canvas/ViewRoot/NewGiftView(Clone)/OnClick");
+            Assert.True(Logged("IAP.Purchase 新手礼包 3"));
+            Assert.False(GameData.NewGiftFlag);
+            Host.Player.Click("Canvas/ViewRoot/NewGiftView(Clone)/Close");
+            Host.Player.Click(Map + "MenuPlate(Clone)/buttonContext/Shop/Button");
+            Host.Player.Click("Canvas/ViewRoot/ShopView(Clone)/Products/content/豪华礼包");
+            Assert.True(Logged("IAP.Purchase 豪华礼包 25"));
+            Assert.Equal(0, Gifts + Prop.GetCount(PropType.震荡消除) + Prop.GetCount(PropType.Spin));
+            Assert.False(GameData.NoAds);
+        }
+
+        [Fact]
+        public void APaidStarterPackGrantsItsPropsAndLeavesTheViewStack()
+        {
+            ShopPlayer();
+            TJ.IAP.Api.Answer = p => p.cbi.Run(TJ.EventType.Reward);
+            Host.Player.Click(Map + "newGiftIcon/Special");
+            Host.Player.Click("Canvas/ViewRoot/NewGiftView(Clone)/OnClick");
+            Assert.Equal(5, Prop.GetCount(PropType.Laser));
+            Assert.True(GameData.NewGiftFlag);
+            Assert.IsType<SelectLevelView>(ViewRoot.Main.CurrentView);
+        }
     }
 }
