@@ -59,6 +59,10 @@ namespace Game.Tests
             Assert.Equal(1, GameControl.LevelID);
             Assert.Equal(6, Cannon.Instance.beads.Count);
             Assert.Equal("Click to launch", Find("Canvas/ViewRoot/TeachGameView(Clone)/titleText").GetComponent<UnityEngine.UI.Text>().text);
+            var demo = TeachGameControl.Instance;
+            Assert.True(TeachCannon.Instance.beads.Count > 0);
+            StandInEngine.Run(5f);
+            Assert.NotSame(demo, TeachGameControl.Instance);
             Assert.True(Logged("GSA.Event start"));
         }
 
@@ -363,6 +367,36 @@ namespace Game.Tests
             Assert.Equal(5, Prop.GetCount(PropType.Laser));
             Assert.True(GameData.NewGiftFlag);
             Assert.IsType<SelectLevelView>(ViewRoot.Main.CurrentView);
+        }
+    
+        static void UseProp(PropType type)
+        {
+            var button = GameControl.Instance.transform.parent.GetComponentsInChildren<PropButton>().First(b => b.propType == type);
+            ExecuteEvents.ExecuteHierarchy(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            StandInEngine.Run(2f);
+        }
+
+        [Fact]
+        public void ThePropsActAndUseTheirCountsAndWithNoneLeftTheShopOpens()
+        {
+            Config("{ \"shield\": false, \"channel\": \"huawei\" }");
+            Restart();
+            foreach (var type in new[] { PropType.炸弹消除, PropType.刷新顺序, PropType.震荡消除, PropType.Laser }) Prop.ChangeCount(type, 1);
+            Play(2, 15);
+            UseProp(PropType.炸弹消除);
+            Assert.Equal(BeadType.rangeClear, Cannon.Instance.beads[0].beadType);
+            Assert.Equal(7, Cannon.Instance.beads.Count);
+            UseProp(PropType.刷新顺序);
+            Assert.Equal(6, Cannon.Instance.beads.Count);
+            Assert.DoesNotContain(Cannon.Instance.beads, b => b.beadType == BeadType.rangeClear);
+            UseProp(PropType.震荡消除);
+            Assert.True(BeadWheel.Instance.beadCount < 12);
+            UseProp(PropType.Laser);
+            Assert.True(GameControl.Instance.laserMode);
+            Assert.Equal(0, Gifts + Prop.GetCount(PropType.震荡消除));
+            Assert.False(Shown("Canvas/ViewRoot/ShopView(Clone)"));
+            UseProp(PropType.刷新顺序);
+            Assert.True(Shown("Canvas/ViewRoot/ShopView(Clone)"));
         }
     }
 }
