@@ -22,7 +22,7 @@ namespace Host.Scenes
             prefabs["Bead"] = Asset(() => Bead<Bead>("Bead").gameObject);
             prefabs["AnotherBead"] = Asset(() => Make<AnotherBead>("AnotherBead", null).gameObject);
             prefabs["PropButton"] = Asset(PropButton);
-            prefabs["View/TeachGameView"] = Asset(() => Make<TeachGameView>("TeachGameView", null).gameObject);
+            prefabs["View/TeachGameView"] = Asset(() => View<TeachGameView>("Remove"));
             prefabs["TeachGameControl"] = Asset(TeachGameControl);
             prefabs["TeachBead"] = Asset(() => Bead<TeachBead>("TeachBead").gameObject);
             foreach (Type effect in new[] { typeof(SpinEffect), typeof(GlassPiece), typeof(ScreenEffect), typeof(ScorePrompt), typeof(RangeClearEffect), typeof(ShakeClearEffect) })

@@ -398,5 +398,30 @@ namespace Game.Tests
             UseProp(PropType.刷新顺序);
             Assert.True(Shown("Canvas/ViewRoot/ShopView(Clone)"));
         }
+    
+        [Fact]
+        public void AfterAWinRestartPlaysTheLevelAgainAndQuitGoesToTheMap()
+        {
+            Level2();
+            Shoot(360, 900);
+            Shoot(360, 900);
+            StandInEngine.Run(5f);
+            var won = GameControl.Instance;
+            Host.Player.Click("Canvas/ViewRoot/GameSettlementView(Clone)/RestartLevel");
+            StandInEngine.Run(4f);
+            Assert.NotSame(won, GameControl.Instance);
+            Assert.Equal(2, GameControl.LevelID);
+            Assert.Equal(12, BeadWheel.Instance.beadCount);
+            Assert.False(Shown("Canvas/ViewRoot/GameSettlementView(Clone)"));
+            BeadWheel.Instance.rotateAnimation.angularVelocity = 0;
+            BeadWheel.Instance.rotateAnimation.transform.rotation = Quaternion.identity;
+            Shoot(360, 900);
+            Shoot(360, 900);
+            StandInEngine.Run(5f);
+            Host.Player.Click("Canvas/ViewRoot/GameSettlementView(Clone)/QuitLevel");
+            StandInEngine.Run(2f);
+            Assert.True(Shown(Map + "levelContext"));
+            Assert.False(Shown(Game.TrimEnd('/')));
+        }
     }
 }
