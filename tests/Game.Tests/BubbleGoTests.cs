@@ -423,5 +423,34 @@ namespace Game.Tests
             Assert.True(Shown(Map + "levelContext"));
             Assert.False(Shown(Game.TrimEnd('/')));
         }
+    
+        [Fact]
+        public void BeadsCutOffFromTheInnerRingDropAndALinkKeepsThem()
+        {
+            Level2();
+            BeadWheel.Instance.AddBead(0, -4, BeadType.bubble_2);
+            var chips = BeadWheel.Instance.CheckChip();
+            Assert.Single(chips);
+            Assert.Equal(new Point(0, -4), chips[0].Single().point);
+            BeadWheel.Instance.AddBead(1, -3, BeadType.bubble_1);
+            Assert.Empty(BeadWheel.Instance.CheckChip());
+        }
+
+        [Fact]
+        public void StarsFollowTheShareOfTheWheelCleared()
+        {
+            Level2();
+            var ring = new[] { "4|0", "-4|0", "3|1", "3|-1", "-3|1", "-3|-1", "2|2", "-2|2", "2|-2", "-2|-2", "0|2", "0|-2" };
+            foreach (string key in ring.Take(5)) BeadWheel.Instance.RemoveBead(new Point(key));
+            GameControl.Instance.CheckState();
+            Assert.Equal(1, Mtest.Instance.achievenum);
+            BeadWheel.Instance.RemoveBead(new Point(ring[5]));
+            GameControl.Instance.CheckState();
+            Assert.Equal(50, GameControl.Instance.progress);
+            Assert.Equal(2, Mtest.Instance.achievenum);
+            foreach (string key in ring.Skip(6)) BeadWheel.Instance.RemoveBead(new Point(key));
+            GameControl.Instance.CheckState();
+            Assert.Equal(3, Mtest.Instance.achievenum);
+        }
     }
 }
