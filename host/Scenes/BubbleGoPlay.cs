@@ -83,10 +83,10 @@ namespace Host.Scenes
         static GameObject GameControl()
         {
             var control = Make<GameControl>("GameControl", null, typeof(Image));
-            Wall(control.leftWall, new Vector2(-360, 0), new Vector2(20, 1280));
-            Wall(control.rightWall, new Vector2(360, 0), new Vector2(20, 1280));
-            Wall(control.topWall, new Vector2(0, 640), new Vector2(720, 20));
-            Wall(control.BottomWall, new Vector2(0, -640), new Vector2(720, 20));
+            Wall(control.leftWall, "left", new Vector2(-360, 0), new Vector2(20, 1280));
+            Wall(control.rightWall, "right", new Vector2(360, 0), new Vector2(20, 1280));
+            Wall(control.topWall, "top", new Vector2(0, 640), new Vector2(720, 20));
+            Wall(control.BottomWall, "bottom", new Vector2(0, -640), new Vector2(720, 20));
             var wheel = B.UI("BeadWheel", control.transform, typeof(Rigidbody2D), typeof(RotateAnimation), typeof(BeadWheel)).GetComponent<BeadWheel>();
             wheel.transform.localPosition = new Vector3(0, 150, 0);
             wheel.rb2d = wheel.GetComponent<Rigidbody2D>();
@@ -102,14 +102,16 @@ namespace Host.Scenes
             var cannon = B.UI("Cannon", control.transform, typeof(Cannon)).GetComponent<Cannon>();
             cannon.transform.localPosition = new Vector3(0, -450, 0);
             Make<ArrowTip>("ArrowTip", control.transform);
-            Make<LaserTip>("LaserTip", control.transform);
+            var laser = Make<LaserTip>("LaserTip", control.transform);
+            for (int i = 0; i < 3; i++) laser.laserParts.Add(Make<LaserPart>("LaserPart" + i, laser.transform));
             var bar = Make<Mtest>("StarBar", control.transform);
             foreach (var star in bar.Star) star.gameObject.AddComponent<Image>();
             return control.gameObject;
         }
 
-        static void Wall(Transform wall, Vector2 at, Vector2 size)
+        static void Wall(Transform wall, string name, Vector2 at, Vector2 size)
         {
+            wall.name = name;
             wall.localPosition = at;
             wall.gameObject.layer = WallLayer;
             var box = wall.gameObject.AddComponent<BoxCollider2D>();

@@ -393,6 +393,15 @@ namespace Game.Tests
             Assert.True(BeadWheel.Instance.beadCount < 12);
             UseProp(PropType.Laser);
             Assert.True(GameControl.Instance.laserMode);
+            // Held toward the right wall, the laser line bends there and at the top: three segments.
+            Input.mousePosition = new Vector3(700, 700, 0);
+            ExecuteEvents.ExecuteHierarchy(GameControl.Instance.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
+            Input.Press(KeyCode.Mouse0);
+            StandInEngine.Step();
+            Assert.Equal(3, LaserTip.Instance.laserParts.Count(p => p.maxLength > 0));
+            Input.Release(KeyCode.Mouse0);
+            ExecuteEvents.ExecuteHierarchy(GameControl.Instance.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
+            StandInEngine.Run(2f);
             Assert.Equal(0, Gifts + Prop.GetCount(PropType.震荡消除));
             Assert.False(Shown("Canvas/ViewRoot/ShopView(Clone)"));
             UseProp(PropType.刷新顺序);
