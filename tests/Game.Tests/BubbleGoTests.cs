@@ -461,5 +461,43 @@ namespace Game.Tests
             GameControl.Instance.CheckState();
             Assert.Equal(3, Mtest.Instance.achievenum);
         }
+    
+        [Fact]
+        public void ABeadAtTheWallEndsTheRunAndTheFirstFailRevivesFree()
+        {
+            Level2();
+            BeadWheel.Instance.AddBead(18, 0, BeadType.bubble_2);
+            BeadWheel.Instance.CheckState();
+            StandInEngine.Run(3f);
+            Assert.Equal(GameControl.GameOverType.wall, GameControl.Instance.gameOverType);
+            Assert.Equal("You Hit The Wall.", Find("Canvas/ViewRoot/GameFailedView(Clone)/infoText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(1, GameData.FailCount);
+            Host.Player.Click("Canvas/ViewRoot/GameFailedView(Clone)/plateGO/Revive");
+            Assert.False(GameControl.Instance.gameOver);
+            Assert.Equal(0, GameControl.Instance.adReviveCount);
+            Assert.False(Logged("ADS.ShowReward"));
+        }
+    
+        [Fact]
+        public void AnEndlessBoardClearedEarnsAStarAndANewBoard()
+        {
+            Record(Enumerable.Repeat(3, 33).ToArray());
+            Enter();
+            Host.Player.Click(Map + "Endless1");
+            StandInEngine.Run(4f);
+            var first = GameControl.Instance;
+            Assert.True(first.isInfinity);
+            foreach (var bead in BeadWheel.Instance.beadContent.GetComponentsInChildren<Bead>().Where(b => b.inWheel).ToList())
+                BeadWheel.Instance.RemoveBead(bead.point);
+            first.CheckState();
+            StandInEngine.Run(2f);
+            Assert.Equal(1, GameData.Infinites[0].numStar);
+            Assert.NotSame(first, GameControl.Instance);
+            Assert.True(GameControl.Instance.isInfinity);
+            Assert.True(BeadWheel.Instance.beadCount > 0);
+            GameData.Infinites[0].numStar = 0;
+            GameData.Init();
+            Assert.Equal(1, GameData.Infinites[0].numStar);
+        }
     }
 }
