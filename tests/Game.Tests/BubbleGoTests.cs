@@ -499,5 +499,16 @@ namespace Game.Tests
             GameData.Init();
             Assert.Equal(1, GameData.Infinites[0].numStar);
         }
+    
+        [Fact]
+        public void AnEmptyCannonBringsPunishmentBeadsAndRefills()
+        {
+            Level2();
+            foreach (var bead in Cannon.Instance.beads.ToList()) { Cannon.Instance.Remove(bead); Object.Destroy(bead.gameObject); }
+            GameControl.Instance.CheckState(false);
+            StandInEngine.Run(4f);
+            Assert.Equal(12 + 3, BeadWheel.Instance.beadCount);
+            Assert.Equal(6, Cannon.Instance.beads.Count);
+        }
     }
 }
