@@ -17,6 +17,8 @@ namespace Host.Scenes
             SceneManager.RegisterBuilder("SpinJumGameScene", SpinJumpScenes.Game);
             UnityEngine.Resources.RegisterPrefab("SpinJumpSkins/skin", SpinJumpScenes.Skin);
             TurkeyScenes.Register();
+            SceneManager.RegisterBuilder("BuggleGoScene", BubbleGoScene.Build);
+            BubbleGoPrefabs.Register();
         }
     }
 }
