@@ -127,6 +127,7 @@ namespace Host.Scenes
             main.CreatedHighlighter.SetActive(false);
 
             B.Button("btnPause", ui, listener, "PauseGame");
+            Resources.RegisterPrefab(UIPrefabs.panelPauseGame, () => TurkeyPrefabs.PauseMenu(listener));
 
             // Level start, messages, revive, extra time, game over.
             canvas.pnlLevelStart = Panel("pnlLevelStart", ui);

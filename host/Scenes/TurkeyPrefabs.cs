@@ -19,7 +19,6 @@ namespace Host.Scenes
             Resources.RegisterPrefab("Prefabs/Skin/ClassicSkin", () => Skin("ClassicSkin"));
             Resources.RegisterPrefab("Prefabs/Skin/NekoSkin", () => Skin("NekoSkin"));
             Resources.RegisterPrefab(UIPrefabs.canvasDialogs, () => new GameObject("CanvasDialogs", typeof(RectTransform), typeof(Canvas), typeof(UILoader)));
-            Resources.RegisterPrefab(UIPrefabs.panelPauseGame, PauseMenu);
             Resources.RegisterPrefab(UIPrefabs.panelBuyBoosters, BuyBoosters);
             Resources.RegisterPrefab(UIPrefabs.panelFreeRevive, FreeBooster);
             foreach (var name in new[] { "Effect_Press_02", "CleanColorsPoofEffect", "ComboTimeIcon" })
@@ -119,10 +118,12 @@ namespace Host.Scenes
             return dialog;
         }
 
-        static GameObject PauseMenu()
+        /// <summary>The pause menu, its Home and Restart buttons on the level scene's GUIEventListener.</summary>
+        public static GameObject PauseMenu(GUIEventListener listener)
         {
             var dialog = Dialog<Dialog>("CanvasPauseMenu", out Transform part);
-            B.Text("txtPauseMenuRestartGame", part, "Restart");
+            B.Text("txtPauseMenuRestartGame", B.Button("BtnRestart", part, listener, "RestartSingleGameClicked").transform, "Restart");
+            B.Button("BtnHome", part, listener, "GoHome");
             B.Button("BtnClose", part, dialog, "Hide");
             return dialog.gameObject;
         }

@@ -19,7 +19,7 @@ namespace UnityEngine
         public static string Folder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         /// <summary>Registers the builder of the prefab at a Resources path (the host's prefab builders).</summary>
-        public static void RegisterPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; cache.Remove(path); }
+        public static void RegisterPrefab(string path, Func<GameObject> build) { prefabBuilders[path] = build; foreach (var key in cache.Keys.Where(k => k.EndsWith(":" + path)).ToList()) cache.Remove(key); }
 
         /// <summary>Builds a prefab asset: its objects are not in any scene and get no messages.</summary>
         public static GameObject BuildAsset(Func<GameObject> build)

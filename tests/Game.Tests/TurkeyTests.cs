@@ -340,12 +340,16 @@ namespace Game.Tests
             Host.Player.Click("CanvasDialogs(Clone)/CanvasPauseMenu(Clone)/Bg/BtnClose");
             Assert.True(GameData.SingleInstance.GameCanRun);
 
-            SingletonManager.Instance.GuiEventListener.RestartSingleGameClicked();
+            Host.Player.Click("Canvas/btnPause");
+            Host.Player.Click("CanvasDialogs(Clone)/CanvasPauseMenu(Clone)/Bg/BtnRestart");
             StandInEngine.Run(1f);
             Assert.Equal("TurkeyLevelCommonScene", ActiveScene);
             Assert.Equal(0, GameData.SingleInstance.CurrentScore);
+            Host.Player.Click("Canvas/pnlLevelStart/BtnStart");
+            Assert.True(GameData.SingleInstance.GameCanRun);
 
-            SingletonManager.Instance.GuiEventListener.GoHome();
+            Host.Player.Click("Canvas/btnPause");
+            Host.Player.Click("CanvasDialogs(Clone)/CanvasPauseMenu(Clone)/Bg/BtnHome");
             StandInEngine.Run(1f);
             Assert.Equal("MainScene", ActiveScene);
         }
