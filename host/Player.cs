@@ -1,9 +1,11 @@
 // What a person does to the running game, as typed commands: wait, click, drag, tap, key, type,
 // tree, prefs, scene. The tests use the same calls.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -50,16 +52,27 @@ namespace Host
 
         static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-        /// <summary>The active object at a hierarchy path such as Canvas/Panel/Button.</summary>
+        /// <summary>The active object at a hierarchy path such as Canvas/Panel/Button; a segment Name[N]
+        /// names the N-th active object of that name there (from 1, in the order tree prints).</summary>
         public static GameObject Find(string path)
         {
-            string[] parts = path.Split(new[] { '/' }, 2);
-            foreach (var root in StandInEngine.LiveObjects().Where(g => g.transform.parent == null && g.name == parts[0]))
+            var roots = StandInEngine.LiveObjects().Where(g => g.transform.parent == null && g.hideFlags != HideFlags.HideInHierarchy).Select(g => g.transform);
+            Transform t = Walk(roots, path.Split('/'), 0);
+            if (t == null) throw new ArgumentException("no active object at " + path);
+            return t.gameObject;
+        }
+
+        static Transform Walk(IEnumerable<Transform> level, string[] names, int i)
+        {
+            var m = Regex.Match(names[i], @"^(.*)\[(\d+)\]$");
+            var found = level.Where(t => t.name == (m.Success ? m.Groups[1].Value : names[i]));
+            if (m.Success) found = found.Where(t => t.gameObject.activeInHierarchy).Skip(int.Parse(m.Groups[2].Value) - 1).Take(1);
+            foreach (var t in found)
             {
-                Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+                Transform hit = i == names.Length - 1 ? (t.gameObject.activeInHierarchy ? t : null) : Walk(t.Cast<Transform>(), names, i + 1);
+                if (hit != null) return hit;
             }
-            throw new ArgumentException("no active object at " + path);
+            return null;
         }
 
         static PointerEventData Pointer(GameObject target, Vector2 position)
@@ -78,7 +91,7 @@ namespace Host
             StandInEngine.Step();
         }
 
-        /// <summary>Pointer down, begin drag, drag by (dx, dy) in steps (the mouse moving along), end drag and up, a frame each step.</summary>
+        /// <summary>Pointer down, begin drag, drag by (dx, dy) in steps (the mouse moving along), a frame each step and one more at rest, then end drag and up.</summary>
         public static void Drag(string path, float dx, float dy)
         {
             GameObject target = Find(path);
@@ -95,6 +108,7 @@ namespace Host
                 ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.dragHandler);
                 StandInEngine.Step();
             }
+            StandInEngine.Step();
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.endDragHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
             StandInEngine.Step();
@@ -149,6 +163,10 @@ namespace Host
             if (toggle != null) sb.Append(toggle.isOn ? " [x]" : " [ ]");
             var image = t.GetComponent<Image>();
             if (image != null && image.enabled && image.sprite != null) sb.Append(" <").Append(image.sprite.name).Append('>');
+            var renderer = t.GetComponent<SpriteRenderer>();
+            if (renderer != null && renderer.sprite != null) sb.Append(" <").Append(renderer.sprite.name).Append('>');
+            var tk2d = t.GetComponent<tk2dSprite>();
+            if (tk2d != null && !string.IsNullOrEmpty(tk2d.CurrentSpriteName)) sb.Append(" <").Append(tk2d.CurrentSpriteName).Append('>');
             sb.Append('\n');
             foreach (Transform child in t) Print(child, depth + 1, sb);
         }

@@ -1,4 +1,4 @@
-// Scene "BecueTogetherGameScene": GameManager, AudioManager, the root SpriteManager with the game's
+// Scene "BecueTogetherGameScene": QuitGame (the back key), GameManager, AudioManager, the root SpriteManager with the game's
 // sprite keys, the screen stack (BecueTogether.SceneManager) and MainCanvas with the Title, Game
 // (with GameCtrl), Finish, KnifeShop and Setting screens, wired as the Inspector would.
 using System;
@@ -20,6 +20,7 @@ namespace Host.Scenes
             var camera = B.Object("Main Camera", null, typeof(Camera));
             camera.tag = "MainCamera";
             B.Object("EventSystem", null, typeof(UnityEngine.EventSystems.EventSystem));
+            B.Object("QuitGame", null, typeof(QuitGame));
             var manager = B.Object("GameManager", null, typeof(GameManager), typeof(AudioManager), typeof(SpriteManager));
             manager.GetComponent<AudioManager>().AudioCp = Enumerable.Range(0, 16).Select(i => Resources.Load<AudioClip>("Barbecue/Sound" + i)).ToArray();
             Sprites(manager.GetComponent<SpriteManager>());

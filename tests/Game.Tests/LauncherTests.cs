@@ -119,22 +119,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EscapeQuitsFromTheMenuAndQuitGameReturnsToItWhenAdsAreOpen()
+        public void EscapeQuitsFromTheMenuAndInBecueTogetherReturnsToItWhenAdsAreOpen()
         {
             Load("MainScene");
             Host.Player.Key(KeyCode.Escape);
             Assert.True(StandInEngine.QuitRequested);
 
             Restart();
-            Load("LoadingScreen");
-            new GameObject("Back", typeof(QuitGame));
+            Load("BecueTogetherGameScene");
             Host.Player.Key(KeyCode.Escape);
             Assert.Equal("MainScene", ActiveScene);
 
             Restart();
             Config("{ \"shield\": true }");
             TJCfg.WaitForData(() => { });
-            new GameObject("Back", typeof(QuitGame));
+            Load("BecueTogetherGameScene");
             Host.Player.Key(KeyCode.Escape);
             Assert.True(StandInEngine.QuitRequested);
         }

@@ -4,6 +4,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using SpinJump;
 using Xunit;
@@ -62,7 +63,13 @@ namespace Game.Tests
         public void DraggingTurnsTheTowerWhichKeepsTurningAfterRelease()
         {
             Enter();
-            Host.Player.Drag("MainCanvas/Game/Touch", 128, 0);
+            // A flick: the finger lifts while it moves (the host's drag rests a frame first).
+            GameObject touch = Host.Player.Find("MainCanvas/Game/Touch");
+            var data = new PointerEventData(EventSystem.current);
+            ExecuteEvents.Execute(touch, data, ExecuteEvents.pointerDownHandler);
+            for (int i = 1; i <= 5; i++) { Input.mousePosition = new Vector3(128f * i / 5, 0f, 0f); StandInEngine.Step(); }
+            ExecuteEvents.Execute(touch, data, ExecuteEvents.pointerUpHandler);
+            StandInEngine.Step();
             float released = Tower.eulerAngles.y;
             Assert.InRange(released, 250f, 292.5f);
             StandInEngine.Run(0.5f);
@@ -201,11 +208,12 @@ namespace Game.Tests
             Load("SpinJumpChooseScene");
             ChooseScene choose = ChooseScene.instance;
             choose.ShowShop();
-            for (int i = 0; i < 10; i++) choose.WatchAds();
+            for (int i = 0; i < 10; i++) { choose.WatchAds(); StandInEngine.Step(); }
             Assert.Equal(100, GameManager.Gold);
             Assert.Equal(10, PlayerPrefs.GetInt("SpinJumpADTimes"));
             Assert.False(choose.watchAdsGO.activeSelf);
             choose.WatchAds();
+            StandInEngine.Step();
             Assert.Equal(100, GameManager.Gold);
         }
 

@@ -1,8 +1,10 @@
 // Stand-in for the TJ ad/payment/analytics SDK (its parts are classes of namespace TJ, which the
 // callers reach through `using TJ;`): banner and interstitial calls are logged, a rewarded video
-// "plays" and answers reward then close; every purchase answers unpaid; events are logged.
+// "plays" and answers reward then close on the next frame (after the call returns, whatever the
+// time scale); every purchase answers unpaid; events are logged.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace TJ
@@ -29,14 +31,39 @@ namespace TJ
             public static void ShowNormal(Param param)
             {
                 Debug.Log("ADS.ShowNormal place=" + (int)param.place);
-                param.cbi.Run(EventType.Close);
+                AdPlayer.Later(() => param.cbi.Run(EventType.Close));
             }
             public static bool RewardReady(Param param) { return true; }
             public static void ShowReward(Param param)
             {
                 Debug.Log("ADS.ShowReward place=" + (int)param.place);
-                param.cbi.Run(EventType.Reward);
-                param.cbi.Run(EventType.Close);
+                AdPlayer.Later(() => { param.cbi.Run(EventType.Reward); param.cbi.Run(EventType.Close); });
+            }
+        }
+
+        /// <summary>The hidden object that answers each ad in the first Update of a later frame.</summary>
+        sealed class AdPlayer : MonoBehaviour
+        {
+            static AdPlayer player;
+            readonly List<KeyValuePair<int, Action>> answers = new List<KeyValuePair<int, Action>>();
+
+            public static void Later(Action answer)
+            {
+                if (player == null || !StandInEngine.LiveObjects().Contains(player.gameObject))
+                {
+                    var go = new GameObject("[Ads]");
+                    go.hideFlags = HideFlags.HideInHierarchy;
+                    DontDestroyOnLoad(go);
+                    player = go.AddComponent<AdPlayer>();
+                }
+                player.answers.Add(new KeyValuePair<int, Action>(Time.frameCount, answer));
+            }
+
+            void Update()
+            {
+                var due = answers.FindAll(a => a.Key < Time.frameCount);
+                answers.RemoveAll(due.Contains);
+                foreach (var answer in due) answer.Value();
             }
         }
     }
@@ -60,7 +87,7 @@ namespace TJ
         public static class Api
         {
             /// <summary>How the store answers a purchase: unpaid. Only a test replaces it.</summary>
-            public static Action<Param> Answer = param => param.cbi.Run(EventType.Failure);
+            public static Action<Param> Answer = param => param.cbi.Run(EventType.NoReward);
 
             public static void Purchase(Param param)
             {

@@ -20,6 +20,8 @@ public class tk2dSprite : MonoBehaviour
     [SerializeField] Color tint = Color.white;
 
     public int spriteId { get { return id; } set { id = value; } }
+    /// <summary>The name last set (what the host's tree prints).</summary>
+    public string CurrentSpriteName { get { return spriteName; } }
     public Color color { get { return tint; } set { tint = value; } }
     /// <summary>The sprite of that name in the present collection.</summary>
     public void SetSprite(string name) { spriteName = name; }
