@@ -118,6 +118,21 @@ namespace Game.Tests
             Assert.Equal("BecueTogetherGameScene", ActiveScene);
         }
 
+        [Theory]
+        [InlineData(1, "BecueTogetherGameScene")]
+        [InlineData(2, "SixCornersGameScene")]
+        [InlineData(3, "SpinJumGameScene")]
+        [InlineData(4, "TurkeyLevelCommonScene")]
+        [InlineData(5, "BuggleGoScene")]
+        public void EachGameIsEnteredByItsEntryInTheDefaultMenu(int entry, string scene)
+        {
+            System.Environment.SetEnvironmentVariable("TJ_CONFIG", null);
+            Load("MainScene");
+            Host.Player.Click("Canvas/UIMain/OnlineScrollView/Content/BtnMenuItem(Clone)[" + entry + "]");
+            StandInEngine.Run(5f);
+            Assert.Equal(scene, ActiveScene);
+        }
+
         [Fact]
         public void EscapeQuitsFromTheMenuAndInBecueTogetherReturnsToItWhenAdsAreOpen()
         {
