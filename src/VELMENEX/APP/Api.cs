@@ -9,15 +9,10 @@ namespace VELMENEX.APP
     public class Api
     {
         /// <summary>
-        /// Quits through the Java class on Android, else through the engine.
+        /// Quit has no platform check, so it calls the Java class on every platform.
         /// </summary>
         public static void Quit()
         {
-            if(RuntimePlatform.Android != Application.platform)
-            {
-                Application.Quit();
-                return;
-            }
             AndroidJavaClass jc = new AndroidJavaClass("tj.APP.ExApi");
             jc.CallStatic("Quit");
         }
