@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BecueTogether;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using B = Host.Scenes.Build;
 
@@ -187,8 +188,19 @@ namespace Host.Scenes
             shop.UnlockMaterial = new Material { name = "Unlock" };
             shop.KnifeTips = B.Text("KnifeTips", shop.transform);
             shop.VideoCount = B.Text("VideoCount", shop.transform);
-            shop.SRKnifeCollection = B.UI("KnifeCollection", shop.transform, typeof(ScrollRect)).GetComponent<ScrollRect>();
+            var collection = B.UI("KnifeCollection", shop.transform, typeof(ScrollRect), typeof(EventTrigger));
+            shop.SRKnifeCollection = collection.GetComponent<ScrollRect>();
             shop.SRKnifeCollection.content = (RectTransform)B.UI("Content", shop.SRKnifeCollection.transform).transform;
+            // One knife a page, each page the screen's width.
+            ((RectTransform)collection.transform).sizeDelta = new Vector2(720f, 1280f);
+            shop.SRKnifeCollection.content.sizeDelta = new Vector2(720f * Knives, 1280f);
+            shop.SRKnifeCollection.onValueChanged.AddPersistentListener(shop, "SRUpdate");
+            foreach (var (kind, method) in new[] { (EventTriggerType.PointerDown, "SRPointDown"), (EventTriggerType.EndDrag, "SREndDrag") })
+            {
+                var entry = new EventTrigger.Entry { eventID = kind };
+                entry.callback.AddPersistentListener(shop, method);
+                collection.GetComponent<EventTrigger>().triggers.Add(entry);
+            }
             for (int k = 0; k < Knives; k++)
             {
                 var item = B.UI("Knife" + k, shop.SRKnifeCollection.content, typeof(UIKnife)).GetComponent<UIKnife>();

@@ -168,20 +168,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheShopSellsAKnifeFor300GoldAndSelectsOwnedOnes()
+        public void TheShopPagesSellsAKnifeFor300GoldAndTheChosenSkinIsThrown()
         {
             Load(Scene);
             StandInEngine.Run(0.5f);
             Host.Player.Click("MainCanvas/Title/BtnKnifeShop");
             StandInEngine.Run(0.5f);
-            var shop = KnifeShopScene.Instance;
-            ScrollRect list = shop.SRKnifeCollection;
+            const string list = "MainCanvas/KnifeShop/KnifeCollection";
 
-            list.horizontalNormalizedPosition = 6f / 7f;
-            shop.SRCheckPage();
+            GameManager.Gold = 100;
+            Host.Player.Drag(list, -4500f, 0f);
             StandInEngine.Run(0.5f);
             Assert.Equal(6, KnifeShopScene.CurrentPage);
             Host.Player.Click("MainCanvas/KnifeShop/Btn_BuyKnife");
+            Assert.NotNull(Find("MainCanvas/KnifeShop/TomatoTip(Clone)"));
             Assert.False(BelviniaBecueTogetherHelp.HasKey("Knife6"));
             Assert.Equal(0, GameManager.KnifeID);
 
@@ -191,18 +191,24 @@ namespace Game.Tests
             Assert.Equal(50, GameManager.Gold);
             Assert.Equal(6, GameManager.KnifeID);
 
-            list.horizontalNormalizedPosition = 0f;
-            shop.SRCheckPage();
+            Host.Player.Drag(list, 4500f, 0f);
             StandInEngine.Run(0.5f);
             Assert.Equal(0, GameManager.KnifeID);
-            list.horizontalNormalizedPosition = 1f / 7f;
-            shop.SRCheckPage();
+            Host.Player.Drag(list, -720f, 0f);
             StandInEngine.Run(0.5f);
+            Assert.Equal(1, KnifeShopScene.CurrentPage);
             Assert.Equal(0, GameManager.KnifeID);
-            list.horizontalNormalizedPosition = 6f / 7f;
-            shop.SRCheckPage();
+            Host.Player.Drag(list, -3600f, 0f);
             StandInEngine.Run(0.5f);
             Assert.Equal(6, GameManager.KnifeID);
+
+            Host.Player.Click("MainCanvas/KnifeShop/BtnClose");
+            StandInEngine.Run(0.5f);
+            StopAtFreeAngle();
+            Host.Player.Click("MainCanvas/Title/BtnStart");
+            StandInEngine.Run(0.3f);
+            Throw();
+            Assert.Same(SpriteManager.Load("KnifeSkin/knife-006.png"), GameCtrl.CurrentCircle.KnifeList.Last().KnifeImg.sprite);
         }
 
         [Fact]

@@ -266,6 +266,10 @@ namespace UnityEngine.UI
             if (content == null) return;
             Vector2 d = new Vector2(horizontal ? eventData.delta.x : 0f, vertical ? eventData.delta.y : 0f);
             content.anchoredPosition += d;
+            // Horizontally, the position moves by the share of the content's overflow of the view
+            // (the viewport, else the scroll view itself) that was dragged.
+            float overflow = content.sizeDelta.x - (viewport != null ? viewport : (RectTransform)transform).sizeDelta.x;
+            if (overflow > 0f) m_Normalized.x = Mathf.Clamp01(m_Normalized.x - d.x / overflow);
             onValueChanged.Invoke(m_Normalized);
         }
         public virtual void OnEndDrag(PointerEventData eventData) { }
