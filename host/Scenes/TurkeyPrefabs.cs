@@ -32,7 +32,7 @@ namespace Host.Scenes
         {
             return Resources.BuildAsset(() =>
             {
-                var brick = new GameObject(name, typeof(SpriteRenderer), typeof(BoxCollider)) { tag = "Brick" };
+                var brick = new GameObject(name, typeof(SpriteRenderer), typeof(BoxCollider), typeof(GestureTarget)) { tag = "Brick" };
                 brick.GetComponent<BoxCollider>().center = new Vector3(0.5f, 0.5f, 0f);
                 brick.transform.localScale = new Vector3(width, 1f, 1f);
                 if (drag) brick.AddComponent<TBDragToMoveCustom>();

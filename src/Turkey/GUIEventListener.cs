@@ -85,6 +85,7 @@ namespace Turkey
         {
             AnimTimingManager.SingleInstance.RemoveBoosterAnimation(AnimTypeEnum.WaitType);
             LevelManager.SingleInstance.ResetScene();
+            IOManager.SingleInstance.ResetGameInProgress();
             SceneManager.LoadScene("TurkeyLevelLoader");
         }
 

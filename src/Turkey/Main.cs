@@ -11,7 +11,8 @@ namespace Turkey
     /// <summary>
     /// The level scene's root script: it starts the game (a saved one or the level to load), plays
     /// the queued animations and boosters, and after each move lets bricks fall, clears full rows
-    /// with score, raises a new row, checks the level-up and the end of room, and saves the game.
+    /// with score, raises a new row (also whenever the bottom row is empty), checks the level-up
+    /// and the end of room, and saves the game. Escape opens the pause menu.
     /// </summary>
     public class Main : MonoBehaviour
     {
@@ -62,6 +63,7 @@ namespace Turkey
                 levels.LoadLevelData(level);
             }
             BoosterManager.SingleInstance.TrackBoosterRefill(GameData.SingleInstance.CurrentGameBoosters);
+            SingletonManager.Instance.BackButtonAction.SetDefaultAction(() => GUIEventListener.Instance.PauseGame(null));
             GUIManager.SingleInstance.WriteCurrentLevelOnUI();
             GUIManager.SingleInstance.writeCurrentScoreToGUI();
             UpdateDominantColor();
@@ -73,8 +75,13 @@ namespace Turkey
             if (!GameData.SingleInstance.GameCanRun) return;
             AnimManager.SingleInstance.ProcessAnimList();
             bool inProgress = AnimTimingManager.SingleInstance.AnimationInProgress();
-            // When a booster's animation ends, the board settles as after a move, without a new row.
-            if (animating && !inProgress && GameIdle) StartCoroutine(Settle(false));
+            // When a booster's animation ends, the board settles as after a move; an empty bottom
+            // row (an empty board at the start or after a revive) lets a new row rise.
+            if (GameIdle && !inProgress)
+            {
+                GameLogic.SingleInstance.CheckNthRow(0);
+                if (animating || GameLogic.SingleInstance.AllowCreateRow) StartCoroutine(Settle());
+            }
             animating = inProgress;
             if (GameData.SingleInstance.GameMode == GameModeEnum.Timed && GameIdle && SingletonManager.Instance.GameEngineTimeBased.RemainingTime <= 0)
             {
@@ -87,15 +94,15 @@ namespace Turkey
         /// <summary>Sent by TBDragToMoveCustom after a brick has been moved on the board.</summary>
         void OnBrickMoved()
         {
-            StartCoroutine(Settle(true));
+            StartCoroutine(Settle());
         }
 
-        IEnumerator Settle(bool afterMove)
+        IEnumerator Settle()
         {
             GameIdle = false;
             yield return FallAndClear();
             GameLogic.SingleInstance.CheckNthRow(0);
-            if (afterMove && GameLogic.SingleInstance.AllowCreateRow)
+            if (GameLogic.SingleInstance.AllowCreateRow)
             {
                 GameLogic.SingleInstance.AllowCreateRow = false;
                 RaiseRows();

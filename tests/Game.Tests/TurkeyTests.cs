@@ -432,6 +432,9 @@ namespace Game.Tests
             Assert.Equal(100, GameData.SingleInstance.CurrentLevelColorProbabilityTable.Count);
             Assert.Equal(20, GameData.SingleInstance.CurrentLevelColorProbabilityTable.Count(c => c == 4));
             Assert.Equal((6 + 6 + 5 + 3) * 5 + 5, GameData.SingleInstance.CurrentLevelBrickSet.Count);
+            // Only the first level, which starts a game, has setup rows: a level-up leaves the board as it is.
+            Assert.DoesNotContain(Board.Cast<int>(), id => id != 0);
+            LevelManager.SingleInstance.LoadLevelData(GameData.SingleInstance.LevelItems.LevelListItem[0]);
             // The rows "0,1,0,2,0,0,1,0" (row 0) and "2,0,1,0,3,0,0,0" (row 1): widths from the id.
             int[] widths = { Board[0, 1] % 4, Board[0, 3] % 4, Board[0, 6] % 4, Board[1, 0] % 4, Board[1, 2] % 4, Board[1, 4] % 4 };
             Assert.Equal(new[] { 1, 2, 1, 2, 1, 3 }, widths);
