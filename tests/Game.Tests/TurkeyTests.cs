@@ -155,6 +155,7 @@ namespace Game.Tests
                 Host.Player.Click("CanvasDialogs(Clone)/pnlBuyBoosterOverlay(Clone)/Bg/watchAdForBooster");
                 StandInEngine.Step();
                 Assert.Equal(1, Stock(BoosterName.CleanColor).Count);
+                Assert.Equal(1f, Time.timeScale);
                 Stock(BoosterName.CleanColor).Count = 0;
             }
             Host.Player.Click("Canvas/btnBoosterCleanColor");
@@ -227,6 +228,9 @@ namespace Game.Tests
             Assert.Equal(2, GameData.SingleInstance.CurrentLevel);
             Assert.Equal("2", Text("Canvas/txtCurrentLevel"));
             Assert.Equal(5, Gems);
+            // The next level writes no rows over the board: each brick on it is one under Board.
+            var names = Find("Board").transform.Cast<Transform>().Select(t => t.name).OrderBy(n => n);
+            Assert.Equal(Board.Cast<int>().Where(id => id != 0).Distinct().Select(id => id.ToString()).OrderBy(n => n), names);
         }
 
         [Fact]
@@ -271,6 +275,11 @@ namespace Game.Tests
             Assert.Equal(0, Stock(BoosterName.CleanBoard).Count);
             Assert.DoesNotContain(wide, Board.Cast<int>());
             Assert.All(Enumerable.Range(0, 4), j => Assert.NotEqual(0, Board[0, j]));
+            // Its bricks stand outside Board and are dragged like any other.
+            int piece = Board[0, 3];
+            Host.Player.Drag(piece.ToString(), 80, 0);
+            StandInEngine.Run(1f);
+            Assert.Contains(Enumerable.Range(0, 10), i => Board[i, 4] == piece);
         }
 
         /// <summary>Rows of wide bricks up to row 8, so that the next rising row leaves no room; drags a brick.</summary>
@@ -290,8 +299,11 @@ namespace Game.Tests
             Assert.True(Shown("Canvas/pnlRevivalOffer"));
             Assert.DoesNotContain(Board.Cast<int>(), id => id != 0);
             Host.Player.Click("Canvas/pnlRevivalOffer/BtnReviveAd");
+            StandInEngine.Run(1f);
             Assert.False(Shown("Canvas/pnlRevivalOffer"));
             Assert.True(GameData.SingleInstance.GameCanRun);
+            Assert.Contains(Enumerable.Range(0, 8), j => Board[0, j] != 0);
+            Assert.True(SingletonManager.Instance.Main.GameIdle);
 
             FillAndMove();
             Host.Player.Click("Canvas/pnlRevivalOffer/BtnReviveGems");
@@ -332,13 +344,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PauseHomeAndRestart()
+        public void EscapePausesAndResumesRestartBeginsANewGameAndHomeLeaves()
         {
-            Play();
-            Host.Player.Click("Canvas/btnPause");
+            int single = AlmostFullRow();
+            GameData.SingleInstance.CurrentScore = 30;
+            Host.Player.Drag("Board/" + single, 80, 0);
+            StandInEngine.Run(2f);
+            Host.Player.Key(KeyCode.Escape);
             Assert.False(GameData.SingleInstance.GameCanRun);
-            Host.Player.Click("CanvasDialogs(Clone)/CanvasPauseMenu(Clone)/Bg/BtnClose");
+            Assert.True(Shown("CanvasDialogs(Clone)/CanvasPauseMenu(Clone)"));
+            System.Threading.Thread.Sleep(600); // the back key acts once in half a second
+            Host.Player.Key(KeyCode.Escape);
+            StandInEngine.Run(1f);
             Assert.True(GameData.SingleInstance.GameCanRun);
+            Assert.False(Shown("CanvasDialogs(Clone)/CanvasPauseMenu(Clone)"));
 
             Host.Player.Click("Canvas/btnPause");
             Host.Player.Click("CanvasDialogs(Clone)/CanvasPauseMenu(Clone)/Bg/BtnRestart");
@@ -347,6 +366,9 @@ namespace Game.Tests
             Assert.Equal(0, GameData.SingleInstance.CurrentScore);
             Host.Player.Click("Canvas/pnlLevelStart/BtnStart");
             Assert.True(GameData.SingleInstance.GameCanRun);
+            // The new game goes on at level 2, which has no setup rows: a row rises on the empty board.
+            StandInEngine.Run(1f);
+            Assert.Contains(Enumerable.Range(0, 8), j => Board[0, j] != 0);
 
             Host.Player.Click("Canvas/btnPause");
             Host.Player.Click("CanvasDialogs(Clone)/CanvasPauseMenu(Clone)/Bg/BtnHome");
