@@ -219,21 +219,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheLevelRisesWithTheScore()
-        {
-            int single = AlmostFullRow();
-            GameData.SingleInstance.CurrentScore = 30;
-            Host.Player.Drag("Board/" + single, 80, 0);
-            StandInEngine.Run(3f);
-            Assert.Equal(2, GameData.SingleInstance.CurrentLevel);
-            Assert.Equal("2", Text("Canvas/txtCurrentLevel"));
-            Assert.Equal(5, Gems);
-            // The next level writes no rows over the board: each brick on it is one under Board.
-            var names = Find("Board").transform.Cast<Transform>().Select(t => t.name).OrderBy(n => n);
-            Assert.Equal(Board.Cast<int>().Where(id => id != 0).Distinct().Select(id => id.ToString()).OrderBy(n => n), names);
-        }
-
-        [Fact]
         public void TheBlowingBoosterRemovesABrickAndUsesItsStock()
         {
             Play();
@@ -496,6 +481,11 @@ namespace Game.Tests
             StandInEngine.Run(2f);
             Assert.Equal(80 + 160, GameData.SingleInstance.CurrentScore);
             Assert.Equal(2, GameData.SingleInstance.CurrentLevel);
+            Assert.Equal("2", Text("Canvas/txtCurrentLevel"));
+            Assert.Equal(5, Gems);
+            // The next level writes no rows over the board: each brick on it is one under Board.
+            var names = Find("Board").transform.Cast<Transform>().Select(t => t.name).OrderBy(n => n);
+            Assert.Equal(Board.Cast<int>().Where(id => id != 0).Distinct().Select(id => id.ToString()).OrderBy(n => n), names);
             Assert.Equal(300, GameData.SingleInstance.CurrentLevelItem.TargetLevelUpScore);
 
             GameData.SingleInstance.CurrentScore = 299;
