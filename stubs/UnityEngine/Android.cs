@@ -12,7 +12,6 @@ namespace UnityEngine
         public T Call<T>(string methodName, params object[] args) { Logged("Call", methodName); return default(T); }
         public void CallStatic(string methodName, params object[] args) { Logged("CallStatic", methodName); }
         public T CallStatic<T>(string methodName, params object[] args) { Logged("CallStatic", methodName); return default(T); }
-        public T Get<T>(string fieldName) { return default(T); }
         public T GetStatic<T>(string fieldName) { Logged("GetStatic", fieldName); return default(T); }
         public void Dispose() { }
     }

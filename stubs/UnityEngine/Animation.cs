@@ -17,28 +17,17 @@ namespace UnityEngine
             get { if (!states.TryGetValue(name, out var s)) states[name] = s = new AnimationState(); return s; }
         }
         public string clipPlaying { get; private set; }
-        public bool isPlaying { get { return clipPlaying != null; } }
-        public bool playAutomatically = true;
         public WrapMode wrapMode { get; set; }
         public bool Play() { clipPlaying = "default"; return true; }
         public bool Play(string animation) { clipPlaying = animation; return true; }
-        public bool IsPlaying(string name) { return clipPlaying == name; }
         public void Stop() { clipPlaying = null; }
     }
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public string state { get; private set; }
-        public float speed { get; set; } = 1f;
         public void Play(string stateName) { state = stateName; }
-        public void Play(string stateName, int layer) { state = stateName; }
         public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
-        public void SetTrigger(string name) { parameters[name] = true; }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
-        public void SetFloat(string name, float value) { parameters[name] = value; }
     }
 
     public partial class ParticleSystem : Component
@@ -51,6 +40,5 @@ namespace UnityEngine
 
     public interface ICanvasRaycastFilter
     {
-        bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
     }
 }
