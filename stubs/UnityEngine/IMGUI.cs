@@ -7,14 +7,12 @@ namespace UnityEngine
     public class GUIContent
     {
         public string text;
-        public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
     }
 
     public class GUIStyle
     {
         public string name;
-        public GUIStyle() { }
         public GUIStyle(string name) { this.name = name; }
         public static implicit operator GUIStyle(string name) { return new GUIStyle(name); }
         public void Draw(Rect position, string text, bool isHover, bool isActive, bool on, bool hasKeyboardFocus) { }
