@@ -45,8 +45,6 @@ namespace UnityEngine
         public string url { get; }
         public string error { get; }
         public bool isDone { get { return Time.frameCount >= doneFrame; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public byte[] bytes { get { return data ?? new byte[0]; } }
         public string text { get { return data == null ? "" : Encoding.UTF8.GetString(data); } }
         public Texture2D texture
         {
@@ -69,7 +67,6 @@ namespace UnityEngine.Networking
     {
         internal byte[] bytes;
         public byte[] data { get { return bytes; } }
-        public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
         public bool isDone { get; internal set; }
     }
 
@@ -80,21 +77,18 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
+        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandler() }; }
 
         public string url { get; set; }
         public string method { get; set; }
-        public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public string error { get; private set; }
         public long responseCode { get; private set; }
         public Result result { get; private set; }
         public bool isDone { get; private set; }
-        public bool isNetworkError { get { return result == Result.ConnectionError; } }
-        public bool isHttpError { get { return result == Result.ProtocolError; } }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

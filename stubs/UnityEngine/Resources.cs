@@ -28,8 +28,6 @@ namespace UnityEngine
             try { return build(); } finally { buildingAsset--; }
         }
 
-        internal static void ClearCache() { cache.Clear(); }
-
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type type)
@@ -80,28 +78,6 @@ namespace UnityEngine
         public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
         public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
         public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type) }; }
-
-        public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] LoadAll(string path, Type type)
-        {
-            var found = new List<Object>();
-            foreach (var p in prefabBuilders.Keys.Where(k => k.StartsWith(path.TrimEnd('/') + "/")).ToList())
-            {
-                var o = Load(p, type);
-                if (o != null) found.Add(o);
-            }
-            string dir = Path.Combine(Folder, path);
-            if (Directory.Exists(dir))
-                foreach (var f in Directory.GetFiles(dir))
-                {
-                    var o = Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), type);
-                    if (o != null && !found.Contains(o)) found.Add(o);
-                }
-            return found.ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 
     public class ResourceRequest : AsyncOperation
@@ -123,13 +99,11 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(data, skip, data.Length - skip);
             }
         }
-        public byte[] bytes { get { return data; } }
         public override string ToString() { return text; }
     }
 
     public class ScriptableObject : Object
     {
         public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 }

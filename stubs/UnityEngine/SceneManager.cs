@@ -5,23 +5,14 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         readonly int handle;
         internal Scene(int handle) { this.handle = handle; }
         public string name { get { return SceneManager.NameOf(handle); } }
-        public int buildIndex { get { return SceneManager.names.IndexOf(name); } }
-        public bool isLoaded { get { return handle != 0; } }
         public bool IsValid() { return handle != 0; }
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = handle;
-            return StandInEngine.LiveObjects().Where(g => g.transform.parent == null && g.sceneHandle == h && !g.keptOnLoad).ToArray();
-        }
-        public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
-        public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
         public override bool Equals(object o) { return o is Scene s && s.handle == handle; }
         public override int GetHashCode() { return handle; }
     }
@@ -39,7 +30,7 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
 
-        /// <summary>Registers the builder of a scene; the order of registration gives the build index.</summary>
+        /// <summary>Registers the builder of a scene.</summary>
         public static void RegisterBuilder(string name, Action build)
         {
             if (!names.Contains(name)) names.Add(name);
@@ -53,11 +44,8 @@ namespace UnityEngine.SceneManagement
         }
         internal static string NameOf(int handle) { return loaded.TryGetValue(handle, out var n) ? n : (handle == -1 ? "DontDestroyOnLoad" : ""); }
 
-        public static int sceneCountInBuildSettings { get { return names.Count; } }
         public static Scene GetActiveScene() { return new Scene(activeHandle); }
-        public static Scene GetSceneByName(string name) { return new Scene(loaded.FirstOrDefault(p => p.Value == name).Key); }
 
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(NameAt(sceneBuildIndex)); }
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
@@ -65,7 +53,6 @@ namespace UnityEngine.SceneManagement
             pending.Add(() => Build(sceneName, mode));
         }
 
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(NameAt(sceneBuildIndex)); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
@@ -87,8 +74,6 @@ namespace UnityEngine.SceneManagement
         }
         static void StandInEngine_Later(Action a) { later.Add(a); }
         static readonly List<Action> later = new List<Action>();
-
-        static string NameAt(int index) { return index >= 0 && index < names.Count ? names[index] : "#" + index; }
 
         static bool Known(string name)
         {
