@@ -102,7 +102,6 @@ namespace UnityEngine.SceneManagement
             int handle = ++nextHandle;
             loaded[handle] = name;
             activeHandle = handle;
-            Time.levelLoadTime = Time.time;
             StandInEngine.BeginBatch();
             builders[name]();
             StandInEngine.EndBatch();

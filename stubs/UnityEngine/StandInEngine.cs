@@ -26,7 +26,7 @@ namespace UnityEngine
         /// <summary>Called for every log line (level, text); the host prints them.</summary>
         public static Action<LogType, string> LogHandler = (type, text) => Console.WriteLine("[" + type + "] " + text);
 
-        class Timer { public MonoBehaviour owner; public string method; public float due; public float repeat; public Action action; public bool realtime; }
+        class Timer { public MonoBehaviour owner; public string method; public float due; public float repeat; public Action action; }
 
         /// <summary>Ends the run as quitting does (every object destroyed), then forgets every object,
         /// timer, scene and setting: a new run of the player.</summary>
@@ -185,10 +185,6 @@ namespace UnityEngine
         {
             timers.RemoveAll(t => t.owner == owner && (method == null || t.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return timers.Any(t => t.owner == owner && (method == null || t.method == method));
-        }
 
         static void RunTimers()
         {
@@ -262,7 +258,6 @@ namespace UnityEngine
         }
         static readonly List<MonoBehaviour> deferredStart = new List<MonoBehaviour>();
 
-        static readonly Dictionary<Type, bool> hasMessage = new Dictionary<Type, bool>();
         static void ForEachBehaviour(string message)
         {
             foreach (var go in objects.ToList())

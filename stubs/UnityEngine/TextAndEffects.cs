@@ -2,7 +2,7 @@
 // which keep the values set on them and do no drawing; the immediate-mode GUI draws nothing.
 namespace UnityEngine
 {
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
+    public enum WrapMode { Once = 1, Loop = 2 }
 
     public class TextMesh : Component
     {
