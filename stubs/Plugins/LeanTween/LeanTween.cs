@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum LeanTweenType { linear, easeInSine, easeInExpo, easeOutBack, easeInBack }
+public enum LeanTweenType { linear, easeInSine, easeInExpo }
 
 public class LTDescr
 {

@@ -16,11 +16,8 @@ namespace TJ
         public class Param
         {
             public TJ.CallbackInfo cbi { get; set; } = new TJ.CallbackInfo();
-            public string id;
             public Place place;
             public bool extraAd = true;
-            public bool template = true;
-            public bool video = true;
         }
 
         public static class Api
@@ -72,7 +69,6 @@ namespace TJ
     {
         public class Product
         {
-            public string id;
             public string name;
             public string description;
             public float price;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace VELMENEX
 {
-    public enum EventType { Click, Close, Expose, NoAds, Reward, NoReward, Success, Failure, Error, Cancel, Complete, Statistic }
+    public enum EventType { Click, Close, Expose, NoAds, Reward, NoReward, Success, Failure, Error, Cancel, Complete }
 
     /// <summary>Keeps callback sets under a handle that native code would refer back to.</summary>
     public static class CallbackManager
@@ -20,8 +20,8 @@ namespace VELMENEX
 
 namespace VELMENEX.DevKit
 {
-    // Same members in the same order as TJ.DevKit.EventType, so one maps onto the other by value.
-    public enum EventType { 点击, 关闭, 曝光, 没有广告, 发放奖励, 不发奖励, 成功, 失败, 错误, 取消, 结束, 统计 }
+    // The first members of TJ.DevKit.EventType, in the same order, so one maps onto the other by value.
+    public enum EventType { 点击, 关闭, 曝光, 没有广告, 发放奖励, 不发奖励 }
 }
 
 namespace VELMENEX.ADS
