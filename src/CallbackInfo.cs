@@ -29,7 +29,7 @@ public class CallbackInfo : TJ.CallbackInfo {
     }
 
     /// <summary>
-    /// Turns each DevKit event (TJ's or VELMENEX's, which has the same members) into its
+    /// Turns each DevKit event (TJ's or VELMENEX's, whose members are TJ's first ones in the same order) into its
     /// TJ.EventType counterpart. Any other key passes through unchanged.
     /// </summary>
     private object E2E(object key) {
