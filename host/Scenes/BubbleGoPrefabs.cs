@@ -80,6 +80,7 @@ namespace Host.Scenes
             view.levelScrollRect.onValueChanged.AddPersistentListener(view, "OnScrollMove");
             view.backgrounds = new CanvasGroup[0];
             view.clouds = new CanvasGroup[0];
+            view.lotteryTip.AddComponent<Image>();
             B.Button("Lottery", view.lotteryRotate.transform.parent, view, "Lottery");
             view.lotteryRotate.transform.SetParent(view.transform.Find("Lottery"), false);
             B.Button("Special", view.newGiftIcon.transform, view, "Special");
