@@ -46,19 +46,13 @@ namespace Game.Tests
         static int KnivesShown { get { return Find("MainCanvas/Game/UIKnifeGroup").GetComponentsInChildren<Image>().Length; } }
 
         [Fact]
-        public void TheMenuEntersTheGameDirectlyOrThroughTheLoadingScreen()
+        public void TheLocalMenuButtonEntersTheGameAtItsTitle()
         {
             Load("MainScene");
             Application.offline = true;
             Restart();
             Load("MainScene");
             Host.Player.Click("Canvas/UIMain/LocalScrollView/Content/Btn_BecueTogether");
-            Assert.Equal(Scene, ActiveScene);
-
-            Restart();
-            UIMain.NextEnterGameScreenNameEnum = UIMain.GameScreenNameEnum.BecueTogetherGameScene;
-            Load("LoadingScreen");
-            StandInEngine.Run(1f);
             Assert.Equal(Scene, ActiveScene);
             Assert.True(Shown("MainCanvas/Title/BtnStart"));
         }

@@ -49,10 +49,10 @@ namespace Game.Tests
         [Fact]
         public void TheMenuEntersANewPlayerStraightIntoLevelOneWithItsTutorial()
         {
-            Menu("{\"gameState\":\"on\",\"smallIcon\":[{\"id\":\"1\",\"name\":\"Bubble\",\"type\":\"base\",\"state\":\"1\",\"sort\":\"1\",\"tag\":\"\",\"des\":\"\",\"icon\":\"\"}],\"bigIcon\":[]}");
+            DefaultConfig();
             Load("Luncher");
             StandInEngine.Run(1f);
-            Host.Player.Click("Canvas/UIMain/OnlineScrollView/Content/BtnMenuItem(Clone)");
+            Host.Player.Click("Canvas/UIMain/OnlineScrollView/Content/BtnMenuItem(Clone)[5]");
             StandInEngine.Run(5f);
             Assert.Equal("BuggleGoScene", ActiveScene);
             Assert.False(Shown("Canvas/InitView"));

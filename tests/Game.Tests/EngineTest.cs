@@ -45,6 +45,9 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("TJ_CONFIG", path);
         }
 
+        /// <summary>The settings file that the host ships (host/sdkconfig.json, beside the program).</summary>
+        protected static void DefaultConfig() { Environment.SetEnvironmentVariable("TJ_CONFIG", null); }
+
         /// <summary>The settings with a collectionMenu online parameter.</summary>
         protected void Menu(string collectionMenu, bool shield = false)
         {

@@ -108,29 +108,14 @@ namespace Game.Tests
         [Fact]
         public void EnteringAGameGoesThroughTheLoadingScreenAndLogsTheEvents()
         {
-            Menu(TwoGames.Replace("ICON", ""));
+            DefaultConfig();
             Load("MainScene");
-            Host.Player.Click("Canvas/UIMain/OnlineScrollView/Content/BtnMenuItem(Clone)");
+            Host.Player.Click("Canvas/UIMain/OnlineScrollView/Content/BtnMenuItem(Clone)[1]");
             Assert.Equal("LoadingScreen", ActiveScene);
             Assert.True(Logged("GSA.Event BecueTogetherGameScene"));
             Assert.True(Logged("GSA.LevelStart TogetherGameLevel"));
             StandInEngine.Run(1f);
             Assert.Equal("BecueTogetherGameScene", ActiveScene);
-        }
-
-        [Theory]
-        [InlineData(1, "BecueTogetherGameScene")]
-        [InlineData(2, "SixCornersGameScene")]
-        [InlineData(3, "SpinJumGameScene")]
-        [InlineData(4, "TurkeyLevelCommonScene")]
-        [InlineData(5, "BuggleGoScene")]
-        public void EachGameIsEnteredByItsEntryInTheDefaultMenu(int entry, string scene)
-        {
-            System.Environment.SetEnvironmentVariable("TJ_CONFIG", null);
-            Load("MainScene");
-            Host.Player.Click("Canvas/UIMain/OnlineScrollView/Content/BtnMenuItem(Clone)[" + entry + "]");
-            StandInEngine.Run(5f);
-            Assert.Equal(scene, ActiveScene);
         }
 
         [Fact]

@@ -50,9 +50,9 @@ namespace Game.Tests
             Assert.Equal("最佳：0", TextOf("MainCanvas/Game/Record"));
 
             Restart();
-            Menu("{\"gameState\":\"on\",\"smallIcon\":[{\"id\":\"5\",\"name\":\"Spin\",\"type\":\"base\",\"state\":\"0\",\"sort\":\"1\",\"tag\":\"\",\"des\":\"\",\"icon\":\"\"}],\"bigIcon\":[]}");
+            DefaultConfig();
             Load("MainScene");
-            Host.Player.Click("Canvas/UIMain/OnlineScrollView/Content/BtnMenuItem(Clone)");
+            Host.Player.Click("Canvas/UIMain/OnlineScrollView/Content/BtnMenuItem(Clone)[3]");
             Assert.Equal("LoadingScreen", ActiveScene);
             StandInEngine.Run(1f);
             Assert.Equal("SpinJumGameScene", ActiveScene);

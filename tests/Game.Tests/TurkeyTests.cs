@@ -82,8 +82,9 @@ namespace Game.Tests
             Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Brick"));
 
             RestartTurkey();
-            UIMain.NextEnterGameScreenNameEnum = UIMain.GameScreenNameEnum.TurkeyHome;
-            Load("LoadingScreen");
+            DefaultConfig();
+            Load("MainScene");
+            Host.Player.Click("Canvas/UIMain/OnlineScrollView/Content/BtnMenuItem(Clone)[4]");
             StandInEngine.Run(5f);
             Assert.Equal("TurkeyLevelCommonScene", ActiveScene);
 
