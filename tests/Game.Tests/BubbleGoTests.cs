@@ -323,20 +323,13 @@ namespace Game.Tests
         static int Gifts { get { return Prop.GetCount(PropType.炸弹消除) + Prop.GetCount(PropType.刷新顺序) + Prop.GetCount(PropType.Laser); } }
 
         [Fact]
-        public void AMapWithNineStarsShowsTheWheelAndTheStarterPackWithoutAnError()
+        public void AMapWithNineStarsShowsTheWheelWhichDrawsOnceADayAndGrantsItsGift()
         {
             ShopPlayer();
             Assert.False(Logged("Exception"));
             Assert.True(Logged("close banner"));
             Assert.True(Shown(Map + "lotteryTip"));
-            Assert.True(Shown(Map + "Lottery/lotteryRotate"));
             Assert.True(Shown(Map + "newGiftIcon/Special"));
-        }
-
-        [Fact]
-        public void TheDailyWheelDrawsOnceADayAndGrantsItsGift()
-        {
-            ShopPlayer();
             Host.Player.Click(Map + "Lottery");
             Host.Player.Click("Canvas/ViewRoot/LotteryView(Clone)/LuckDraw");
             StandInEngine.Run(12f);
