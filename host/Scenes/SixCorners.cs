@@ -95,10 +95,14 @@ namespace Host.Scenes
             return Scenes.Build.Object(name, parent, typeof(MeshRenderer), typeof(tk2dSprite)).GetComponent<tk2dSprite>();
         }
 
-        /// <summary>A tk2d button: its collider, and the press and click messages it sends to the target.</summary>
+        /// <summary>
+        /// A tk2d button: its collider, in the screen's top bar off the board (the tiles' ray would
+        /// hit it before a cell), and the press and click messages it sends to the target.
+        /// </summary>
         public static GameObject Item(string name, Transform parent, Component target, string click, string down = "BtnDown")
         {
             var go = Scenes.Build.Object(name, parent, typeof(MeshRenderer), typeof(tk2dSprite), typeof(BoxCollider), typeof(tk2dUIItem));
+            go.transform.position = new Vector3(0f, 5.8f, 0f);
             var item = go.GetComponent<tk2dUIItem>();
             item.sendMessageTarget = target.gameObject;
             item.SendMessageOnClickMethodName = click;
@@ -195,11 +199,13 @@ namespace Host.Scenes
             Data("Coin", screen.transform, GameManager.DataID.CoinNum);
 
             var gift = Item("Gift", screen.transform, t, "GetGiftBtn", "BtnDown");
-            var daily = gift.AddComponent<DailyGift>();
+            gift.SetActive(false); // wakes with its labels set, as the scene holds them
             gift.AddComponent<tk2dSpriteAnimator>();
+            var daily = gift.AddComponent<DailyGift>();
             gift.GetComponent<tk2dUIItem>().sendMessageTarget = gift;
             daily.LeftTime = Label("LeftTime", gift.transform);
             daily.shopLeftTime = Label("ShopLeftTime", gift.transform);
+            gift.SetActive(true);
             t.gift = gift;
             gm.DailyGift = gift;
 
@@ -374,10 +380,12 @@ namespace Host.Scenes
             {
                 var gift = Item("Gift" + i, s.board.transform, s, i == 0 ? "GetDailyGift" : "", "");
                 gift.GetComponent<tk2dUIItem>().sendMessageTarget = gift;
+                gift.SetActive(false);
                 gift.AddComponent<tk2dSpriteAnimator>();
                 s.Bt_Gift[i] = gift.AddComponent<DailyGift>();
                 s.Bt_Gift[i].LeftTime = Label("LeftTime", gift.transform);
                 s.Bt_Gift[i].shopLeftTime = Label("ShopLeftTime", gift.transform);
+                gift.SetActive(true);
             }
             s.Bt_Gift[1].gameObject.SetActive(false);
             Item("Btn_Close", s.board.transform, s, "Close");

@@ -23,6 +23,7 @@ namespace SixCornersProject
 					BelviniaSixCornersHelp.DeleteKey("freecoinstarttime");
 				}
 			}
+			this.CheckGift();
 		}
 		/// <summary>
 		/// Resets the shared counters to zero before CheckGift, so the gift reads as claimable

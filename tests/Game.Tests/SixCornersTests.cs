@@ -132,13 +132,35 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void NoPlaceLeftEndsTheGameWithTheRecordAndRestartClearsTheBoard()
+        public void TenPairsDraggedOntoTheBoardAreEachPlaced()
+        {
+            Enter();
+            // A diagonal pair: its tiles' targets settle a frame after the finger's last move.
+            foreach (var cell in new[] { Cell(1, 0), Cell(1, 1), Cell(2, 0), Cell(2, 1), Cell(2, 2), Cell(3, 0), Cell(3, 1), Cell(4, 0), Cell(4, 1), Cell(4, 2) })
+            {
+                foreach (var c in GameManager.MapArray.SelectMany(r => r)) c.Clear();
+                Piece.Appear(3, 1, 2);
+                DragTo(cell);
+                Assert.Equal(1, cell.Num);
+                Assert.Single(GameManager.MapArray.SelectMany(r => r), c => c.Num == 2);
+                StandInEngine.Run(1f);
+            }
+        }
+
+        [Fact]
+        public void TheLastDropOnTheBoardEndsTheGameWithTheRecordAndRestartClearsTheBoard()
         {
             PlayerPrefs.SetInt("SixCornersClassicScore", 120);
+            PlayerPrefs.SetInt("SixCornersClassicMaxNum", 7);
             Enter();
             Assert.Equal(120, GameManager.CurrentScore);
             FillBoard();
-            Host.Player.Click(Classic + "Btn_Rubbish");
+            // The cell below the board's middle, where the buttons' colliders once stood.
+            int n = Cell(5, 2).Num;
+            Cell(5, 2).Clear();
+            Piece.Appear(0, n);
+            DragTo(Cell(5, 2));
+            Assert.Equal(n, Cell(5, 2).Num);
             StandInEngine.Run(2f);
             Assert.True(Shown("UICamera/Finish/Share"));
             Assert.Equal("游 戏 结 束", Find("UICamera/Finish/Text").GetComponent<TextMesh>().text);
@@ -248,6 +270,18 @@ namespace Game.Tests
             Assert.DoesNotContain(Logs, l => l.StartsWith("Exception"));
         }
 
+        [Fact]
+        public void InPKATileDropsOnTheCentreCell()
+        {
+            ToTitleMatching();
+            StandInEngine.Run(13f);
+            while (!BattleCtrl.Instance.bo_MyTurn) StandInEngine.Step();
+            foreach (var c in GameManager.MapArray.SelectMany(r => r)) c.Clear();
+            BattleCtrl.Instance.rh.Appear(0, 2);
+            DragTo(Cell(3, 3), 0, "UICamera/Battle/HexCtrl");
+            Assert.Equal(2, Cell(3, 3).Num);
+        }
+
         static string Text(string path) { return Find(path).GetComponent<TextMesh>().text; }
 
         [Fact]
@@ -313,6 +347,7 @@ namespace Game.Tests
             Host.Player.Click("UICamera/Shop/Board/6");
             Assert.True(Logged("IAP.Purchase"));
             Assert.Equal(0, GameManager.CoinNum);
+            Assert.Equal("支付失败！", Tip);
 
             for (int i = 0; i < 6; i++) Host.Player.Click("UICamera/Shop/Board/Gift0");
             Assert.Equal(250, GameManager.CoinNum);
@@ -320,13 +355,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheTitlesGiftGivesTheCoinsItAnnouncesOnlyWhenDue()
+        public void TheTitlesGiftIsDueWhenItShowsAndGivesTheCoinsItAnnounces()
         {
             ToTitle();
-            Host.Player.Click("UICamera/Title/Gift");
-            Assert.Equal(0, GameManager.CoinNum);
-            Assert.Equal("正在为您准备金币，请稍后查收！", Tip);
-            DailyGift.bo_get = true;
+            Assert.Equal("免费金币", Text("UICamera/Title/Gift/LeftTime"));
             Host.Player.Click("UICamera/Title/Gift");
             Assert.Equal(10, GameManager.CoinNum);
             Assert.Equal("恭喜您获得了10金币！", Tip);
