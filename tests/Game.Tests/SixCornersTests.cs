@@ -93,9 +93,11 @@ namespace Game.Tests
             Assert.Equal(5, Cell(3, 3).Num);
             Assert.Equal(0, Cell(3, 4).Num);
 
+            Assert.Contains("Hex0 <1>\n", Host.Player.Tree(Classic + "Hex"));
             DragTo(Cell(3, 5), 0);
             Assert.Equal(1, Cell(3, 5).Num);
             Assert.Equal(2, Cell(3, 4).Num);
+            Assert.Equal(new[] { "<5>", "<2>", "<1>" }, Host.Player.Tree(Classic + "MapCollection").Split('\n').Where(l => l.Contains('<') && !l.EndsWith("<0>")).Select(l => l.Trim().Substring(11)));
             StandInEngine.Run(1f);
             Assert.Equal(Piece.StartPos, Piece.transform.position);
             Assert.True(Shown(Classic + "Hex/Hex0"));
