@@ -277,7 +277,7 @@ namespace Game.Tests
         {
             ToTitleMatching();
             StandInEngine.Run(13f);
-            while (!BattleCtrl.Instance.bo_MyTurn) StandInEngine.Step();
+            while (!Shown("UICamera/Battle/HexCtrl")) StandInEngine.Step();
             foreach (var c in GameManager.MapArray.SelectMany(r => r)) c.Clear();
             BattleCtrl.Instance.rh.Appear(0, 2);
             DragTo(Cell(3, 3), 0, "UICamera/Battle/HexCtrl");
