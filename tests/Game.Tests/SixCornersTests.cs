@@ -69,9 +69,9 @@ namespace Game.Tests
             Restart();
             FreshStatics();
             Application.offline = false;
-            Menu("{\"gameState\":\"on\",\"smallIcon\":[{\"id\":\"3\",\"name\":\"Six\",\"type\":\"base\",\"state\":\"0\",\"sort\":\"1\",\"tag\":\"\",\"des\":\"\",\"icon\":\"\"}],\"bigIcon\":[]}");
+            DefaultConfig();
             Load("MainScene");
-            Host.Player.Click("Canvas/UIMain/OnlineScrollView/Content/BtnMenuItem(Clone)");
+            Host.Player.Click("Canvas/UIMain/OnlineScrollView/Content/BtnMenuItem(Clone)[2]");
             Assert.Equal("LoadingScreen", ActiveScene);
             StandInEngine.Run(3f);
             Assert.Equal("SixCornersGameScene", ActiveScene);
