@@ -263,9 +263,11 @@ namespace Game.Tests
             Assert.All(Enumerable.Range(0, 4), j => Assert.NotEqual(0, Board[0, j]));
             // Its bricks stand outside Board and are dragged like any other.
             int piece = Board[0, 3];
+            float x = Find(piece.ToString()).transform.position.x;
             Host.Player.Drag(piece.ToString(), 80, 0);
-            StandInEngine.Run(1f);
-            Assert.Contains(Enumerable.Range(0, 10), i => Board[i, 4] == piece);
+            // Checked as the finger lifts: the row that the move allows rises at once, and a full row
+            // that it may make clears later.
+            Assert.Equal(x + 1, Find(piece.ToString()).transform.position.x);
         }
 
         /// <summary>Rows of wide bricks up to row 8, so that the next rising row leaves no room; drags a brick.</summary>
@@ -463,6 +465,9 @@ namespace Game.Tests
 
             GameLogic.SingleInstance.ObjectDragged(ids[0], new Vector3(1, 0, 0), new Vector3(3, 0, 0));
             Assert.Equal(new[] { 0, 0, 0, ids[0], ids[0], ids[0], ids[1], 0 }, Enumerable.Range(0, 8).Select(j => Board[0, j]));
+            // A move allows a new row, which a real drag's settle raises; here no row may come
+            // between, so that the drag below meets the moved id.
+            GameLogic.SingleInstance.AllowCreateRow = false;
             Host.Player.Drag("Board/" + ids[1], -80 * 3, 0);
             StandInEngine.Run(1f);
             Assert.Contains(Enumerable.Range(0, 10), i => Board[i, 6] == ids[1]);
