@@ -195,12 +195,8 @@ namespace Host.Scenes
             ((RectTransform)collection.transform).sizeDelta = new Vector2(720f, 1280f);
             shop.SRKnifeCollection.content.sizeDelta = new Vector2(720f * Knives, 1280f);
             shop.SRKnifeCollection.onValueChanged.AddPersistentListener(shop, "SRUpdate");
-            foreach (var (kind, method) in new[] { (EventTriggerType.PointerDown, "SRPointDown"), (EventTriggerType.EndDrag, "SREndDrag") })
-            {
-                var entry = new EventTrigger.Entry { eventID = kind };
-                entry.callback.AddPersistentListener(shop, method);
-                collection.GetComponent<EventTrigger>().triggers.Add(entry);
-            }
+            B.Wire(collection.GetComponent<EventTrigger>(), EventTriggerType.PointerDown, shop, "SRPointDown");
+            B.Wire(collection.GetComponent<EventTrigger>(), EventTriggerType.EndDrag, shop, "SREndDrag");
             for (int k = 0; k < Knives; k++)
             {
                 var item = B.UI("Knife" + k, shop.SRKnifeCollection.content, typeof(UIKnife)).GetComponent<UIKnife>();

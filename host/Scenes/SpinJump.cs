@@ -74,9 +74,9 @@ namespace Host.Scenes
             var game = panel.AddComponent<GameScene>();
             game.UICamera = camera;
             var touch = Build.Image("Touch", panel.transform).gameObject.AddComponent<EventTrigger>();
-            Wire(touch, EventTriggerType.PointerDown, game, "PointDown");
-            Wire(touch, EventTriggerType.Drag, game, "Drag");
-            Wire(touch, EventTriggerType.PointerUp, game, "PointUp");
+            Build.Wire(touch, EventTriggerType.PointerDown, game, "PointDown");
+            Build.Wire(touch, EventTriggerType.Drag, game, "Drag");
+            Build.Wire(touch, EventTriggerType.PointerUp, game, "PointUp");
             game.RecordText = Data("Record", panel.transform, GameManager.DataType.ScoreRecord);
             game.ScoreText = Data("Score", panel.transform, GameManager.DataType.Score);
             game.ScoreText.SetActive(false);
@@ -119,13 +119,6 @@ namespace Host.Scenes
             sphere.mMaterial = new Material { name = "Ball" };
             sphere.SRCollisionEffect = Resources.BuildAsset(() => Build.Object("CollisionEffect", null, typeof(SpriteRenderer))).GetComponent<SpriteRenderer>();
             camera.gameObject.AddComponent<CameraFollow>().sphere = ball.GetComponent<Rigidbody>();
-        }
-
-        static void Wire(EventTrigger trigger, EventTriggerType kind, Object target, string method)
-        {
-            var entry = new EventTrigger.Entry { eventID = kind };
-            entry.callback.AddPersistentListener(target, method);
-            trigger.triggers.Add(entry);
         }
 
         static GameObject Data(string name, Transform parent, GameManager.DataType type)
