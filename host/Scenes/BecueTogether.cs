@@ -187,6 +187,7 @@ namespace Host.Scenes
             var shop = Screen<KnifeShopScene>("KnifeShop", canvas);
             shop.UnlockMaterial = new Material { name = "Unlock" };
             shop.KnifeTips = B.Text("KnifeTips", shop.transform);
+            shop.KnifeTips.gameObject.SetActive(false); // shown by the code with a food's name
             shop.VideoCount = B.Text("VideoCount", shop.transform);
             var collection = B.UI("KnifeCollection", shop.transform, typeof(ScrollRect), typeof(EventTrigger));
             shop.SRKnifeCollection = collection.GetComponent<ScrollRect>();
@@ -209,6 +210,7 @@ namespace Host.Scenes
             shop.TomatoTip = B.Text("TomatoTip", shop.transform, "金币不足").gameObject;
             shop.TomatoTip.SetActive(false);
             shop.Btn_VideoKnife = B.Button("Btn_VideoKnife", shop.transform, shop, "WatchVideo").gameObject;
+            shop.Btn_VideoKnife.SetActive(false); // the code only ever hides it
             shop.KnifeLight = B.UI("KnifeLight", shop.transform).transform;
             B.Button("BtnClose", shop.transform, shop, "Close");
             Data("Gold", shop.transform, GameManager.DataType.Gold);
