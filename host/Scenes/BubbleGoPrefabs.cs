@@ -76,6 +76,9 @@ namespace Host.Scenes
             view.levelScrollRect.content = view.scrollContext;
             view.levelScrollRect.viewport = view.GetComponent<RectTransform>();
             view.levelScrollRect.viewport.sizeDelta = ViewRoot.GameResolution;
+            // The content hangs from the view's top: the map's foot is a screen below it at the start,
+            // as SelectLevelView places its levels and view rect (scroll y + GameResolution.y).
+            view.levelScrollRect.viewport.pivot = new Vector2(0.5f, 1f);
             view.scrollContext.pivot = new Vector2(0.5f, 0f);
             view.levelScrollRect.onValueChanged.AddPersistentListener(view, "OnScrollMove");
             view.backgrounds = new CanvasGroup[0];

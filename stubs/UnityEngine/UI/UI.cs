@@ -232,8 +232,14 @@ namespace UnityEngine.UI
             Vector2 a = content.anchoredPosition;
             float low = top - (1f - content.pivot.y) * h, high = bottom + content.pivot.y * h;
             float y = Mathf.Clamp(a.y, low, high);
-            if (y != a.y) content.anchoredPosition = new Vector2(a.x, y);
-            normalizedPosition = new Vector2(m_Normalized.x, (high - y) / (high - low));
+            if (y != a.y)
+            {
+                // The clamp moves the content, which raises the event even at an unchanged position.
+                content.anchoredPosition = new Vector2(a.x, y);
+                m_Normalized.y = (high - y) / (high - low);
+                onValueChanged.Invoke(m_Normalized);
+            }
+            else normalizedPosition = new Vector2(m_Normalized.x, (high - y) / (high - low));
         }
     }
 
