@@ -658,8 +658,9 @@ namespace BubbleGo
         }
         public static bool CanUnlockLevel(int id)
         {
-            // When LockData is (0,0), every id returns false.
-            return (id / LevelPos.Length) < Mathf.RoundToInt(LockData.x);
+            // LockData.x is the locked floor, from 1 (0 = none locked): a level below it may open.
+            int lockFloor = Mathf.RoundToInt(LockData.x);
+            return lockFloor == 0 || (id / LevelPos.Length) < lockFloor;
         }
     }
 }

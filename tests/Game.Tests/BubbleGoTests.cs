@@ -204,7 +204,8 @@ namespace Game.Tests
                 "[" + string.Join(",", Enumerable.Range(0, unlocked).Select(i => "{\"id\":" + i + ",\"numStar\":" + (i == 1 ? 0 : 3) + ",\"highScore\":0,\"locked\":false}")) + "]");
             Load("BuggleGoScene");
             StandInEngine.Run(5f);
-            if (level > 3) Host.Player.Drag(Map.TrimEnd('/'), 0, -500);
+            // Up the map to the level's floor: 2000 map units, 1.35 a dragged pixel.
+            if (level > 11) Host.Player.Drag(Map.TrimEnd('/'), 0, -(level - 1) / 11 * 1480);
             var button = Find("Canvas/ViewRoot/SelectLevelView(Clone)/levelContext").GetComponentsInChildren<LevelButton>(true).First(b => b.id == level);
             ExecuteEvents.ExecuteHierarchy(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             StandInEngine.Run(4f);
@@ -281,6 +282,19 @@ namespace Game.Tests
             Assert.True(Shown(Game + "GameControl(Clone)"));
         }
     
+        [Fact]
+        public void AWinOpensTheNextLevelWhenNoFloorIsShortOfStars()
+        {
+            Play(57, 57);
+            Assert.Equal(Vector2.zero, GameData.LockData);
+            // The ring is random: it drops, so the shot reaches the centre.
+            foreach (var bead in BeadWheel.Instance.beadContent.GetComponentsInChildren<Bead>()) BeadWheel.Instance.RemoveAndDrop(bead.point);
+            Shoot(360, 900);
+            StandInEngine.Run(5f);
+            Assert.Equal(GameControl.GameOverType.success, GameControl.Instance.gameOverType);
+            Assert.False(GameData.LevelDatas[57].locked);
+        }
+
         [Fact]
         public void TheSkullEndsTheRunAndReviveGoesByAdThenPropThenUnpaid()
         {
@@ -397,14 +411,12 @@ namespace Game.Tests
             Assert.True(BeadWheel.Instance.beadCount < 12);
             UseProp(PropType.Laser);
             Assert.True(GameControl.Instance.laserMode);
-            // Held toward the right wall, the laser line bends there and at the top: three segments.
-            Input.mousePosition = new Vector3(700, 700, 0);
-            ExecuteEvents.ExecuteHierarchy(GameControl.Instance.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
-            Input.Press(KeyCode.Mouse0);
-            StandInEngine.Step();
+            // Dragged and held toward the right wall, the laser line bends there and at the top: three
+            // segments, and the shot follows it.
+            int beads = Cannon.Instance.beads.Count;
+            Host.Player.Drag(Game + "GameControl(Clone)", 700, 700);
             Assert.Equal(3, LaserTip.Instance.laserParts.Count(p => p.maxLength > 0));
-            Input.Release(KeyCode.Mouse0);
-            ExecuteEvents.ExecuteHierarchy(GameControl.Instance.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
+            Assert.Equal(beads - 1, Cannon.Instance.beads.Count);
             StandInEngine.Run(2f);
             Assert.Equal(0, Gifts + Prop.GetCount(PropType.震荡消除));
             Assert.False(Shown("Canvas/ViewRoot/ShopView(Clone)"));
