@@ -91,13 +91,14 @@ namespace Host
             StandInEngine.Step();
         }
 
-        /// <summary>Pointer down, begin drag, drag by (dx, dy) in steps (the mouse moving along), a frame each step and one more at rest, then end drag and up.</summary>
+        /// <summary>Pointer down, begin drag, drag by (dx, dy) in steps (the mouse moving along, its button held), a frame each step and one more at rest, then end drag and up.</summary>
         public static void Drag(string path, float dx, float dy)
         {
             GameObject target = Find(path);
             const int steps = 5;
             var data = Pointer(target, Vector2.zero);
             Input.mousePosition = data.position;
+            Input.Press(KeyCode.Mouse0);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.beginDragHandler);
             for (int i = 0; i < steps; i++)
@@ -111,6 +112,7 @@ namespace Host
             StandInEngine.Step();
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.endDragHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
+            Input.Release(KeyCode.Mouse0);
             StandInEngine.Step();
         }
 
