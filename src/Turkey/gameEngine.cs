@@ -59,12 +59,13 @@ namespace Turkey
             return set[Random.Range(0, set.Count)];
         }
 
-        /// <summary>Places a new brick on the board and in the scene; returns its id.</summary>
+        /// <summary>
+        /// Places a new brick on the board and in the scene; returns its id, numbered counter * 4 +
+        /// width as the smash booster numbers its pieces.
+        /// </summary>
         public int CreateBrick(int row, int col, int width, BrickTypeEnum type, int colorId)
         {
-            int id = GameData.SingleInstance.brickIdCounter + 1;
-            while (id % 4 != width % 4) id++;
-            GameData.SingleInstance.brickIdCounter = id;
+            int id = GameData.SingleInstance.brickIdCounter++ * 4 + width;
             for (int k = col; k < col + width; k++) GameData.SingleInstance.boardMatrix[row, k] = id;
             GameData.SingleInstance.CurrentLevelBrickFeatureList[id.ToString()] = new BrickFeature(Constants.colorList[colorId], type, colorId);
             SpawnBrick(id, row, col);

@@ -263,11 +263,14 @@ namespace Game.Tests
             Assert.All(Enumerable.Range(0, 4), j => Assert.NotEqual(0, Board[0, j]));
             // Its bricks stand outside Board and are dragged like any other.
             int piece = Board[0, 3];
+            int pieces = Enumerable.Range(0, 4).Max(j => Board[0, j]);
             float x = Find(piece.ToString()).transform.position.x;
             Host.Player.Drag(piece.ToString(), 80, 0);
             // Checked as the finger lifts: the row that the move allows rises at once, and a full row
             // that it may make clears later.
             Assert.Equal(x + 1, Find(piece.ToString()).transform.position.x);
+            // The new row's bricks are numbered after the pieces, so that no id repeats.
+            Assert.All(Enumerable.Range(0, 8).Where(j => Board[0, j] != 0), j => Assert.True(Board[0, j] > pieces));
         }
 
         /// <summary>Rows of wide bricks up to row 8, so that the next rising row leaves no room; drags a brick.</summary>
