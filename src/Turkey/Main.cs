@@ -220,11 +220,21 @@ namespace Turkey
         void GameOver()
         {
             IOManager.SingleInstance.ResetGameInProgress();
+            if (TurkeyAdsManager.Instance != null) TurkeyAdsManager.Instance.EnableCommentPanel();
+            GUIManager.SingleInstance.FindAndAnimateCrashedBlocksOnGameOver();
+            StartCoroutine(SaveHighScore());
+        }
+
+        /// <summary>
+        /// Once play stops (the result screen has rated the score against the best before this
+        /// game), a better score becomes the best and is saved.
+        /// </summary>
+        IEnumerator SaveHighScore()
+        {
+            while (GameData.SingleInstance.GameCanRun) yield return null;
             UserPref pref = GameData.SingleInstance.CurrentUserPref;
             if (GameData.SingleInstance.CurrentScore > pref.UserHighScore) pref.UserHighScore = GameData.SingleInstance.CurrentScore;
             IOManager.SingleInstance.SaveUserPref(pref);
-            if (TurkeyAdsManager.Instance != null) TurkeyAdsManager.Instance.EnableCommentPanel();
-            GUIManager.SingleInstance.FindAndAnimateCrashedBlocksOnGameOver();
         }
 
         public void ReviveWithGems()

@@ -305,12 +305,15 @@ namespace Game.Tests
             Assert.Equal(2, GameData.SingleInstance.RevivalsUsedInThisGame);
 
             GameData.SingleInstance.CurrentScore = 50;
+            GameData.SingleInstance.CurrentUserPref.UserHighScore = 40;
             FillAndMove();
             StandInEngine.Run(2f);
             Assert.False(Shown("Canvas/pnlRevivalOffer"));
             Assert.True(Shown("Canvas/CanvasGameOver"));
             Assert.Equal("50", Text("Canvas/CanvasGameOver/txtScore"));
-            Assert.Equal(50, GameData.SingleInstance.CurrentUserPref.UserHighScore);
+            // Rated against the high score held before the game, which it beats; then saved.
+            Assert.StartsWith("新的最高分！", Text("Canvas/CanvasGameOver/txtMessage"));
+            Assert.Equal(50, IOManager.SingleInstance.GetUserPref().UserHighScore);
             Assert.True(Shown("Canvas/AdsManager/commitPanel"));
             Host.Player.Click("Canvas/AdsManager/commitPanel/Bg/BtnCommit");
             Assert.True(Logged("RateApp.RateGame"));
