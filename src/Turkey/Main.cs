@@ -82,6 +82,8 @@ namespace Turkey
                 GameLogic.SingleInstance.CheckNthRow(0);
                 if (animating || GameLogic.SingleInstance.AllowCreateRow) StartCoroutine(Settle());
             }
+            // Play resumed at the end of room with no revive (the back key on the offer): game over.
+            else if (!inProgress && GameLogic.SingleInstance.levelOver != null) EndOfRoom();
             animating = inProgress;
             if (GameData.SingleInstance.GameMode == GameModeEnum.Timed && GameIdle && SingletonManager.Instance.GameEngineTimeBased.RemainingTime <= 0)
             {
