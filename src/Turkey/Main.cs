@@ -263,6 +263,7 @@ namespace Turkey
             GameData.SingleInstance.RevivalsUsedInThisGame++;
             GameLogic.SingleInstance.levelOver = null;
             GUIManager.SingleInstance.HideRevivalPopupAndContinueGameFlow();
+            SingletonManager.Instance.BackButtonAction.DeleteOverrideAction();
             GUIManager.SingleInstance.WriteBoostersGemsToGUI();
             GameIdle = true;
         }
