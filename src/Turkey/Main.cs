@@ -42,7 +42,6 @@ namespace Turkey
         {
             LevelManager levels = LevelManager.SingleInstance;
             GameInProgress saved = GameData.SingleInstance.SavedGameInProgress ?? IOManager.SingleInstance.LoadGameInProgress();
-            IOManager.SingleInstance.ResetGameInProgress();
             levels.ResetScene();
             levels.LoadScene();
             LevelItem level = levels.GetLevelItemToLoad();

@@ -334,7 +334,7 @@ namespace Game.Tests
             Assert.Equal(saved, Board);
             Assert.Equal(80, GameData.SingleInstance.CurrentScore);
             Assert.Equal(bricks, GameObject.FindGameObjectsWithTag("Brick").Length);
-            Assert.False(System.IO.File.Exists(Application.persistentDataPath + "/savedGameData.gd"));
+            Assert.True(System.IO.File.Exists(Application.persistentDataPath + "/savedGameData.gd"));
         }
 
         [Fact]
