@@ -42,7 +42,6 @@ namespace Turkey
         {
             LevelManager levels = LevelManager.SingleInstance;
             GameInProgress saved = GameData.SingleInstance.SavedGameInProgress ?? IOManager.SingleInstance.LoadGameInProgress();
-            IOManager.SingleInstance.ResetGameInProgress();
             levels.ResetScene();
             levels.LoadScene();
             LevelItem level = levels.GetLevelItemToLoad();
@@ -82,6 +81,8 @@ namespace Turkey
                 GameLogic.SingleInstance.CheckNthRow(0);
                 if (animating || GameLogic.SingleInstance.AllowCreateRow) StartCoroutine(Settle());
             }
+            // Play resumed at the end of room with no revive (the back key on the offer): game over.
+            else if (!inProgress && GameLogic.SingleInstance.levelOver != null) EndOfRoom();
             animating = inProgress;
             if (GameData.SingleInstance.GameMode == GameModeEnum.Timed && GameIdle && SingletonManager.Instance.GameEngineTimeBased.RemainingTime <= 0)
             {
@@ -220,11 +221,21 @@ namespace Turkey
         void GameOver()
         {
             IOManager.SingleInstance.ResetGameInProgress();
+            if (TurkeyAdsManager.Instance != null) TurkeyAdsManager.Instance.EnableCommentPanel();
+            GUIManager.SingleInstance.FindAndAnimateCrashedBlocksOnGameOver();
+            StartCoroutine(SaveHighScore());
+        }
+
+        /// <summary>
+        /// Once play stops (the result screen has rated the score against the best before this
+        /// game), a better score becomes the best and is saved.
+        /// </summary>
+        IEnumerator SaveHighScore()
+        {
+            while (GameData.SingleInstance.GameCanRun) yield return null;
             UserPref pref = GameData.SingleInstance.CurrentUserPref;
             if (GameData.SingleInstance.CurrentScore > pref.UserHighScore) pref.UserHighScore = GameData.SingleInstance.CurrentScore;
             IOManager.SingleInstance.SaveUserPref(pref);
-            if (TurkeyAdsManager.Instance != null) TurkeyAdsManager.Instance.EnableCommentPanel();
-            GUIManager.SingleInstance.FindAndAnimateCrashedBlocksOnGameOver();
         }
 
         public void ReviveWithGems()
@@ -251,6 +262,7 @@ namespace Turkey
             GameData.SingleInstance.RevivalsUsedInThisGame++;
             GameLogic.SingleInstance.levelOver = null;
             GUIManager.SingleInstance.HideRevivalPopupAndContinueGameFlow();
+            SingletonManager.Instance.BackButtonAction.DeleteOverrideAction();
             GUIManager.SingleInstance.WriteBoostersGemsToGUI();
             GameIdle = true;
         }

@@ -263,11 +263,14 @@ namespace Game.Tests
             Assert.All(Enumerable.Range(0, 4), j => Assert.NotEqual(0, Board[0, j]));
             // Its bricks stand outside Board and are dragged like any other.
             int piece = Board[0, 3];
+            int pieces = Enumerable.Range(0, 4).Max(j => Board[0, j]);
             float x = Find(piece.ToString()).transform.position.x;
             Host.Player.Drag(piece.ToString(), 80, 0);
             // Checked as the finger lifts: the row that the move allows rises at once, and a full row
             // that it may make clears later.
             Assert.Equal(x + 1, Find(piece.ToString()).transform.position.x);
+            // The new row's bricks are numbered after the pieces, so that no id repeats.
+            Assert.All(Enumerable.Range(0, 8).Where(j => Board[0, j] != 0), j => Assert.True(Board[0, j] > pieces));
         }
 
         /// <summary>Rows of wide bricks up to row 8, so that the next rising row leaves no room; drags a brick.</summary>
@@ -302,12 +305,15 @@ namespace Game.Tests
             Assert.Equal(2, GameData.SingleInstance.RevivalsUsedInThisGame);
 
             GameData.SingleInstance.CurrentScore = 50;
+            GameData.SingleInstance.CurrentUserPref.UserHighScore = 40;
             FillAndMove();
             StandInEngine.Run(2f);
             Assert.False(Shown("Canvas/pnlRevivalOffer"));
             Assert.True(Shown("Canvas/CanvasGameOver"));
             Assert.Equal("50", Text("Canvas/CanvasGameOver/txtScore"));
-            Assert.Equal(50, GameData.SingleInstance.CurrentUserPref.UserHighScore);
+            // Rated against the high score held before the game, which it beats; then saved.
+            Assert.StartsWith("新的最高分！", Text("Canvas/CanvasGameOver/txtMessage"));
+            Assert.Equal(50, IOManager.SingleInstance.GetUserPref().UserHighScore);
             Assert.True(Shown("Canvas/AdsManager/commitPanel"));
             Host.Player.Click("Canvas/AdsManager/commitPanel/Bg/BtnCommit");
             Assert.True(Logged("RateApp.RateGame"));
@@ -328,7 +334,7 @@ namespace Game.Tests
             Assert.Equal(saved, Board);
             Assert.Equal(80, GameData.SingleInstance.CurrentScore);
             Assert.Equal(bricks, GameObject.FindGameObjectsWithTag("Brick").Length);
-            Assert.False(System.IO.File.Exists(Application.persistentDataPath + "/savedGameData.gd"));
+            Assert.True(System.IO.File.Exists(Application.persistentDataPath + "/savedGameData.gd"));
         }
 
         [Fact]
