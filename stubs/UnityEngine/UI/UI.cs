@@ -231,15 +231,15 @@ namespace UnityEngine.UI
             if (h <= top - bottom) return;
             Vector2 a = content.anchoredPosition;
             float low = top - (1f - content.pivot.y) * h, high = bottom + content.pivot.y * h;
-            float y = Mathf.Clamp(a.y, low, high);
+            float y = Mathf.Clamp(a.y, low, high), n = (high - y) / (high - low);
             if (y != a.y)
             {
                 // The clamp moves the content, which raises the event even at an unchanged position.
                 content.anchoredPosition = new Vector2(a.x, y);
-                m_Normalized.y = (high - y) / (high - low);
+                m_Normalized.y = n;
                 onValueChanged.Invoke(m_Normalized);
             }
-            else normalizedPosition = new Vector2(m_Normalized.x, (high - y) / (high - low));
+            else normalizedPosition = new Vector2(m_Normalized.x, n);
         }
     }
 
