@@ -52,8 +52,8 @@ namespace Host
 
         static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-        /// <summary>The active object at a hierarchy path such as Canvas/Panel/Button; a segment Name[N]
-        /// names the N-th active object of that name there (from 1, in the order tree prints).</summary>
+        /// <summary>The shown object at a hierarchy path such as Canvas/Panel/Button, reached through shown objects; a segment Name[N]
+        /// names the N-th shown object of that name there (from 1, in the order tree prints).</summary>
         public static GameObject Find(string path)
         {
             var roots = StandInEngine.LiveObjects().Where(g => g.transform.parent == null && g.hideFlags != HideFlags.HideInHierarchy).Select(g => g.transform);
@@ -66,13 +66,22 @@ namespace Host
         {
             var m = Regex.Match(names[i], @"^(.*)\[(\d+)\]$");
             var found = level.Where(t => t.name == (m.Success ? m.Groups[1].Value : names[i]));
-            if (m.Success) found = found.Where(t => t.gameObject.activeInHierarchy).Skip(int.Parse(m.Groups[2].Value) - 1).Take(1);
-            foreach (var t in found)
+            if (m.Success) found = found.Where(Shown).Skip(int.Parse(m.Groups[2].Value) - 1).Take(1);
+            foreach (var t in found.Where(Shown))
             {
-                Transform hit = i == names.Length - 1 ? (t.gameObject.activeInHierarchy ? t : null) : Walk(t.Cast<Transform>(), names, i + 1);
+                Transform hit = i == names.Length - 1 ? t : Walk(t.Cast<Transform>(), names, i + 1);
                 if (hit != null) return hit;
             }
             return null;
+        }
+
+        /// <summary>Active, and neither it nor a parent scaled to zero on x or y: the screen shows it and the pointer can hit it.</summary>
+        static bool Shown(Transform t)
+        {
+            if (!t.gameObject.activeInHierarchy) return false;
+            for (; t != null; t = t.parent)
+                if (t.localScale.x == 0f || t.localScale.y == 0f) return false;
+            return true;
         }
 
         static PointerEventData Pointer(GameObject target, Vector2 position)
@@ -142,12 +151,12 @@ namespace Host
             StandInEngine.Step();
         }
 
-        /// <summary>The active hierarchy (or the part under a path) with texts, toggles and sprites.</summary>
+        /// <summary>The shown hierarchy (or the part under a path) with texts, toggles and sprites.</summary>
         public static string Tree(string path = "")
         {
             var sb = new StringBuilder();
             var roots = string.IsNullOrEmpty(path)
-                ? StandInEngine.LiveObjects().Where(g => g.transform.parent == null && g.activeInHierarchy && g.hideFlags != HideFlags.HideInHierarchy).ToArray()
+                ? StandInEngine.LiveObjects().Where(g => g.transform.parent == null && Shown(g.transform) && g.hideFlags != HideFlags.HideInHierarchy).ToArray()
                 : new[] { Find(path) };
             foreach (var root in roots) Print(root.transform, 0, sb);
             return sb.ToString();
@@ -155,7 +164,7 @@ namespace Host
 
         static void Print(Transform t, int depth, StringBuilder sb)
         {
-            if (!t.gameObject.activeInHierarchy) return;
+            if (!Shown(t)) return;
             sb.Append(new string(' ', depth * 2)).Append(t.name);
             var text = t.GetComponent<Text>();
             if (text != null && text.enabled) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');

@@ -307,7 +307,8 @@ namespace Game.Tests
                 // The first run ends by a shot at the skull; later ones as that collision does.
                 if (fail == 1) Shoot(360, 900);
                 else GameControl.Instance.OnSkullCollider(BeadWheel.Instance.beadContent.GetComponentsInChildren<Bead>().First(b => b.beadType == BeadType.skull));
-                StandInEngine.Run(2.5f);
+                // The view opens 2 s after the skull; its Revive pops in 0.8 s later.
+                StandInEngine.Run(3f);
                 Assert.Equal(GameControl.GameOverType.skull, GameControl.Instance.gameOverType);
                 Assert.Equal("You Hit The Trap.", Find(Failed + "infoText").GetComponent<UnityEngine.UI.Text>().text);
                 if (fail == 2) Prop.ChangeCount(PropType.Spin, 1);

@@ -117,10 +117,10 @@ namespace Game.Tests
             Assert.True(Logged("ADS.ShowNormal"));
             Assert.Equal(25, PlayerPrefs.GetInt("SpinJumpScoreRecord"));
             StandInEngine.Run(0.3f);
-            Assert.Equal(Vector3.one, Find("MainCanvas/Game/BlackMask/Revive").transform.localScale);
-            Assert.Equal(Vector3.zero, Find("MainCanvas/Game/BlackMask/Restart").transform.localScale);
+            Assert.True(Shown("MainCanvas/Game/BlackMask/Revive"));
+            Assert.False(Shown("MainCanvas/Game/BlackMask/Restart"));
             StandInEngine.Run(1f);
-            Assert.Equal(Vector3.one, Find("MainCanvas/Game/BlackMask/Restart").transform.localScale);
+            Assert.True(Shown("MainCanvas/Game/BlackMask/Restart"));
 
             Host.Player.Click("MainCanvas/Game/BlackMask/Revive");
             Assert.True(Logged("ADS.ShowReward"));
@@ -134,8 +134,8 @@ namespace Game.Tests
             PieceUnderBall().tag = "Danger";
             RunUntil(() => !Sphere.Bo_alive);
             StandInEngine.Run(0.3f);
-            Assert.Equal(Vector3.zero, Find("MainCanvas/Game/BlackMask/Revive").transform.localScale);
-            Assert.Equal(Vector3.one, Find("MainCanvas/Game/BlackMask/Restart").transform.localScale);
+            Assert.False(Shown("MainCanvas/Game/BlackMask/Revive"));
+            Assert.True(Shown("MainCanvas/Game/BlackMask/Restart"));
 
             Host.Player.Click("MainCanvas/Game/BlackMask/Restart");
             Assert.True(Sphere.Bo_alive);
@@ -144,6 +144,12 @@ namespace Game.Tests
             Assert.InRange(Ball.position.y, 3.5f, 4f);
             Assert.Equal(5, Tower.childCount);
             Assert.Equal(25, PlayerPrefs.GetInt("SpinJumpScoreRecord"));
+
+            // Below score 20 the revive is scaled to nothing, so the pointer can't reach it.
+            PieceUnderBall().tag = "Danger";
+            RunUntil(() => !Sphere.Bo_alive);
+            StandInEngine.Run(0.3f);
+            Assert.Throws<ArgumentException>(() => Host.Player.Click("MainCanvas/Game/BlackMask/Revive"));
         }
 
         [Fact]
