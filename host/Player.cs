@@ -65,9 +65,9 @@ namespace Host
         static Transform Walk(IEnumerable<Transform> level, string[] names, int i)
         {
             var m = Regex.Match(names[i], @"^(.*)\[(\d+)\]$");
-            var found = level.Where(t => t.name == (m.Success ? m.Groups[1].Value : names[i]));
-            if (m.Success) found = found.Where(Shown).Skip(int.Parse(m.Groups[2].Value) - 1).Take(1);
-            foreach (var t in found.Where(Shown))
+            var found = level.Where(t => t.name == (m.Success ? m.Groups[1].Value : names[i]) && Shown(t));
+            if (m.Success) found = found.Skip(int.Parse(m.Groups[2].Value) - 1).Take(1);
+            foreach (var t in found)
             {
                 Transform hit = i == names.Length - 1 ? t : Walk(t.Cast<Transform>(), names, i + 1);
                 if (hit != null) return hit;
