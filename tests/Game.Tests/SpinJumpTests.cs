@@ -117,10 +117,10 @@ namespace Game.Tests
             Assert.True(Logged("ADS.ShowNormal"));
             Assert.Equal(25, PlayerPrefs.GetInt("SpinJumpScoreRecord"));
             StandInEngine.Run(0.3f);
-            Assert.True(Shown("MainCanvas/Game/BlackMask/Revive"));
+            Assert.Equal(Vector3.one, Find("MainCanvas/Game/BlackMask/Revive").transform.localScale);
             Assert.False(Shown("MainCanvas/Game/BlackMask/Restart"));
             StandInEngine.Run(1f);
-            Assert.True(Shown("MainCanvas/Game/BlackMask/Restart"));
+            Assert.Equal(Vector3.one, Find("MainCanvas/Game/BlackMask/Restart").transform.localScale);
 
             Host.Player.Click("MainCanvas/Game/BlackMask/Revive");
             Assert.True(Logged("ADS.ShowReward"));
@@ -135,7 +135,7 @@ namespace Game.Tests
             RunUntil(() => !Sphere.Bo_alive);
             StandInEngine.Run(0.3f);
             Assert.False(Shown("MainCanvas/Game/BlackMask/Revive"));
-            Assert.True(Shown("MainCanvas/Game/BlackMask/Restart"));
+            Assert.Equal(Vector3.one, Find("MainCanvas/Game/BlackMask/Restart").transform.localScale);
 
             Host.Player.Click("MainCanvas/Game/BlackMask/Restart");
             Assert.True(Sphere.Bo_alive);
