@@ -110,6 +110,7 @@ namespace Host.Scenes
             GameObject ball = Build.Object("Sphere", null, typeof(Rigidbody), typeof(SphereCollider));
             ball.transform.position = new Vector3(0f, 4f, -2.2f);
             ball.GetComponent<SphereCollider>().radius = 0.25f;
+            ball.GetComponent<Rigidbody>().useGravity = false;
             var sphere = ball.AddComponent<Sphere>();
             sphere.SphereSkin = Build.Object("Skin", ball.transform, typeof(MeshRenderer), typeof(TrailRenderer)).transform;
             sphere.SphereSkin.localScale = Vector3.one * 0.5f;

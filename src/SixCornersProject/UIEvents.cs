@@ -7,7 +7,7 @@ namespace SixCornersProject
     /// The touch area of the player's piece (RandomHex.BtnCtrl): a tap rotates the piece, a drag
     /// carries it over the board, and the drop places it when every tile is over an empty cell it
     /// fits; otherwise the piece goes back. Its collider being off (while a piece is checked, or in
-    /// the opponent's turn) lets no touch through.
+    /// the opponent's turn) lets no touch through, and the tutorial's tap step (stage 3) takes no drag.
     /// </summary>
     public class UIEvents : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IPointerClickHandler
     {
@@ -33,7 +33,7 @@ namespace SixCornersProject
 
         public void OnBeginDrag(PointerEventData eventData)
         {
-            if (!Ready) return;
+            if (!Ready || GameManager.isNew && TeachCtrl.Stage == 3) return;
             bo_move = true;
             // In front of the board, so the tiles' rays reach the cells.
             DateSetting.SetPositionZ(UICtrl.transform, -1f);

@@ -194,6 +194,11 @@ namespace Game.Tests
             DragTo(Cell(4, 3));
             StandInEngine.Run(1f);
             Assert.Equal(3, TeachCtrl.Stage);
+            // The tap step takes no drag: the pair stays for the tap.
+            DragTo(Cell(4, 2), 1);
+            StandInEngine.Run(1f);
+            Assert.Equal(3, TeachCtrl.Stage);
+            Assert.True(Cell(4, 2).Bo_Empty);
             Host.Player.Click(Classic + "HexCtrl");
             StandInEngine.Run(0.5f);
             Assert.Equal("", Find(Classic + "Teach/Text").GetComponent<TextMesh>().text);

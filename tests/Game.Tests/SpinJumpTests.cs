@@ -137,6 +137,8 @@ namespace Game.Tests
             Assert.False(Shown("MainCanvas/Game/BlackMask/Revive"));
             Assert.Equal(Vector3.one, Find("MainCanvas/Game/BlackMask/Restart").transform.localScale);
 
+            // After a wait on the game-over screen, the dead ball has gained no speed to drop through floors with.
+            StandInEngine.Run(10f);
             Host.Player.Click("MainCanvas/Game/BlackMask/Restart");
             Assert.True(Sphere.Bo_alive);
             Assert.Equal(0, GameManager.Score);
@@ -144,6 +146,8 @@ namespace Game.Tests
             Assert.InRange(Ball.position.y, 3.5f, 4f);
             Assert.Equal(5, Tower.childCount);
             Assert.Equal(25, PlayerPrefs.GetInt("SpinJumpScoreRecord"));
+            StandInEngine.Run(1f);
+            Assert.Equal(0, GameManager.Score);
 
             // Below score 20 the revive is scaled to nothing, so the pointer can't reach it.
             PieceUnderBall().tag = "Danger";
