@@ -105,7 +105,7 @@ namespace BecueTogether
 			BtnContinue.DOScale(Vector3.one, 0.3f).SetDelay(0.3f).SetEase(Ease.OutBack);
 			// The decline button appears only after a 2 second delay, so the player sees the
 			// revive offer first.
-			BtnNoResurrect.DOScale(Vector3.one * 0.01f, 0.3f).SetDelay(2).SetEase(Ease.OutBack);
+			BtnNoResurrect.DOScale(Vector3.one, 0.3f).SetDelay(2).SetEase(Ease.OutBack);
 			// The 6 second countdown and the 6 second circle drain must stay equal so the circle
 			// empties when the results screen takes over.
 			StartCoroutine(IE_ReadTime(6));
