@@ -258,16 +258,13 @@ namespace BecueTogether
             // From here on, CurrentLv is the 1-based number of the plate now in play.
             GameManager.CurrentLv++;
 
-            if (!Bo_Boss)
+            for (int i = 0; i < CurrentKnifeData.Length; i++)
             {
-                for (int i = 0; i < CurrentKnifeData.Length; i++)
-                {
-                    CurrentCircle.transform.SetEulerAnglesZ(CurrentKnifeData[i]);
-                    Knife _knife = Instantiate(Pref_Knife, new Vector3(0, _CircleHeight - 1.7f, 0), Quaternion.identity, CurrentCircle.transform);
-                    _knife.GetComponent<Animation>().Stop();
-                    _knife.ShootOver = true;
-                    CurrentCircle.KnifeList.Add(_knife);
-                }
+                CurrentCircle.transform.SetEulerAnglesZ(CurrentKnifeData[i]);
+                Knife _knife = Instantiate(Pref_Knife, new Vector3(0, _CircleHeight - 1.7f, 0), Quaternion.identity, CurrentCircle.transform);
+                _knife.GetComponent<Animation>().Stop();
+                _knife.ShootOver = true;
+                CurrentCircle.KnifeList.Add(_knife);
             }
 
             if (!Bo_Boss)
