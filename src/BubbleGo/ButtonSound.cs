@@ -7,8 +7,8 @@ namespace BubbleGo
         public string soundType = "new/click.ogg";
         public void OnPointerClick(PointerEventData eventData)
         {
-            // Plays the fixed click sound; soundType is not read here.
-            SoundManager.Play("new/click.ogg");
+            // Plays the click sound configured in soundType.
+            SoundManager.Play(soundType);
         }
     }
 }
