@@ -87,7 +87,7 @@ namespace BubbleGo
                     default:
                         break;
                 }
-                if (GameData.GameFailCount == 1) { LORMEMEX.HolaT0O("first_lost"); }
+                if (GameData.GameFailCount == 1 && (gameOverType == GameOverType.wall || gameOverType == GameOverType.skull)) { LORMEMEX.HolaT0O("first_lost"); }
                 GameEnd();
                 gameTime = Time.time - gameTime;
                 LORMEMEX.HolaT09(LevelID, gameOverType == GameOverType.success ? 1 : 0, gameOverType == GameOverType.success ? BeadWheel.Instance.StarCount : 0, score, (int)gameTime);
@@ -721,7 +721,7 @@ namespace BubbleGo
             // The screen position is mapped to game units with the origin at the screen centre. On
             // a 1080-wide screen, x = 810 maps to 0.25 × GameResolution.x.
             Vector2 pos = new Vector2((Input.mousePosition.x / Screen.width - .5f) * ViewRoot.GameResolution.x, (Input.mousePosition.y / Screen.height - .5f) * ViewRoot.GameResolution.y);
-            if (shotReady)
+            if (shotReady && !gameOver)
             {
                 Vector2 shot = pos - (Vector2)Cannon.Instance.transform.localPosition;
                 if (laserMode)

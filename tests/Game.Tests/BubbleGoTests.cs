@@ -483,9 +483,16 @@ namespace Game.Tests
         public void ABeadAtTheWallEndsTheRunAndTheFirstFailRevivesFree()
         {
             Level2();
+            // The player is aiming when the run ends: lifting the finger then fires nothing.
+            Input.mousePosition = new Vector3(360, 900, 0);
+            GameObject field = GameControl.Instance.gameObject;
+            ExecuteEvents.ExecuteHierarchy(field, new PointerEventData(EventSystem.current), ExecuteEvents.pointerDownHandler);
             BeadWheel.Instance.AddBead(18, 0, BeadType.bubble_2);
             BeadWheel.Instance.CheckState();
             StandInEngine.Run(3f);
+            int queued = Cannon.Instance.beads.Count;
+            ExecuteEvents.ExecuteHierarchy(field, new PointerEventData(EventSystem.current), ExecuteEvents.pointerUpHandler);
+            Assert.Equal(queued, Cannon.Instance.beads.Count);
             Assert.Equal(GameControl.GameOverType.wall, GameControl.Instance.gameOverType);
             Assert.Equal("You Hit The Wall.", Find("Canvas/ViewRoot/GameFailedView(Clone)/infoText").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal(1, GameData.FailCount);
