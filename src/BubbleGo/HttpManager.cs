@@ -28,6 +28,8 @@ namespace BubbleGo
                 else
                 {
                     Debug.LogError("Request URL error : " + www.error);
+                    if (onFinish != null)
+                        onFinish(null);
                 }
             }
         }
