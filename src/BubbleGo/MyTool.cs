@@ -59,13 +59,20 @@ namespace BubbleGo
                 }
 
                 // Random.value can return 1.0, when no partial sum exceeds result; the method then
-                // falls through to 0.
+                // returns the last index with a positive ratio.
                 float result = UnityEngine.Random.value * ratioSum;
 
                 for (int i = 0; i < ratios.Length; i++)
                 {
                     partSum += ratios[i];
                     if (partSum > result)
+                    {
+                        return i;
+                    }
+                }
+                for (int i = ratios.Length - 1; i >= 0; i--)
+                {
+                    if (ratios[i] > 0)
                     {
                         return i;
                     }
