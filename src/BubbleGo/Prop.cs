@@ -150,6 +150,9 @@ namespace BubbleGo
         {
             switch (type)
             {
+                case PropType.Spin:
+                    return "游戏界面/超级旋风2.png";
+
                 case PropType.Laser:
                     return "游戏界面/引导线2.png";
 
