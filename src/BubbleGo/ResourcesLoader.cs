@@ -24,10 +24,8 @@ namespace BubbleGo
         {
             var path = FileUtils.getLocalPath(fileName);
             var request =  Resources.LoadAsync<T>(path);
-            // Only a request already finished when it returns yields the asset; otherwise the
-            // caller gets null.
-            if (request.isDone) return request.asset as T;
-            return null;            
+            // Reading the asset of a request not yet finished completes the load first.
+            return request.asset as T;
         }
     }
 }
