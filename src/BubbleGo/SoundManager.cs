@@ -178,7 +178,7 @@ namespace BubbleGo
         {
             if (BGMAS != null)
             {
-                if (SoundState && SoundValue > 0)
+                if (SoundState && MusicState && SoundValue > 0)
                 {
                     // Music plays at 80% of the effect volume, for example level 5 gives 0.4.
                     BGMAS.volume = (float)SoundValue / 10f * 0.8f;
