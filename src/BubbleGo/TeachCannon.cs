@@ -122,7 +122,7 @@ namespace BubbleGo
         {
             foreach (TeachBead b in beads)
             {
-                b.DOKill(false);
+                b.transform.DOKill(false);
             }
         }
 
