@@ -197,7 +197,7 @@ namespace BubbleGo
                 // settles into the wheel.
                 if (CheckClear(collideBead))
                 {
-                    TeachCannon.Instance.Load(-1, BeadType.None);
+                    TeachCannon.Instance.Load(-1, collideBeadType);
                     TeachCannon.Instance.CheckState();
                 }
                 else
@@ -215,9 +215,8 @@ namespace BubbleGo
                 }
                 if (wheelBead.beadType == BeadType.zombie)
                 {
-                    // BeadWheel here is not TeachBeadWheel, so this check looks at a different
-                    // wheel.
-                    if (BeadWheel.Instance.HasBead(collideBead.point))
+                    // The zombie spreads to the shot bead once it sits in the tutorial wheel.
+                    if (TeachBeadWheel.Instance.HasBead(collideBead.point))
                     {
                         OnZombieCollider(collideBead);
                     }
