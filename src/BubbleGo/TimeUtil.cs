@@ -17,10 +17,10 @@ namespace BubbleGo {
         /// <param name="dt"></param>
         /// <returns></returns>
         public static int GetTimeStamp(DateTime dt) {
-            // The epoch is fixed at 08:00 instead of coming from the device time zone, so a time
+            // The epoch comes from the device time zone, as in GetTime, so a time
             // one day after that point gives 86400. Convert.ToInt32 rounds, and it throws
             // OverflowException beyond the int range.
-            DateTime dtStart = new DateTime(1970, 1, 1, 8, 0, 0);
+            DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
             return Convert.ToInt32((dt - dtStart).TotalSeconds);
         }
 
@@ -36,7 +36,7 @@ namespace BubbleGo {
         /// </summary>
         public static int GetTimeStampLastDayZero(int timestamp) {
             // Goes through the string form into GetTime, then rebuilds that day's midnight and
-            // converts it with GetTimeStamp's fixed-offset epoch.
+            // converts it with GetTimeStamp's local-zone epoch.
             var time = GetTime(timestamp + "");
             return GetTimeStamp(new DateTime(time.Year, time.Month, time.Day, 0, 0, 0));
         }
