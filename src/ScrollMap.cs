@@ -19,6 +19,7 @@ public class ScrollMap :
     Vector2 endPos;
 
     Vector2 currentPos;
+    bool dragStarted;
 
     public void OnBeginDrag(PointerEventData eventData)
     {
@@ -26,6 +27,7 @@ public class ScrollMap :
         // them.
         zeroPos = Content.transform.localPosition;
         currentPos = endPos = startPos = Input.mousePosition;
+        dragStarted = true;
     }
 
     public void OnDrag(PointerEventData eventData)
@@ -41,6 +43,10 @@ public class ScrollMap :
     public override void EXFixedUpdate()
     {
         base.EXFixedUpdate();
+        if (!dragStarted)
+        {
+            return;
+        }
 
         // Moves 30% of the remaining gap each fixed step, so the content keeps easing after the
         // drag ends.
