@@ -110,9 +110,9 @@ namespace SixCornersProject
                 }
 
 
-                // Sets the color on the shared material TRm, so every particle using that material
+                // Sets the color on this trail's own material instance, so only this particle
                 // changes tint.
-                TRm.SetColor("_TintColor", c);
+                tr.material.SetColor("_TintColor", c);
                 ps.startColor = c;
 
                 gt.text = "";
@@ -415,6 +415,7 @@ namespace SixCornersProject
             Destroy(rt);
             // 最后将这些纹理数据，成一个png图片文件  
             byte[] bytes = screenShot.EncodeToPNG();
+            Destroy(screenShot);
             // The file name uses ShareCtrl.a, so one showing reuses one file; OnDisable deletes
             // it.
             ShareCtrl.filename = Application.persistentDataPath + "/Screenshot" + ShareCtrl.a + ".png";//截图保存的路径  
