@@ -118,14 +118,16 @@ namespace SixCornersProject
             //嘗試找到和上家不同的形狀
             if (Random.Range(0, 3) >= BPLevel)
             {
-                // The early bad-cell return leaves HexID from the previous pick, because HexID is
-                // set only further down.
+                // The early bad-cell return sets HexID to the tile whose bad list supplied the
+                // cell.
                 if (Battlerh.mHex[0].Num != BattleCtrl.Instance.rh.mHex[0].Num && Battlerh.mHex[0].Num != BattleCtrl.Instance.rh.mHex[1].Num && target0Bad.Count > 0)
                 {
+                    HexID = 0;
                     return target0Bad[Random.Range(0, target0Bad.Count)];
                 }
                 else if (Battlerh.mHex[1].Num != BattleCtrl.Instance.rh.mHex[0].Num && Battlerh.mHex[1].Num != BattleCtrl.Instance.rh.mHex[1].Num && target1Bad.Count > 0)
                 {
+                    HexID = 1;
                     return target1Bad[Random.Range(0, target1Bad.Count)];
                 }
             }
@@ -176,6 +178,8 @@ namespace SixCornersProject
         {
             Optarget0.Clear();
             Optarget1.Clear();
+            Optarget0Bad.Clear();
+            Optarget1Bad.Clear();
 
             n0 = BattleCtrl.Instance.rh.mHex[0].Num;
             if(BattleCtrl.Instance.rh.CurrentNum == 2)
@@ -336,10 +340,12 @@ namespace SixCornersProject
                 {
                     if (target0Bad.Count > 0)
                     {
+                        HexID = 0;
                         return target0Bad[Random.Range(0, target0Bad.Count)];
                     }
                     if (target1Bad.Count > 0)
                     {
+                        HexID = 1;
                         return target1Bad[Random.Range(0, target1Bad.Count)];
                     }
                 }
