@@ -75,8 +75,8 @@ namespace SixCornersProject
                     mText.text = GameManager.BattleWin.ToString();
                     break;
                 case GameManager.DataID.ClassicRank:
-                    // Below these score thresholds the rank is shown as "500+". Check shows the
-                    // raw rank without this test.
+                    // Below these score thresholds the rank is shown as "500+". Check applies the
+                    // same test.
                     if (GameManager.ClassicRecord < 144814)
                     {
                         mText.text = "500+";
@@ -183,10 +183,10 @@ namespace SixCornersProject
                         mText.text = GameManager.BattleWin.ToString();
                         break;
                     case GameManager.DataID.ClassicRank:
-                        mText.text = GameManager.ClassicRank.ToString();
+                        mText.text = GameManager.ClassicRecord < 144814 ? "500+" : GameManager.ClassicRank.ToString();
                         break;
                     case GameManager.DataID.BattleRank:
-                        mText.text = GameManager.BattleRank.ToString();
+                        mText.text = GameManager.PKScore < 756 ? "500+" : GameManager.BattleRank.ToString();
                         break;
                     case GameManager.DataID.HeadImage:
                         HeadIM.overrideSprite = GameManager.HeadImage;
@@ -201,7 +201,7 @@ namespace SixCornersProject
                         mText.text = GameManager.PKWinCount.ToString();
                         break;
                     case GameManager.DataID.PKRank:
-                        mText.text = GameManager.PKRank.ToString();
+                        mText.text = GameManager.PKScore < 756 ? "500+" : GameManager.PKRank.ToString();
                         break;
                     default:
                         break;
