@@ -79,7 +79,14 @@ namespace SixCornersProject
             }
             GameManager.Instance.CreatMap(new Vector3(0, 1.5f), rh, MapCollection, false);
             CreatBG();
-            Initial();
+            if (bo_readRecord)
+            {
+                Initial();
+            }
+            else
+            {
+                CheckRBicon();
+            }
             DateSetting.SetPositionZ(rh.transform, 0);
             rh.gameObject.SetActive(true);
         }
@@ -125,8 +132,8 @@ namespace SixCornersProject
 
         private void GameFinish()
         {
-            // bo_Resurrection is cleared in GameOver before GameFinish runs, so this method always
-            // opens the Finish scene directly.
+            // bo_Resurrection is cleared in GameOver after GameFinish runs, so the revive board is
+            // shown only when the flag was set for this game over.
             if (bo_Resurrection)
             {
                 StartCoroutine("ResurrectionReadTime");
@@ -189,11 +196,11 @@ namespace SixCornersProject
 
         public void GameOver()
         {
-            bo_Resurrection = false;
             // Stars that were already counted when the revive saved LastStarNum are subtracted
             // here, so they are not added to the total twice.
             int NewStarNum = GameManager.ClassisStarNum + GameManager.CurrentStarNum - BelviniaSixCornersHelp.GetInt("LastStarNum");
             GameFinish();
+            bo_Resurrection = false;
             GameManager.ClassisStarNum = NewStarNum;
             if (GameManager.CurrentScore > GameManager.ClassicRecord)
             {
@@ -312,6 +319,7 @@ namespace SixCornersProject
             else
             {
                 GameManager.Instance.Tips.SetText(25, 0, 0);
+                StopCoroutine("ResurrectionReadTime");
                 StartCoroutine("ResurrectionReadTime");
             }
         }
