@@ -56,6 +56,7 @@ namespace SixCornersProject
             // GameManager when CheckClick confirms them.
             ExitEditor();
             LsGender = GameManager.MyGender;
+            Btn_Gender.spriteId = LsGender + 6;
             LsName = GameManager.MyName;
             LsAge = GameManager.MyAge;
             EditorName.text = LsName;
@@ -146,7 +147,13 @@ namespace SixCornersProject
                 EditorAge.text = LsAge.ToString();
                 return;
             }
-            LsAge = int.Parse(s);
+            int age;
+            if (!int.TryParse(s, out age))
+            {
+                EditorAge.text = LsAge.ToString();
+                return;
+            }
+            LsAge = age;
         }
         private void BtnDown()
         {
