@@ -61,10 +61,10 @@ namespace SixCornersProject
             {
                 if (File.Exists(d))
                 {
-                    // Any path containing "svn" ends the whole call, so entries after it are left
-                    // untouched.
+                    // Any path containing "svn" is skipped; the remaining entries are still
+                    // processed.
                     if (d.Contains("svn"))
-                        return;
+                        continue;
                     FileInfo fi = new FileInfo(d);
                     // A read-only file would make File.Delete fail, so its attributes are reset
                     // first.
@@ -75,11 +75,11 @@ namespace SixCornersProject
                 else
                 {
                     if (d.Contains("svn"))
-                        return;
+                        continue;
                     DirectoryInfo d1 = new DirectoryInfo(d);
-                    // The recursion runs only when the folder holds files directly;
-                    // Directory.Delete then throws if it still has subfolders.
-                    if (d1.GetFiles().Length != 0)
+                    // The recursion runs whenever the folder holds any entries, so it is
+                    // emptied before Directory.Delete.
+                    if (d1.GetFileSystemInfos().Length != 0)
                     {
                         DeleteFolder(d1.FullName);
                     }
@@ -112,17 +112,17 @@ namespace SixCornersProject
                 string destName = Path.Combine(destinationPath, fsi.Name);
                 if (fsi is System.IO.FileInfo)
                 {
-                    // As in DeleteFolder, a path containing "svn" stops the copy of the remaining
-                    // entries.
+                    // As in DeleteFolder, a path containing "svn" is skipped and the remaining
+                    // entries are still copied.
                     if (fsi.FullName.Contains("svn"))
-                        return;
+                        continue;
                     // File.Copy without overwrite throws if the destination already exists.
                     File.Copy(fsi.FullName, destName);
                 }
                 else
                 {
                     if (fsi.FullName.Contains("svn"))
-                        return;
+                        continue;
                     Directory.CreateDirectory(destName);
                     CopyDirectory(fsi.FullName, destName);
                 }
