@@ -1055,6 +1055,10 @@ namespace SixCornersProject
         {
             // Compares the day of the month only, so a different day in another month with the
             // same number does not reset. The default makes the first run count as the same day.
+            if (!BelviniaSixCornersHelp.HasKey("Day"))
+            {
+                BelviniaSixCornersHelp.SetInt("Day", DateTime.Now.Day);
+            }
             if (DateTime.Now.Day != BelviniaSixCornersHelp.GetInt("Day", DateTime.Now.Day))
             {
                 BelviniaSixCornersHelp.SetInt("Day", DateTime.Now.Day);
