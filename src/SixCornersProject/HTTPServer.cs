@@ -53,6 +53,7 @@ namespace SixCornersProject
             {
                 Debug.Log(www.error);
             }
+            www.Dispose();
             StopCoroutine("requestFail");
             GameManager.Instance.CloseScene(GameManager.SceneName.Loading);
             if (LsCallBack != null)
