@@ -40,7 +40,11 @@ namespace SixCornersProject
             var getData = Json.Deserialize(www.text) as Dictionary<string, object>;
             //token失效
             object errcode = null;
-            if (getData.TryGetValue("errcode", out errcode))
+            if (getData == null)
+            {
+                Debug.Log(www.error ?? www.text);
+            }
+            else if (getData.TryGetValue("errcode", out errcode))
             {
                 Debug.Log(errcode.ToString());
             }
@@ -68,6 +72,11 @@ namespace SixCornersProject
             yield return www;
             Debug.Log(www.text);
             var getData = Json.Deserialize(www.text) as Dictionary<string, object>;
+            if (getData == null || !getData.ContainsKey("openid") || !getData.ContainsKey("nickname"))
+            {
+                Destroy(this);
+                yield break;
+            }
 
             Dictionary<string, string> userInfo = new Dictionary<string, string>();
             userInfo.Add("userid", getData["openid"].ToString());
