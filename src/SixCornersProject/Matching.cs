@@ -153,6 +153,7 @@ namespace SixCornersProject
             // cannot start a second close.
             if (iTween.Count(this.gameObject) == 0)
             {
+                bo_start = false;
                 iTween.ValueTo(this.gameObject, iTween.Hash("from", 1, "to", 0f, "time", 0.6f, "easetype", iTween.EaseType.linear, "onupdate", "Fade", "oncomplete", "Close"));
             }
         }
