@@ -161,8 +161,8 @@ namespace SixCornersProject
         void Btn_Sounds()
         {
             LORMEMEX.Event("Music");
-            // The switch only changes the volume of later sounds; sources already playing keep
-            // their old volume.
+            // The switch sets the volume of later sounds and mutes or unmutes the sources
+            // already created.
             if (vol == 0)
             {
                 vol = 1;
@@ -174,6 +174,10 @@ namespace SixCornersProject
                 BelviniaSixCornersHelp.SetFloat("volume", 0);
             }
             SPsound.spriteId = (7 + (int)vol);
+            foreach (var i in AudioSrc)
+                i.mute = vol == 0;
+            if (BGMAS != null)
+                BGMAS.mute = vol == 0;
 
         }
     }
