@@ -115,12 +115,12 @@ namespace SixCornersProject
             switch (i)
             {
 
-                case 0: r = v; g = t; b = p; break;
+                case 0: case 6: r = v; g = t; b = p; break;
                 case 1: r = q; g = v; b = p; break;
                 case 2: r = p; g = v; b = t; break;
                 case 3: r = p; g = q; b = v; break;
                 case 4: r = t; g = p; b = v; break;
-                // Sector 5, and also h=360 which gives i=6, falls here; that is red at h=360, the
+                // Sector 5 falls here; h=360 gives i=6 and is handled with sector 0, giving red, the
                 // same as h=0.
                 default: r = v; g = p; b = q; break;
 
