@@ -65,6 +65,9 @@ namespace SixCornersProject
             if (Input.GetMouseButtonDown(1))
             {
                 // Right mouse button forces an immediate move.
+                CancelInvoke("AIManager");
+                StopAllCoroutines();
+                RhBack();
                 RhSetTo(GetBestTarget(), HexID  , SetSpeed);
             }
         }
@@ -84,6 +87,11 @@ namespace SixCornersProject
                 }
             }
             HexID = UnityEngine.Random.Range(0, 2);
+
+            if (EmptyMap.Count == 0)
+            {
+                return null;
+            }
 
             // Random.Range with ints excludes the upper bound, so the index stays below Count.
             return EmptyMap[UnityEngine.Random.Range(0, EmptyMap.Count)];
@@ -202,7 +210,7 @@ namespace SixCornersProject
             Vector3 offPos = Vector3.zero;
 
 
-            if (targetMap.FitStyle(rh.CurrentStyle))
+            if (targetMap != null && targetMap.FitStyle(rh.CurrentStyle))
             {
 
                 if(hexID == 0)
