@@ -97,6 +97,7 @@ namespace SixCornersProject
                         headImage = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
                         GameManager.Set(headurl, headImage);
                     }
+                    www.Dispose();
                 }
             }
 
