@@ -186,6 +186,7 @@ namespace SixCornersProject
             RenderTexture.active = null;
             Destroy(rt);
             byte[] bytes = screenShot.EncodeToPNG();
+            Destroy(screenShot);
             filename = Application.persistentDataPath + "/Screenshot" + a + ".png";
             System.IO.File.WriteAllBytes(filename, bytes);
         }
