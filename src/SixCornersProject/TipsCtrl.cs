@@ -25,6 +25,11 @@ public class TipsCtrl : MonoBehaviour {
     {
         
        
+        // The network tip is suppressed while the login screen is open, before any state changes.
+        if (id == 5 && GameManager.SceneList.Contains(GameManager.SceneName.Login))
+        {
+            return;
+        }
         if (CurrentID != id)
         {
             cg.gameObject.SetActive(true);
@@ -50,14 +55,6 @@ public class TipsCtrl : MonoBehaviour {
                     t.text = "对不起，您的金币不足！";
                     break;
                 case 5:
-                    // The network tip is suppressed while the login screen is open. CurrentID is
-                    // already set at this point, so later id 5 requests stay ignored until another
-                    // id arrives.
-                    if (GameManager.SceneList.Contains(GameManager.SceneName.Login))
-                    {
-                        return;
-                    }
-
                     t.text = "亲！请检查您的网络";
                     break;
                 case 6:
