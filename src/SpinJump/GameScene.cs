@@ -81,6 +81,7 @@ namespace SpinJump
                 AngleSpeed = TempAngle - Angle;
                 AngleSpeed %= 360;
                 AngleSpeed -= AngleSpeed > 180 ? 360 : 0;
+                AngleSpeed += AngleSpeed < -180 ? 360 : 0;
 
                 DateSetting.SetEulerAnglesY(GameCtrl.instance.Cylinder, TempAngle);
             }
@@ -119,7 +120,7 @@ namespace SpinJump
             ReviveTran.DOKill();
             RestartTran.DOKill();
             RestartTran.localScale = Vector3.zero;
-            BlackMask.GetComponent<Button>().enabled = !GameCtrl.Bo_revive;
+            BlackMask.GetComponent<Button>().enabled = !(GameCtrl.Bo_revive && GameManager.Score >= 20 && GameAddSet.adsState != AdsState.审核);
 
             DiedCount++;
 

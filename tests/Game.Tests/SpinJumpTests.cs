@@ -77,6 +77,19 @@ namespace Game.Tests
             Assert.True(settled < released - 10f);
             StandInEngine.Run(0.5f);
             Assert.Equal(settled, Tower.eulerAngles.y, 3);
+
+            // A flick the other way across 0 degrees keeps that way after release, slowing down.
+            Tower.eulerAngles = new Vector3(Tower.eulerAngles.x, 300f, Tower.eulerAngles.z);
+            ExecuteEvents.Execute(touch, data, ExecuteEvents.pointerDownHandler);
+            for (int i = 4; i >= 0; i--) { Input.mousePosition = new Vector3(128f * i / 5, 0f, 0f); StandInEngine.Step(); }
+            ExecuteEvents.Execute(touch, data, ExecuteEvents.pointerUpHandler);
+            Assert.InRange(Tower.eulerAngles.y, 1f, 20f);
+            for (int i = 0; i < 18; i++)
+            {
+                float before = Tower.eulerAngles.y;
+                StandInEngine.Step();
+                Assert.InRange(Mathf.Repeat(Tower.eulerAngles.y - before, 360f), 0f, 14f);
+            }
         }
 
         [Fact]
