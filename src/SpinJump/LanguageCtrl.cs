@@ -38,7 +38,7 @@ namespace SpinJump
 
         void Check()
         {
-            if (ID == -1)
+            if (ID == -1 || LanguageManager.Array == null)
                 return;
 
             ShowText.text = LanguageManager.Array[ID][LanguageManager.LanguageID];
