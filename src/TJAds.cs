@@ -121,8 +121,10 @@ public static class TJAds {
             if (Application.platform == RuntimePlatform.Android) {
                 // Reads the tag JSON from the Java class tj.ADS.ExApi on every access. The result
                 // is never cached.
-                AndroidJavaClass cs = new AndroidJavaClass("tj.ADS.ExApi");
-                string tags = cs.CallStatic<string>("ADTags");
+                string tags;
+                using (AndroidJavaClass cs = new AndroidJavaClass("tj.ADS.ExApi")) {
+                    tags = cs.CallStatic<string>("ADTags");
+                }
                 Debug.Log("ADTags = " + tags);
                 // A "null" reply deserializes to null, and callers such as TJCfgHelp would then
                 // throw on Count.
