@@ -216,7 +216,7 @@ namespace Turkey{
 		/// </summary>
 		/// <param name="animCleanColorContainer">Anim clean color container.</param>
 		public void RotateSquirrel (AnimCleanColorsContainer animCleanColorContainer) {
-			Quaternion left = new Quaternion (0, 0, 0, 0);
+			Quaternion left = new Quaternion (0, 0, 0, 1);
 			Quaternion right = new Quaternion (0, 180F, 0, 0);
 			// Faces left when the target lies left of the current local x; otherwise it faces
 			// right, including when the positions are equal.
