@@ -132,9 +132,10 @@ namespace Turkey
 		{
 			GameBoosters gameBooster = null;
 			if (File.Exists (Application.persistentDataPath + Constants.FileNames.BoosterFile)) {
+				FileStream file = null;
 				try {
 					BinaryFormatter bf = new BinaryFormatter ();
-					FileStream file = File.Open (Application.persistentDataPath + Constants.FileNames.BoosterFile, FileMode.Open);
+					file = File.Open (Application.persistentDataPath + Constants.FileNames.BoosterFile, FileMode.Open);
 					gameBooster = (GameBoosters)bf.Deserialize (file); 
 
 					// Apply changes even when loaded from disk
@@ -144,6 +145,8 @@ namespace Turkey
 					file.Close ();
 					return gameBooster;
 				} catch (Exception) {
+					if (file != null)
+						file.Close ();
 					File.Delete (Application.persistentDataPath + Constants.FileNames.BoosterFile);
 					return gameBooster;
 				}
@@ -286,14 +289,17 @@ namespace Turkey
 		public GameInProgress LoadGameInProgress ()
 		{
 			if (File.Exists (Application.persistentDataPath + Constants.FileNames.GameInProgressFile)) {
+				FileStream file = null;
 				try {
 					BinaryFormatter bf = new BinaryFormatter ();
-					FileStream file = File.Open (Application.persistentDataPath + Constants.FileNames.GameInProgressFile, FileMode.Open);
+					file = File.Open (Application.persistentDataPath + Constants.FileNames.GameInProgressFile, FileMode.Open);
 					GameInProgress gameInProgress = (GameInProgress)bf.Deserialize (file); 
 
 					file.Close ();
 					return gameInProgress;
 				} catch (Exception) {
+					if (file != null)
+						file.Close ();
 					return null;
 				}
 			} else {
