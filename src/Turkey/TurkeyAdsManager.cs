@@ -251,11 +251,11 @@ namespace Turkey
                 return;
             }
             {
-                // The reward callback invokes act without a null check.
+                // The reward callback invokes act when one was passed.
                 TJAds.Param p = new TJAds.Param() { };
                 p.cbi.Add(TJ.DevKit.EventType.发放奖励, () =>
                 {
-                    act();
+                    act?.Invoke();
                 });
                 p.cbi.Add(TJ.DevKit.EventType.没有广告, () =>
                 {
