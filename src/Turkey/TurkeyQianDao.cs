@@ -160,6 +160,7 @@ namespace Turkey
                 qiandaodata[qiandaoIndex] = 1;
                 qiandaoHadItems[qiandaoIndex].SetActive(true);
                 SaveQiandaoData();
+                qiandaoIndex++;
             }
         }
 
@@ -200,6 +201,7 @@ namespace Turkey
                             qiandaoHadItems[qiandaoIndex].SetActive(true);
                             qiandaoCoinItems[qiandaoIndex].SetActive(false);
                             SaveQiandaoData();
+                            qiandaoIndex++;
                         });
                         // 设置没有广告
                         param.cbi.Add(TJ.DevKit.EventType.没有广告, () => {
@@ -214,6 +216,7 @@ namespace Turkey
                         qiandaodata[qiandaoIndex] = 1;
                         qiandaoHadItems[qiandaoIndex].SetActive(true);
                         SaveQiandaoData();
+                        qiandaoIndex++;
                         break;
                 }
             }
@@ -361,7 +364,7 @@ namespace Turkey
             if(qiandaodataStr == "1,1,1,1,1,1,1")//已完成一轮签到
             {
                 qiandaodataStr = "0,0,0,0,0,0,0";
-                qiandaoTimeStr = "-";
+                qiandaoTimeStr = PlayerPrefs.GetString("QianDaoTime", "-");
             }
             qiandaoIndex = -1;
             string[] dataStr = qiandaodataStr.Split(new char[] { ',' });

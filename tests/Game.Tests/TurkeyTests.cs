@@ -405,8 +405,15 @@ namespace Game.Tests
             Assert.Equal(4, Stock(BoosterName.BlowingBrick).Count);
             Assert.Equal("1,1,1,0,0,0,0", PlayerPrefs.GetString("QianDao"));
 
+            // A week finished today starts again tomorrow, not on a restart the same day.
             RestartTurkey();
             PlayerPrefs.SetString("QianDao", "1,1,1,1,1,1,1");
+            Load("TurkeyLevelCommonScene");
+            StandInEngine.Run(2f);
+            Assert.False(Shown("Canvas/QianDao/qiandaoPanel"));
+            RestartTurkey();
+            PlayerPrefs.SetString("QianDao", "1,1,1,1,1,1,1");
+            PlayerPrefs.SetString("QianDaoTime", yesterday.Year + "," + yesterday.Month + "," + yesterday.Day);
             Load("TurkeyLevelCommonScene");
             StandInEngine.Run(2f);
             Assert.True(Shown("Canvas/QianDao/qiandaoPanel/Bg/Day1/Usable"));
