@@ -52,15 +52,15 @@ namespace Turkey
 
         /// <summary>
         /// Example: 3725.7 is above 3600, giving "1:" with 125.7 left. 2 minutes give "02:", and
-        /// 5.7 truncates to 5, giving "1:02:05". Hours are not padded and appear only above 3600
-        /// seconds.
+        /// 5.7 truncates to 5, giving "1:02:05". Hours are not padded and appear only from 3600
+        /// seconds up.
         /// </summary>
         public static string ConvertSecondsToUIFriendly(double seconds)
         {
 
             string uiFriedlyTime = string.Empty;
 
-            if (seconds > 3600) //hours
+            if (seconds >= 3600) //hours
             {
 
                 int hours = (int)(seconds / 3600);
