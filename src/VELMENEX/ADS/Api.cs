@@ -65,7 +65,7 @@ namespace VELMENEX.ADS
             
             if(RuntimePlatform.Android == Application.platform)
             {
-                AndroidJavaClass jc = new AndroidJavaClass("tj.ADS.ExApi");
+                using (AndroidJavaClass jc = new AndroidJavaClass("tj.ADS.ExApi"))
                 return jc.CallStatic<bool>("NormalReady", Param2Json(param));
             }
             
@@ -97,7 +97,7 @@ namespace VELMENEX.ADS
             
             if(RuntimePlatform.Android == Application.platform)
             {
-                AndroidJavaClass jc = new AndroidJavaClass("tj.ADS.ExApi");
+                using (AndroidJavaClass jc = new AndroidJavaClass("tj.ADS.ExApi"))
                 return jc.CallStatic<bool>("RewardReady", Param2Json(param));
             }
             
@@ -132,7 +132,7 @@ namespace VELMENEX.ADS
             {
                 if(RuntimePlatform.Android == Application.platform)
                 {
-                    AndroidJavaClass jc = new AndroidJavaClass("tj.ADS.ExApi");
+                    using (AndroidJavaClass jc = new AndroidJavaClass("tj.ADS.ExApi"))
                     return jc.CallStatic<bool>("Exist");
                 }
                 return UnityEngine.Random.Range(0, 2) > 0;
