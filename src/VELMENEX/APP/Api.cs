@@ -9,12 +9,19 @@ namespace VELMENEX.APP
     public class Api
     {
         /// <summary>
-        /// Quit has no platform check, so it calls the Java class on every platform.
+        /// Quit calls the Java class on Android and Application.Quit on other platforms.
         /// </summary>
         public static void Quit()
         {
-            AndroidJavaClass jc = new AndroidJavaClass("tj.APP.ExApi");
-            jc.CallStatic("Quit");
+            if(RuntimePlatform.Android == Application.platform)
+            {
+                AndroidJavaClass jc = new AndroidJavaClass("tj.APP.ExApi");
+                jc.CallStatic("Quit");
+            }
+            else
+            {
+                Application.Quit();
+            }
         }
 
         public static string companyName
