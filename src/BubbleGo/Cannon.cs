@@ -218,7 +218,7 @@ namespace BubbleGo
         public void StopMove()
         {
             foreach (var bead in beads)
-                bead.DOKill();
+                bead.transform.DOKill();
         }
 
         public bool ChangeTop()
