@@ -90,7 +90,7 @@ public class SoundManager : MonoBehaviour {
 
 	public static void CheckBGM() {
 		if (BGMAS != null) {
-			if (SoundState && SoundValue > 0) {
+			if (SoundState && MusicState && SoundValue > 0) {
 				// The music plays at 80% of the effect volume. For example, SoundValue 10 gives
 				// 0.8 and SoundValue 5 gives 0.4.
 				BGMAS.volume = SoundValue / 10.0f * 0.8f;
@@ -141,8 +141,7 @@ public class SoundManager : MonoBehaviour {
 			return false;
 		}
 		set {
-			// CheckBGM does not read MusicState, so this flag does not change the music volume
-			// here.
+			// CheckBGM reads MusicState, so turning it off silences the music.
 			if (value) {
 				BelviniaBecueTogetherHelp.SetInt("MusicState", 1);
 			} else {
