@@ -97,7 +97,7 @@ namespace SixCornersProject
         }
         void BtnDown()
         {
-            MusicCtrl.Instance.Play(9);
+            MusicCtrl.Instance.Play((int)MusicCtrl.SoundEnum.Button);
         }
         /*弹框关闭动画*/
         private IEnumerator Close()

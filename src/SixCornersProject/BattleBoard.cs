@@ -385,7 +385,7 @@ namespace SixCornersProject
 
         private void BtnDown()
         {
-            MusicCtrl.Instance.Play(9, false);
+            MusicCtrl.Instance.Play((int)MusicCtrl.SoundEnum.Button, false);
         }
 
         /// <summary>

@@ -286,7 +286,7 @@ namespace SixCornersProject
 		{
 			if (base.GetComponent<Renderer>().enabled)
 			{
-				MusicCtrl.Instance.Play(9, false);
+				MusicCtrl.Instance.Play((int)MusicCtrl.SoundEnum.Button, false);
 			}
 		}
 		private void Close()

@@ -126,7 +126,7 @@ public class ExChangePanel : MonoBehaviour
 
     private void BtnDown()
     {
-        MusicCtrl.Instance.Play(9);
+        MusicCtrl.Instance.Play((int)MusicCtrl.SoundEnum.Button);
     }
     
     //兑换后

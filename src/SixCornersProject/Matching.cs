@@ -195,7 +195,7 @@ namespace SixCornersProject
         }
         void BtnDown()
         {
-            MusicCtrl.Instance.Play(9);
+            MusicCtrl.Instance.Play((int)MusicCtrl.SoundEnum.Button);
         }
     }
 }

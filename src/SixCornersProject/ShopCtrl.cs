@@ -145,7 +145,7 @@ namespace SixCornersProject
 
         void BtnDown()
         {
-            MusicCtrl.Instance.Play(9, false);
+            MusicCtrl.Instance.Play((int)MusicCtrl.SoundEnum.Button, false);
         }
     }
 }

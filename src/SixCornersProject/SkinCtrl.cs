@@ -292,7 +292,7 @@ using UnityEngine;
 
         private void BtnDown()
         {
-            MusicCtrl.Instance.Play(9, false);
+            MusicCtrl.Instance.Play((int)MusicCtrl.SoundEnum.Button, false);
         }
 
         private void Close()

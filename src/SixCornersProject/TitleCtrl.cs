@@ -84,7 +84,7 @@ public class TitleCtrl : MonoBehaviour {
 
     void BtnDown()
     {
-        MusicCtrl.Instance.Play(9, false);
+        MusicCtrl.Instance.Play((int)MusicCtrl.SoundEnum.Button, false);
     }
 
     /// <summary>

@@ -29,7 +29,7 @@ public class VersionCtrl : MonoBehaviour
 
     void Btn_Down()
     {
-        MusicCtrl.Instance.Play(9, false);
+        MusicCtrl.Instance.Play((int)MusicCtrl.SoundEnum.Button, false);
     }
 
     void Btn_GetReward()
