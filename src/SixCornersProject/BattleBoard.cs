@@ -249,7 +249,7 @@ namespace SixCornersProject
             Board1.SetActive(true);
             Board2.SetActive(false);
             // Incremented per showing so each screenshot gets a new file name.
-            ShareCtrl.a++;
+            ShareCtrl.screenshotNumber++;
 
             Success.SetActive(false);
             Fail.SetActive(false);
@@ -416,9 +416,9 @@ namespace SixCornersProject
             // 最后将这些纹理数据，成一个png图片文件  
             byte[] bytes = screenShot.EncodeToPNG();
             Destroy(screenShot);
-            // The file name uses ShareCtrl.a, so one showing reuses one file; OnDisable deletes
-            // it.
-            ShareCtrl.filename = Application.persistentDataPath + "/Screenshot" + ShareCtrl.a + ".png";//截图保存的路径  
+            // The file name uses ShareCtrl.screenshotNumber, so one showing reuses one file;
+            // OnDisable deletes it.
+            ShareCtrl.filename = Application.persistentDataPath + "/Screenshot" + ShareCtrl.screenshotNumber + ".png";//截图保存的路径  
             File.WriteAllBytes(ShareCtrl.filename, bytes);
             Board1.SetActive(true);
             Board2.SetActive(false);

@@ -81,7 +81,7 @@ namespace SixCornersProject
             Initial();
         }
 
-        public static int a;
+        public static int screenshotNumber;
 
         public Camera c;
         public static string filename;
@@ -92,8 +92,8 @@ namespace SixCornersProject
             ShareGold.text = "金币\n+" + GameManager.ShareReward;
             Reward.gameObject.SetActive(true);
 
-            // The counter gives each capture its own file name, Screenshot<a>.png.
-            a++;
+            // The counter gives each capture its own file name, Screenshot<screenshotNumber>.png.
+            screenshotNumber++;
             if (GameManager.SceneList.Contains(GameManager.SceneName.Classic))
             {
                 if (bo_NewRecord)
@@ -187,7 +187,7 @@ namespace SixCornersProject
             Destroy(rt);
             byte[] bytes = screenShot.EncodeToPNG();
             Destroy(screenShot);
-            filename = Application.persistentDataPath + "/Screenshot" + a + ".png";
+            filename = Application.persistentDataPath + "/Screenshot" + screenshotNumber + ".png";
             System.IO.File.WriteAllBytes(filename, bytes);
         }
 
