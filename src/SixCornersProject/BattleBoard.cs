@@ -110,9 +110,9 @@ namespace SixCornersProject
                 }
 
 
-                // Sets the color on the shared material TRm, so every particle using that material
+                // Sets the color on this trail's own material instance, so only this particle
                 // changes tint.
-                TRm.SetColor("_TintColor", c);
+                tr.material.SetColor("_TintColor", c);
                 ps.startColor = c;
 
                 gt.text = "";
@@ -249,7 +249,7 @@ namespace SixCornersProject
             Board1.SetActive(true);
             Board2.SetActive(false);
             // Incremented per showing so each screenshot gets a new file name.
-            ShareCtrl.a++;
+            ShareCtrl.screenshotNumber++;
 
             Success.SetActive(false);
             Fail.SetActive(false);
@@ -385,7 +385,7 @@ namespace SixCornersProject
 
         private void BtnDown()
         {
-            MusicCtrl.Instance.Play(9, false);
+            MusicCtrl.Instance.Play((int)MusicCtrl.SoundEnum.Button, false);
         }
 
         /// <summary>
@@ -415,9 +415,10 @@ namespace SixCornersProject
             Destroy(rt);
             // 最后将这些纹理数据，成一个png图片文件  
             byte[] bytes = screenShot.EncodeToPNG();
-            // The file name uses ShareCtrl.a, so one showing reuses one file; OnDisable deletes
-            // it.
-            ShareCtrl.filename = Application.persistentDataPath + "/Screenshot" + ShareCtrl.a + ".png";//截图保存的路径  
+            Destroy(screenShot);
+            // The file name uses ShareCtrl.screenshotNumber, so one showing reuses one file;
+            // OnDisable deletes it.
+            ShareCtrl.filename = Application.persistentDataPath + "/Screenshot" + ShareCtrl.screenshotNumber + ".png";//截图保存的路径  
             File.WriteAllBytes(ShareCtrl.filename, bytes);
             Board1.SetActive(true);
             Board2.SetActive(false);
