@@ -141,12 +141,7 @@ namespace SixCornersProject
         }
         public void AgeEditorEnd(string s)
         {
-            // An empty field goes back to the previous age.
-            if (string.IsNullOrEmpty(s))
-            {
-                EditorAge.text = LsAge.ToString();
-                return;
-            }
+            // An empty field, or one too long for an int, goes back to the previous age.
             int age;
             if (!int.TryParse(s, out age))
             {
