@@ -94,8 +94,9 @@ namespace BubbleGo
             {
                 if (Views.Peek() != null)
                 {
-                    DestroyImmediate(Views.Pop().gameObject);
+                    DestroyImmediate(Views.Peek().gameObject);
                 }
+                Views.Pop();
                 Histroy.Pop();
             }
             debug();
@@ -107,7 +108,7 @@ namespace BubbleGo
             {
                 RemoveCurrentView();
             }
-            if (Views.Peek() == null)
+            if (Views.Count > 0 && Views.Peek() == null)
             {
                 RefreshCurrentView();
             }

@@ -101,9 +101,9 @@ namespace BubbleGo
             {
                 Instance = PrefabManager.New("ViewTransition").GetComponent<ViewTransition>();
                 Instance.transform.SetParent(ViewRoot.Main.transform, false);
-                Instance.toDo = todo;
-                Instance.delay = t;
             };
+            Instance.toDo = todo;
+            Instance.delay = t;
             Instance.StartCoroutine(Instance.cover());
             return Instance;
         }

@@ -82,6 +82,15 @@ namespace Game.Tests
             StandInEngine.Run(1.5f);
             Assert.True(Shown("Canvas/ViewRoot/GameView(Clone)/GameControl(Clone)"));
             Assert.Equal(2, GameControl.LevelID);
+            // Escape leads back to the map, where a level pressed while the clouds still part opens, and
+            // the view stack keeps one entry per view in the history.
+            Host.Player.Key(KeyCode.Escape);
+            StandInEngine.Run(0.6f);
+            Assert.True(Shown(Map + "levelContext"));
+            Press(Level(2).gameObject);
+            StandInEngine.Run(2f);
+            Assert.True(Shown("Canvas/ViewRoot/GameView(Clone)/GameControl(Clone)"));
+            Assert.Equal(ViewRoot.Main.Histroy.Count, ViewRoot.Main.Views.Count);
         }
 
         [Fact]
