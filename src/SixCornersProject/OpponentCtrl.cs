@@ -102,6 +102,15 @@ namespace SixCornersProject
         {
             target0.Clear();
             target1.Clear();
+            List<Map> pairs = new List<Map>(); // cells that would leave only a pair; the AI doesn't use them
+            for (int i = 0; i < GameManager.Length * 2 - 1; i++)
+            {
+                for (int j = 0; j < GameManager.AIMapArray[i].Length; j++)
+                {
+                    GameManager.AIMapArray[i][j].CheckFitNum(rh.mHex[0].Num, rh.CurrentStyle, 0, target0, pairs);
+                    if (rh.CurrentNum == 2) GameManager.AIMapArray[i][j].CheckFitNum(rh.mHex[1].Num, rh.CurrentStyle, 1, target1, pairs);
+                }
+            }
 
             if (target0.Count == 0 && target1.Count == 0)
             {
