@@ -108,12 +108,10 @@ public class UIMain : MonoBehaviour
             return;
         }
 
-        // The try only covers the call to WaitForData itself. An exception thrown later inside the
-        // callback, for example from bad JSON in ParseCombineGameConfig, is not caught here.
-        try
+        ShowLocalScrollView(false);
+        TJCfg.WaitForData(() =>
         {
-            ShowLocalScrollView(false);
-            TJCfg.WaitForData(() =>
+            try
             {
                 string parse = TJCfg.GetOnlineParam<OnlineString>().collectionMenu;
                 Debug.Log("参数：" + parse);
@@ -139,13 +137,13 @@ public class UIMain : MonoBehaviour
                     Debug.Log("CombineGameMenuGameState off");
                     this.ShowLocalScrollView(true);
                 }
-            });
-        }
-        catch (Exception)
-        {
-            Debug.LogError("解析数据失败");
-            ShowLocalScrollView(true);
-        }
+            }
+            catch (Exception)
+            {
+                Debug.LogError("解析数据失败");
+                ShowLocalScrollView(true);
+            }
+        });
     }
     private void ShowLocalScrollView(bool showLocal)
     {
