@@ -247,16 +247,32 @@ namespace Turkey
                         //可签到节点隐去
                         qiandaoUsableObjs[index].gameObject.SetActive(false);
                         qiandaodata[index] = 1;
+                        int[] rewardFlag = GetReward(index);
+                        FinancialHelper.SingleInstance.AddPlayerGems_NoPurchase(rewardFlag[0], GemEarnedSources.DailyReward);
+                        if (rewardFlag[1] != 0)
+                        {
+                            BoosterManager.SingleInstance.BuyBooster((BoosterName)rewardFlag[1], rewardFlag[2], 0);
+                        }
+                        GUIManager.SingleInstance.WriteBoostersGemsToGUI();
                         qiandaoHadItems[index].SetActive(true);
                         SaveQiandaoData();
+                        qiandaoIndex++;
                     }
                 }
                 else//第一次签到
                 {
                     qiandaoUsableObjs[index].gameObject.SetActive(false);
                     qiandaodata[index] = 1;
+                    int[] rewardFlag = GetReward(index);
+                    FinancialHelper.SingleInstance.AddPlayerGems_NoPurchase(rewardFlag[0], GemEarnedSources.DailyReward);
+                    if (rewardFlag[1] != 0)
+                    {
+                        BoosterManager.SingleInstance.BuyBooster((BoosterName)rewardFlag[1], rewardFlag[2], 0);
+                    }
+                    GUIManager.SingleInstance.WriteBoostersGemsToGUI();
                     qiandaoHadItems[index].SetActive(true);
                     SaveQiandaoData();
+                    qiandaoIndex++;
                 }
             }
         }
