@@ -247,13 +247,7 @@ namespace Turkey
                         //可签到节点隐去
                         qiandaoUsableObjs[index].gameObject.SetActive(false);
                         qiandaodata[index] = 1;
-                        int[] rewardFlag = GetReward(index);
-                        FinancialHelper.SingleInstance.AddPlayerGems_NoPurchase(rewardFlag[0], GemEarnedSources.DailyReward);
-                        if (rewardFlag[1] != 0)
-                        {
-                            BoosterManager.SingleInstance.BuyBooster((BoosterName)rewardFlag[1], rewardFlag[2], 0);
-                        }
-                        GUIManager.SingleInstance.WriteBoostersGemsToGUI();
+                        GiveDayReward(index);
                         qiandaoHadItems[index].SetActive(true);
                         SaveQiandaoData();
                         qiandaoIndex++;
@@ -263,18 +257,26 @@ namespace Turkey
                 {
                     qiandaoUsableObjs[index].gameObject.SetActive(false);
                     qiandaodata[index] = 1;
-                    int[] rewardFlag = GetReward(index);
-                    FinancialHelper.SingleInstance.AddPlayerGems_NoPurchase(rewardFlag[0], GemEarnedSources.DailyReward);
-                    if (rewardFlag[1] != 0)
-                    {
-                        BoosterManager.SingleInstance.BuyBooster((BoosterName)rewardFlag[1], rewardFlag[2], 0);
-                    }
-                    GUIManager.SingleInstance.WriteBoostersGemsToGUI();
+                    GiveDayReward(index);
                     qiandaoHadItems[index].SetActive(true);
                     SaveQiandaoData();
                     qiandaoIndex++;
                 }
             }
+        }
+
+        /// <summary>
+        /// A day tile's claim: the day's gems and booster, as the claim button grants them.
+        /// </summary>
+        void GiveDayReward(int day)
+        {
+            int[] rewardFlag = GetReward(day);
+            FinancialHelper.SingleInstance.AddPlayerGems_NoPurchase(rewardFlag[0], GemEarnedSources.DailyReward);
+            if (rewardFlag[1] != 0)
+            {
+                BoosterManager.SingleInstance.BuyBooster((BoosterName)rewardFlag[1], rewardFlag[2], 0);
+            }
+            GUIManager.SingleInstance.WriteBoostersGemsToGUI();
         }
 
         /// <summary>
